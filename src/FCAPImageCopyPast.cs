@@ -1,0 +1,61 @@
+using System.Windows.Forms;
+using System.Drawing;
+using System.Drawing.Imaging;
+
+namespace AltaRex
+{
+    public class FCAPImageCopyPast
+    {
+        public static CAPImage PasteFromClipboard()
+        {
+            IDataObject clip = Clipboard.GetDataObject();
+            if (clip != null && clip.GetDataPresent(DataFormats.Bitmap))
+            {
+                Image img = (Image)clip.GetData(DataFormats.Bitmap);
+                if (img.Width < 1024 && img.Height < 1024)
+                {
+                    return CreateAPImageFromImage(img);
+                }
+            }
+            return null;
+        }
+
+        public static void CopyToClipboard(CAPImage apImg)
+        {
+            DataObject dataObject = new DataObject();
+            Bitmap bitmap = new Bitmap(apImg.GetSizeX(), apImg.GetSizeY(), PixelFormat.Format32bppArgb);
+            InitBitmap(bitmap);
+            apImg.PasteTo(bitmap);
+            dataObject.SetData(DataFormats.Bitmap, true, bitmap);
+            Clipboard.SetDataObject(dataObject, true);
+        }
+
+        private static void InitBitmap(Bitmap img)
+        {
+            BitmapUnsafe bu = new BitmapUnsafe(img);
+            bu.Access();
+            for (int nY = 0; nY < img.Height; nY++)
+            {
+                for (int nX = 0; nX < img.Width; nX++)
+                {
+                    bu.A = 0;
+                    bu.R = 0;
+                    bu.G = 0;
+                    bu.B = 0;
+                    bu.NextCol();
+                }
+                bu.NextRow();
+            }
+            bu.Release();
+        }
+
+        private static CAPImage CreateAPImageFromImage(Image img)
+        {
+            Bitmap bitmap = new Bitmap(img);
+            CAPImage apImg = new CAPImage(bitmap.Width, bitmap.Height);
+            bitmap.MakeTransparent(CAPColor.ClipboardTrans.ToColor());
+            FCMiscGraph.PasteBitmap(bitmap, apImg);
+            return apImg;
+        }
+    }
+}

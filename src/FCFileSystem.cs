@@ -1,0 +1,23 @@
+using System;
+
+namespace AltaRex
+{
+    public class FCFileSystem
+    {
+        public static void CopyDirectory(string strSrc, string strDst)
+        {
+            if (!strDst.EndsWith("/"))
+            {
+                strDst += "/";
+            }
+            if (!System.IO.Directory.Exists(strDst))
+            {
+                System.IO.Directory.CreateDirectory(strDst);
+            }
+            
+            string[] arrStrSrc = System.IO.Directory.GetFileSystemEntries(strSrc);
+            foreach (string file in arrStrSrc)
+                System.IO.File.Copy(file, strDst + System.IO.Path.GetFileName(file), true);
+        }
+    }
+}
