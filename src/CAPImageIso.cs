@@ -52,12 +52,12 @@ namespace AltaRex
                 for (int nX = nMinX; nX < nMaxX; nX++)
                 {
                     uint pixel = GetPixel(nX,nY);
-                    if (CAPColor.FromColorCodeF(pixel) == (uint)CAPColor.EAlpha.Mask)
+                    if (CAPColor.FromColorCodeF(pixel) == (uint)CAPColor.EFLAG.SOLID)
                     {
                         int overlap = nPosY + GetOverlap(nX,nY) + nIsoAjust;
                         int overlapDst = img.GetOverlap(nPosX+nX,nPosY+nY);
                         uint pixelDst1 = img.GetPixel(nPosX+nX,nPosY+nY);
-                        if (overlap < overlapDst && CAPColor.FromColorCodeF(pixelDst1) == (uint)CAPColor.EAlpha.Mask)
+                        if (overlap < overlapDst && CAPColor.FromColorCodeF(pixelDst1) == (uint)CAPColor.EFLAG.SOLID)
                         {
                             continue;
                         }

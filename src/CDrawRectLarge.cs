@@ -6,7 +6,7 @@ namespace AltaRex
 {
     public class CDrawRectLarge
     {
-        public CDrawRectLarge(int nBorderWidth, Brush brushBorder, Brush brushInside, Control ctrlParent)
+        public CDrawRectLarge(int nBorderWidth, Brush brushBorder, Brush brushInside, System.Windows.Forms.Control ctrlParent)
         {
             m_nBorderWidth = nBorderWidth;
             m_brushInside = brushInside;
@@ -27,7 +27,7 @@ namespace AltaRex
         {
             DrawInternal(rect.Left, rect.Top, rect.Right, rect.Bottom, m_ctrlParent, g);
         }
-        public void Draw(Rectangle rect, Control ctrlParent, System.Drawing.Graphics g)
+        public void Draw(Rectangle rect, System.Windows.Forms.Control ctrlParent, System.Drawing.Graphics g)
         {
             DrawInternal(rect.Left, rect.Top, rect.Right, rect.Bottom, ctrlParent, g);
         }
@@ -35,12 +35,12 @@ namespace AltaRex
         {
             DrawInternal(x1, y1, x2, y2, m_ctrlParent, g);
         }
-        public void Draw(int x1, int y1, int x2, int y2, Control ctrlParent, Graphics g)
+        public void Draw(int x1, int y1, int x2, int y2, System.Windows.Forms.Control ctrlParent, Graphics g)
         {
             DrawInternal(x1, y1, x2, y2, ctrlParent, g);
         }
 
-        void DrawInternal(int x1, int y1, int x2, int y2, Control ctrlParent, Graphics g)
+        void DrawInternal(int x1, int y1, int x2, int y2, System.Windows.Forms.Control ctrlParent, Graphics g)
         {
             int nBorderWidth = m_nBorderWidth;
             CDrawRectMulti multiParent;
@@ -71,6 +71,6 @@ namespace AltaRex
         int m_nBorderWidth;
         Brush m_brushBorder;
         Brush m_brushInside;
-        Control m_ctrlParent;
+        System.Windows.Forms.Control m_ctrlParent;
     }
 }

@@ -12,6 +12,32 @@ namespace AltaRex
         SPoint m_ptPos;
         Random m_rnd;
 
+        public CDummySprite()
+        {
+            m_img = LoadDummy();
+            m_rnd = new Random();
+            // Starts in the top left corner, walking along one of the four iso diagonals (2:1)
+            m_nDirX = (m_rnd.Next(2) == 0) ? -2 : 2;
+            m_nDirY = (m_rnd.Next(2) == 0) ? -1 : 1;
+            m_ptPos = new SPoint(0, 0);
+        }
+
+        /// <summary>
+        /// One step of the random walk inside an image of nSizeX x nSizeY: now and then the sprite
+        /// turns to another diagonal, and it bounces back on the borders so that it stays inside.
+        /// </summary>
+        public void Animate(int nSizeX, int nSizeY)
+        {
+            int nMaxX = nSizeX - m_img.GetSizeX();
+            int nMaxY = nSizeY - m_img.GetSizeY();
+            if (m_rnd.Next(10) == 0) m_nDirX = -m_nDirX;
+            if (m_rnd.Next(10) == 0) m_nDirY = -m_nDirY;
+            if (m_ptPos.m_nX + m_nDirX < 0 || m_ptPos.m_nX + m_nDirX > nMaxX) m_nDirX = -m_nDirX;
+            if (m_ptPos.m_nY + m_nDirY < 0 || m_ptPos.m_nY + m_nDirY > nMaxY) m_nDirY = -m_nDirY;
+            m_ptPos.m_nX = Math.Max(0, Math.Min(m_ptPos.m_nX + m_nDirX, nMaxX));
+            m_ptPos.m_nY = Math.Max(0, Math.Min(m_ptPos.m_nY + m_nDirY, nMaxY));
+        }
+
         public SPoint GetPos()
         {
             return m_ptPos;
@@ -52,7 +78,10 @@ namespace AltaRex
             
             try
             {
-                Bitmap img = new Bitmap(FCGlobal.GetDummyFileName());
+                Bitmap img;
+                // A 32 bpp ARGB copy: libgdiplus (Mono) makes the keyed colour of a 24 bpp bitmap opaque white
+                using (Bitmap bmpFile = new Bitmap(FCGlobal.GetDummyFileName()))
+                    img = new Bitmap(bmpFile);
                 if (img.Width <= 5 || img.Height <= 5 || img.Width >= 100 || img.Height >= 100)
                 {
                     return null;

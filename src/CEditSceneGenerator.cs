@@ -53,7 +53,7 @@ namespace AltaRex
             FCProfiler.StartTag("UpdateFinal****");
 
             FCProfiler.StartTag("Fill");
-            m_imgFinal.Fill(0, 0, 0, (byte)CAPColor.EFLAG.TRANSPARENT);
+            m_imgFinal.Fill(0, 0, 0, (byte)CAPColor.EFLAG.TRANS);
             FCProfiler.EndTag();
 
             FCProfiler.StartTag("m_imgSceneryBack");
@@ -100,7 +100,7 @@ namespace AltaRex
         {
             if( m_imgSceneryBack == null ) m_imgSceneryBack = new CAPImage(m_nSceneWidth, m_nSceneHeight);
 
-            m_imgSceneryBack.Fill(0, 0, 0, (byte)CAPColor.EFLAG.TRANSPARENT);
+            m_imgSceneryBack.Fill(0, 0, 0, (byte)CAPColor.EFLAG.TRANS);
             UpdateScenery(sceneryBack, m_imgSceneryBack);
             UpdateSceneryBorder(sceneryBorder, m_imgSceneryBack);
 
@@ -111,7 +111,7 @@ namespace AltaRex
         {
             if( m_imgSceneryFore == null )  m_imgSceneryFore = new CAPImageIso(m_nSceneWidth, m_nSceneHeight);
 
-            m_imgSceneryFore.Fill(0, 0, 0, (byte)CAPColor.EFLAG.TRANSPARENT);
+            m_imgSceneryFore.Fill(0, 0, 0, (byte)CAPColor.EFLAG.TRANS);
             UpdateScenery(sceneryFore, m_imgSceneryFore);
 
             m_bUpdated = true;
@@ -121,7 +121,7 @@ namespace AltaRex
         {
             if( m_imgActorFlat == null ) m_imgActorFlat = new CAPImage(m_nSceneWidth, m_nSceneHeight);
 
-            m_imgActorFlat.Fill(0, 0, 0, (byte)CAPColor.EFLAG.TRANSPARENT);
+            m_imgActorFlat.Fill(0, 0, 0, (byte)CAPColor.EFLAG.TRANS);
             UpdateActor(actionList, iTime, CComponent.EType.FLAT, m_imgActorFlat, calculator);
 
             m_bUpdated = true;
@@ -131,7 +131,7 @@ namespace AltaRex
         {
             if( m_imgActorSprite == null )  m_imgActorSprite = new CAPImageIso(m_nSceneWidth, m_nSceneHeight);
 
-            m_imgActorSprite.Fill(0, 0, 0, (byte)CAPColor.EFLAG.TRANSPARENT);
+            m_imgActorSprite.Fill(0, 0, 0, (byte)CAPColor.EFLAG.TRANS);
             UpdateActor(actionList, iTime, CComponent.EType.SPRITE, m_imgActorSprite, calculator);
 
             m_bUpdated = true;

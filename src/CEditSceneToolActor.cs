@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 
 namespace AltaRex
@@ -15,6 +16,19 @@ namespace AltaRex
 		private int m_nOffsetY;
         private Pen m_penDel;
         private Pen m_penDot;
+
+		public CEditSceneToolActor(CEditSceneTool.CToolInfo inf, CEditMovieSelection sel) : base(sel)
+        {
+			m_toolInfo = (CEditSceneTool.CToolInfoActor)inf;
+			m_compo = null;
+			m_bmpCompo = null;
+			m_bmpOver = null;
+			m_nOffsetX = 0;
+			m_nOffsetY = 0;
+			m_penDel = new Pen(Brushes.Red, 2f);
+			m_penDot = new Pen(Brushes.Red, 1f);
+			m_penDot.DashStyle = DashStyle.Dot;
+		}
 
         public override int MouseDown(int nPointerX, int nPointerY, bool bSnapTo)
         {

@@ -12,6 +12,16 @@ namespace AltaRex
 		private Pen m_penDel;
 		private Pen m_pen;
 
+		public CEditSceneToolDialog(CEditSceneTool.CToolInfo inf, CEditMovieSelection sel) : base(sel)
+        {
+			m_toolInfo = (CToolInfoDialog)inf;
+			m_bitmap = null;
+			m_nOffsetX = 0;
+			m_nOffsetY = 0;
+			m_penDel = new Pen(Brushes.Red, 2f);
+			m_pen = new Pen(Brushes.Yellow, 1f);
+		}
+
         public override int MouseDown(int nPointerX, int nPointerY, bool bSnapTo)
         {
             if (m_toolInfo.m_nActionIndex >= 0 && m_toolInfo.m_nActionIndex < GetScene().GetActionList().GetActionCount())

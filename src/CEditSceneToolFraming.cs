@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Drawing.Drawing2D;
 
 namespace AltaRex
 {
@@ -11,6 +12,15 @@ namespace AltaRex
 		private SSize m_szFraming;
 		private SPoint m_ptPrevPos;
 		private Pen m_penDot;
+
+		public CEditSceneToolFraming(CEditSceneTool.CToolInfo inf, CEditMovieSelection sel) : base(sel)
+        {
+			m_toolInfo = (CEditSceneTool.CToolInfoFraming)inf;
+			m_nOffsetX = 0;
+			m_nOffsetY = 0;
+			m_penDot = new Pen(Brushes.Yellow, 1f);
+			m_penDot.DashStyle = DashStyle.Dot;
+		}
 
         public override int MouseDown(int nPointerX, int nPointerY, bool bSnapTo)
         {

@@ -22,6 +22,12 @@ namespace AltaRex
         public override void InitTool(CAPImage img)
         {
         }
+        public override void OnPixelMouseDown(int nX, int nY, MouseButtons nButton, CAPImage img)
+        {
+            // Couleur du bouton clique et point de depart
+            m_colorSelected = m_colorSelectedHandler.Invoke(nButton == MouseButtons.Right);
+            m_ptLast.SetLast(nX, nY);
+        }
         public override void OnPixelMouseUp(int nX, int nY, CAPImage img)
         {
             // On effectue le pointage de couleur
@@ -126,6 +132,11 @@ namespace AltaRex
                 m_nPtCount = 0;
             }
             public int GetPointCount() { return m_nPtCount; }
+            public void AddPoint(int nX, int nY)
+            {
+                if (m_nPtCount < m_arrPt.Length)
+                    m_arrPt[m_nPtCount++] = new Point(nX, nY);
+            }
         }
         #endregion
 

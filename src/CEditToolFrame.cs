@@ -5,6 +5,7 @@
  * text appear only while IsClickPoint reports an anchor.
  */
 using System.Drawing;
+using System.Windows.Forms;
 
 namespace AltaRex
 {
@@ -22,6 +23,11 @@ namespace AltaRex
         //============= tool
   		public override void InitTool(CAPImage img)
 		{}
+
+        public override void OnPixelMouseDown(int nX, int nY, MouseButtons nButton, CAPImage img)
+        {
+            m_ptClick = new Point(nX, nY);
+        }
 
         public override void OnPixelMouseUp(int nX, int nY, CAPImage img)
         {
@@ -96,6 +102,11 @@ namespace AltaRex
         {
             // int.MinValue in either coordinate marks the anchor as unset.
             return !(m_ptClick.X == int.MinValue) && !(m_ptClick.Y == int.MinValue);
+        }
+
+        protected void SetClickPointOut()
+        {
+            m_ptClick = new Point(int.MinValue, int.MinValue);
         }
 
     }

@@ -18,13 +18,53 @@ namespace AltaRex
         Point           m_ptMouseDiff;
         CAPImage        m_img;
 
+        //=========== create
+        public CEditToolMove(CUndoRedoMng undoMng):
+            this(undoMng, null, new Point(0, 0))
+        {}
+
+        public CEditToolMove(CUndoRedoMng undoMng, CAPImage img):
+            this(undoMng, img, new Point(0, 0))
+        {}
+
+        public CEditToolMove(CUndoRedoMng undoMng, CAPImage img, Point ptPos):
+            base(undoMng)
+        {
+            // A null image is lifted from the whole edited image at the first press.
+            m_img = img;
+            m_ptImageOrg = ptPos;
+            m_ptImagePos = ptPos;
+            m_ptMouseDiff = new Point(0, 0);
+        }
+
         //=========== tool method
         public override void InitTool(CAPImage img)
         {
         }
         
+        public override void OnPixelMouseDown(int nX, int nY, MouseButtons nButton, CAPImage img)
+        {
+            if (m_img == null)
+            {   //======== lift the whole image
+                m_img = new CAPImage(img.GetSizeX(), img.GetSizeY());
+                img.DrawTo(m_img, 0, 0);
+                img.Fill(CAPColor.Transparent);
+            }
+
+            //======== offset of the mouse in the floating image
+            m_ptMouseDiff = new Point(nX - m_ptImagePos.X, nY - m_ptImagePos.Y);
+        }
+
         public override void OnPixelMouseUp(int nX, int nY, CAPImage img)
         {
+        }
+
+        public override void OnPixelMouseMove(int nX, int nY, CAPImage img)
+        {
+            if (m_img != null)
+            {
+                m_ptImagePos = new Point(nX - m_ptMouseDiff.X, nY - m_ptMouseDiff.Y);
+            }
         }
         
         public override void OnPixelMouseOut()

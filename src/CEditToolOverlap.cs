@@ -36,6 +36,13 @@ namespace AltaRex
             m_nOverlapBase = img.GetSizeY() * 75 / 100 - 1; // 3: standard overlap base
         }
 
+        public override void OnPixelMouseDown(int nX, int nY, MouseButtons nButton, CAPImage img)
+        {
+            // A press on the base row drags the base instead of setting overlap.
+            m_ptClick = new SPoint(nX, nY);
+            m_bClickOnBase = (nY == m_nOverlapBase);
+        }
+
         public override void OnPixelMouseUp(int nX, int nY, CAPImage img)
         {
             int nUpperY;

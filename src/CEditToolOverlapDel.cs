@@ -26,6 +26,11 @@ namespace AltaRex
         {
         }
 
+        public override void OnPixelMouseDown(int nX, int nY, MouseButtons nButton, CAPImage img)
+        {
+            m_ptClick = new Point(nX, nY);
+        }
+
         public override void OnPixelMouseUp(int nX, int nY, CAPImage img)
         {
             // Only CAPImageIso images are changed; for any other image the release just clears the
@@ -107,6 +112,11 @@ namespace AltaRex
         {
             // int.MinValue in either coordinate means no anchor is set.
             return ((m_ptClick.X != int.MinValue) && (m_ptClick.Y != int.MinValue));
+        }
+
+        protected void SetClickPointOut()
+        {
+            m_ptClick = new Point(int.MinValue, int.MinValue);
         }
     }
 }

@@ -28,6 +28,11 @@ namespace AltaRex
         {
         }
 
+        public override void OnPixelMouseDown(int nX, int nY, MouseButtons nButton, CAPImage img)
+        {
+            m_ptClick = new SPoint(nX, nY);
+        }
+
         public override void OnPixelMouseUp(int nX, int nY, CAPImage img)
         {
             int nUpperY;

@@ -37,6 +37,15 @@ namespace AltaRex
                                     m_ptSelection2.X - m_ptSelection1.X + 1, m_ptSelection2.Y - m_ptSelection1.Y + 1);
         }
 
+        public  override void   InitTool(CAPImage img)
+        {
+            if( m_bInitSelectAll )
+            {
+                m_ptSelection1 = new Point(0, 0);
+                m_ptSelection2 = new Point(img.GetSizeX() - 1, img.GetSizeY() - 1);
+            }
+        }
+
         //===============================
         // Mouse Events
         //===============================
@@ -45,6 +54,19 @@ namespace AltaRex
             SetNotSelection();
 
             base.OnPixelMouseDown(nX, nY, nButton, img);
+        }
+
+        public  override void   OnPixelMouseUp(int nX, int nY, CAPImage img)
+        {
+            if( IsClickPoint() )
+            {
+                int nX1, nY1, nX2, nY2;
+                FCMiscGraph.OrderPoint(m_ptClick.X, m_ptClick.Y, nX, nY, out nX1, out nY1, out nX2, out nY2);
+                m_ptSelection1 = new Point(nX1, nY1);
+                m_ptSelection2 = new Point(nX2, nY2);
+            }
+
+            base.OnPixelMouseUp(nX, nY, img);
         }
 
         public  override void   OnPixelMouseMove(int nX, int nY, CAPImage img)
@@ -77,6 +99,15 @@ namespace AltaRex
         public  override Cursor GetCursor()
         {
             return  base.GetCursor();
+        }
+
+        //===============================
+        // Private methods
+        //===============================
+        private void    SetNotSelection()
+        {
+            m_ptSelection1 = new Point(0, 0);
+            m_ptSelection2 = new Point(0, 0);
         }
     }
 }

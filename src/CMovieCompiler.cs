@@ -33,13 +33,13 @@ namespace AltaRex
 		private int m_nEstimatedFrame;
 		private SSize m_szMoviePage;
 
-		private Control m_ctrlBase;
+		private System.Windows.Forms.Control m_ctrlBase;
 		private Thread m_thread;
 		private int m_nStopThread;
 
 
 		// Constructeur
-		public CMovieCompiler(CMovie movie, string strVideoType, string strFileName, Control ctrlBase)
+		public CMovieCompiler(CMovie movie, string strVideoType, string strFileName, System.Windows.Forms.Control ctrlBase)
 		{
 			// Initialise les attributs
 			m_movie = movie;
@@ -55,6 +55,36 @@ namespace AltaRex
 		public int GetEstimatedFrame()
 		{
 			return m_nEstimatedFrame;
+		}
+
+		// The page holds the largest scene framing zoomed; the frames are those the steps make
+		private void EstimateProcess()
+		{
+			m_szMoviePage = new SSize(MOVIE_MIN_SIZE_X, MOVIE_MIN_SIZE_Y);
+			m_nEstimatedFrame = FRAME_PAGE_INTRO;
+
+			CLicenceInfo[] arrLicence = new CMovieGenericMaker(m_movie).GetLicenceListOrdered();
+			if (!(arrLicence.Length==0 ||
+				 (arrLicence.Length==1 && arrLicence[0].GetCode()==m_movie.GetLicence().GetCode())))
+				m_nEstimatedFrame += FRAME_PAGE_GENERIC;
+			if (m_movie.GetInfo().GetStartingDialog().Length>0)
+				m_nEstimatedFrame += FRAME_PAGE_STARTING;
+
+			for (int i=0; i<m_movie.GetSceneCount(); i++)
+			{
+				CMovieScene scene = m_movie.GetScene(i);
+				m_szMoviePage.m_nSizeX = Math.Max(m_szMoviePage.m_nSizeX, scene.GetFramingSize().m_nSizeX*scene.GetZoomFactor());
+				m_szMoviePage.m_nSizeY = Math.Max(m_szMoviePage.m_nSizeY, scene.GetFramingSize().m_nSizeY*scene.GetZoomFactor());
+
+				// an empty scene makes no frame; the others add their shading in and out
+				int nMaxTime, nMaxEditorLine;
+				scene.GetActionList().GetActionOuterBound(out nMaxTime, out nMaxEditorLine);
+				if (nMaxTime>0)
+					m_nEstimatedFrame += nMaxTime + 2*FRAME_SCENE_TRANS;
+			}
+
+			if (m_movie.GetInfo().GetEndingDialog().Length>0)
+				m_nEstimatedFrame += FRAME_PAGE_ENDING;
 		}
 
 		public void StartCompile()

@@ -69,6 +69,19 @@ namespace AltaRex
 
 			private CActorControler m_controler;
 
+			// not displayed and without place until an action creates it
+			public CActorInstance(CComponent compo)
+			{
+				m_compo          = compo;
+				m_bDisplay       = false;
+				m_ptPos          = new SPoint(true);
+				m_bContinualAnim = false;
+				m_strAnimSeq     = null;
+				m_nIsoAjust      = 0;
+				m_iAnimFrame     = -1;
+				m_controler      = null;
+			}
+
 			public void SetControler(CActorControler controler)
 			{ controler.Initialize(this);
 			  m_controler = controler;
@@ -246,6 +259,17 @@ namespace AltaRex
 
 			public override void Initialize(CActorInstance actor)
 			{	m_iTimeAction = 0;
+			}
+
+			public override bool Play(CActorInstance actor)
+			{
+				if (m_iTimeAction<m_action.GetDuration())
+				{
+					actor.m_bDisplay = false;
+					m_iTimeAction++;
+					return (true);	// controler is active
+				}
+				return (false);	// controler is inactive
 			}
 		}
 

@@ -19,6 +19,20 @@ namespace AltaRex
 			this.m_ActionList			= null;
 		}
 
+		public CMovieScene(string strSceneName)
+		{
+			// Create an empty scene
+			this.m_strName				= strSceneName;
+			this.m_ptFramingInit		= new SPoint(0, 0);
+			this.m_szFraming			= new SSize(160, 120);
+			this.m_nZoomFactor			= 2;
+			this.m_CompoStock			= new CMovieCompoStock(true);
+			this.m_SceneryBack			= new CMovieScenery(true);
+			this.m_SceneryBorder		= new CMovieScenery(true);
+			this.m_SceneryFore			= new CMovieScenery(true);
+			this.m_ActionList			= new CMovieActionList(true);
+		}
+
 		//---
 
 		public	string				GetName					()		{ return this.m_strName; }

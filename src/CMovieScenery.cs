@@ -19,6 +19,14 @@ namespace AltaRex
 			public byte m_nOption;
 			public int m_nIsoAjust;
 
+			public CCompoPos()
+			{
+				m_strCompoCode = "";
+				m_ptPos = new SPoint();
+				m_nOption = 0;
+				m_nIsoAjust = 0;
+			}
+
 			public CCompoPos(string strCompoCode, SPoint pt)
 			{
 				m_strCompoCode = strCompoCode;

@@ -17,11 +17,15 @@ namespace AltaRex
 
         public override bool Initialize(int nWidth, int nHeight)
         {
+            m_nFrame = 0;
             return true;
         }
 
+        // "movie.bmp" gives movie_00000.bmp, movie_00001.bmp, ...
         public override void AddBitmap(System.Drawing.Bitmap bmp)
         {
+            bmp.Save(m_strFileNameShort + "_" + m_nFrame.ToString("00000") + ".bmp", System.Drawing.Imaging.ImageFormat.Bmp);
+            m_nFrame++;
         }
 
         public override void Close()

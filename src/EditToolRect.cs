@@ -27,6 +27,12 @@ namespace AltaRex
         //===============================
         // Mouse Events
         //===============================
+        public  override void   OnPixelMouseDown(int nX, int nY, MouseButtons nButton, CAPImage img)
+        {
+            m_colorSelected = m_colorSelectedHandler.Invoke(nButton == MouseButtons.Right);
+            m_ptClick = new Point(nX, nY);
+        }
+
         public  override void   OnPixelMouseUp(int nX, int nY, CAPImage img)
         {
             //	Update click points & draw
@@ -125,6 +131,12 @@ namespace AltaRex
         protected bool  IsClickPoint()
         {
             return  (m_ptClick.X != int.MinValue && m_ptClick.Y != int.MinValue);;
+        }
+
+        protected void  SetClickPointOut()
+        {
+            m_ptClick = new Point(int.MinValue, int.MinValue);
+            m_colorSelected = null;
         }
     }
 

@@ -6,6 +6,10 @@ namespace AltaRex
 {
     public class FCAPImageCopyPast
     {
+        // Mono's X11 clipboard reports the bitmap copied here but hands none back; this copy of it
+        // stands in while the clipboard still holds an image.
+        private static Bitmap m_bmpCopied = null;
+
         public static CAPImage PasteFromClipboard()
         {
             IDataObject clip = Clipboard.GetDataObject();
@@ -16,6 +20,10 @@ namespace AltaRex
                 {
                     return CreateAPImageFromImage(img);
                 }
+            }
+            else if (m_bmpCopied != null && Clipboard.ContainsImage())
+            {
+                return CreateAPImageFromImage(m_bmpCopied);
             }
             return null;
         }
@@ -28,6 +36,7 @@ namespace AltaRex
             apImg.PasteTo(bitmap);
             dataObject.SetData(DataFormats.Bitmap, true, bitmap);
             Clipboard.SetDataObject(dataObject, true);
+            m_bmpCopied = bitmap;
         }
 
         private static void InitBitmap(Bitmap img)

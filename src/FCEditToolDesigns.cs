@@ -5,12 +5,27 @@ namespace AltaRex
     //! Permet de tracer un cercle dessiné par le contour (non remplie)
     public partial class CEditToolCircle : Control.CImageEditTool
     {
+        public CEditToolCircle(CUndoRedoMng undoMng, ColorSelectedHandler handlerColorSelected)
+            : base(undoMng)
+        {
+            m_colorSelectedHandler = handlerColorSelected;
+            m_colorSelected = null;
+            m_ptClick.SetUndef();
+            m_nRadius = -1;
+        }
         public override Cursor GetCursor()
         {
             return CImgResource.Instance.GetCursorToolPencil();
         }
         public override void InitTool(CAPImage img)
         {
+        }
+        public override void OnPixelMouseDown(int nX, int nY, MouseButtons nButton, CAPImage img)
+        {
+            // Le centre du cercle et la couleur du bouton clique
+            m_colorSelected = m_colorSelectedHandler.Invoke(nButton == MouseButtons.Right);
+            m_ptClick = new SPoint(nX, nY);
+            m_nRadius = 0;
         }
         public override void OnPixelMouseMove(int nX, int nY, CAPImage img)
         {

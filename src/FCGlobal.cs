@@ -138,11 +138,14 @@ namespace AltaRex
 		}
 		
 		/// <summary>
-		/// Retrieve the web base server address.
+		/// Retrieve the web base server address; the setting WebBaseAddress, when set, replaces it.
 		/// </summary>
 		/// <returns></returns>
 		public static string GetWebBaseAddress()
 		{
+			string strAddress = (string)(FCSetting.GetSettingString("WebBaseAddress"));
+			if(strAddress.Length > 0)
+				return strAddress;
 			return "http://www.compobank.example/";
 		}
 		
@@ -171,6 +174,15 @@ namespace AltaRex
 		public static string GetWebCompoDirectoy()
 		{
 			return "compo/";
+		}
+
+		/// <summary>
+		/// Retrieve the web remote upload page.
+		/// </summary>
+		/// <returns></returns>
+		public static string GetWebUploadPage()
+		{
+			return "upload.php";
 		}
 
 		/// <summary>

@@ -76,7 +76,7 @@ namespace AltaRex
 			{
 				for (int nXS = 0; nXS < img.GetSizeX(); nXS++)
 				{
-					if (CAPColor.FromColorCodeF(img.GetPixel(nXS, nYS)) == CAPColor.EFLAG.MASKEDGE) 
+					if (CAPColor.FromColorCodeF(img.GetPixel(nXS, nYS)) == (byte)CAPColor.EFLAG.MASK) 
 					{
 						img.SetPixel(nXS, nYS, CAPColor.Transparent);
 					}

@@ -461,6 +461,7 @@ namespace AltaRex {
 		#region list events
 
 		private void OnListCompoItemDblClicked(object sender, System.EventArgs e) {
+			btnDownload_Click(sender, e);
 		}
 
 		private void OnListCompoItemSelectionChanged(object sender, System.EventArgs e) {

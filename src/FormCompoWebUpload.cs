@@ -296,6 +296,7 @@ namespace AltaRex
 		}
 		private void OnListCompoItemDblClicked(object sender, System.EventArgs e)
 		{
+			btnUpload_Click(sender, e);
 		}
 		private void OnListCompoItemSelectionChanged(object sender, System.EventArgs e)
 		{

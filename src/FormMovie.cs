@@ -205,6 +205,7 @@ namespace AltaRex
 			
 			ctrlEditScene.SceneUpdate();
 			ctrlActionList.SceneUpdate();
+			RefreshCompoStockList();
 
 		}
 		/// <summary>

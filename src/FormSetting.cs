@@ -16,7 +16,6 @@ using System.IO;
 using System.Resources;
 using AltaRex.Control;
 
-using AltaRex.Mng;
 
 namespace AltaRex
 {

@@ -117,7 +117,11 @@ namespace AltaRex.Control
 
 		public override void Refresh()
 		{
-			RefreshScroll();
+			// Mono refreshes the controls when the form is disabled, before a movie is set.
+			if (this.m_selection.GetCurrentMovie() != null)
+			{
+				RefreshScroll();
+			}
 			base.Refresh();
 		}
 
@@ -344,6 +348,18 @@ namespace AltaRex.Control
 		private void APActionListView_Resize(object sender, System.EventArgs e)
 		{
 			this.ResizeLayout();
+		}
+
+		/// <summary>
+		/// Top to bottom: the time ruler, a film strip (8 pixels), the editor lines (a whole number
+		/// of lines), a film strip, and the selected action's line.
+		/// </summary>
+		private void ResizeLayout()
+		{
+			this.m_rectRuler = new Rectangle(0, 0, this.Width, 16);
+			this.m_rectActionSel = new Rectangle(0, this.Height - 14, this.Width, 14);
+			int nViewHeight = (this.m_rectActionSel.Top - 8 - this.m_rectRuler.Bottom - 8) / EDITORLINE_HEIGHT * EDITORLINE_HEIGHT;
+			this.m_rectView = new Rectangle(0, this.m_rectRuler.Bottom + 8, this.Width, System.Math.Max(nViewHeight, 0));
 		}
 
 		private void APActionListView_Paint(object sender, System.Windows.Forms.PaintEventArgs e)

@@ -41,6 +41,18 @@ namespace AltaRex.Control
 		#region Protected Properties
 		#endregion
 
+		#region Constructor
+		public APBackPixel(int nPixelSize, Color colParent, int nPcPixelShade)
+		{
+			m_nPixelSize = nPixelSize;
+			m_colParent = colParent;
+			m_nPcPixelShade = nPcPixelShade;
+			m_random = new Random();
+			m_nHighlightPixel = -1;
+			InitializeComponent();
+		}
+		#endregion
+
 		#region Public Methods
 		public void StartAnim()
 		{

@@ -2,8 +2,8 @@
  * Flips the image given to the constructor in place, either horizontally or vertically, as chosen
  * by two option buttons that share one COptionController. The Apply button reads the selected
  * option, runs the matching flip, and on success sets the parent form's DialogResult to OK. Both
- * flips swap mirrored pixel pairs through SetPixel, which leaves pixels flagged CLEAR untouched
- * and writes transparent where the incoming pixel is CLEAR. A horizontal flip also swaps the
+ * flips swap mirrored pixel pairs through SetPixel, which leaves pixels flagged MASK untouched
+ * and writes transparent where the incoming pixel is MASK. A horizontal flip also swaps the
  * isometric overlap values. A vertical flip overwrites them and asks for confirmation first. The
  * panel is enabled only when the image is a CAPImageIso.
  */
@@ -106,15 +106,15 @@ namespace AltaRex.Control
         }
 
         /// <summary>
-        /// Writes nColNew at (nX,nY) unless the pixel being replaced is flagged CLEAR, in which
-        /// case the cell is left as it is. A CLEAR incoming colour is written as
+        /// Writes nColNew at (nX,nY) unless the pixel being replaced is flagged MASK, in which
+        /// case the cell is left as it is. A MASK incoming colour is written as
         /// CAPColor.Transparent rather than its raw code.
         /// </summary>
         void SetPixel(int nX, int nY, uint nColCurrent, uint nColNew, CAPImage img)
         {
-            CAPColor.EFLAG flgCurrent = CAPColor.FromColorCodeF(nColCurrent);
+            CAPColor.EFLAG flgCurrent = CAPColor.CastFlag(CAPColor.FromColorCodeF(nColCurrent));
 
-            if (flgCurrent == CAPColor.EFLAG.CLEAR)
+            if (flgCurrent == CAPColor.EFLAG.MASK)
             {
                 //if the pixel we are replacing is on our background color, there is no reason to change it.
                 //if we start doing the changes as we go, this would lead to different results
@@ -122,9 +122,9 @@ namespace AltaRex.Control
                 return;
             }
 
-            CAPColor.EFLAG flgNew = CAPColor.FromColorCodeF(nColNew);
+            CAPColor.EFLAG flgNew = CAPColor.CastFlag(CAPColor.FromColorCodeF(nColNew));
 
-            if (flgNew == CAPColor.EFLAG.CLEAR)
+            if (flgNew == CAPColor.EFLAG.MASK)
             {
                 img.SetPixel(nX, nY, CAPColor.Transparent);
                 return;

@@ -86,10 +86,9 @@ namespace AltaRex.Control
 			CAPColor pixCur, pixNext;
 			img.GetPixel(nXCur, nYCur, out pixCur);
 			img.GetPixel(nXNext, nYNext, out pixNext);
-			// The inside pixel is painted, not the outside neighbour, so the outline never grows
-			// past the drawing; a neighbour that already has the outline colour leaves the pixel
-			// unchanged.
-			if (pixCur.type == CAPColor.EType.IN_IMAGE && pixNext.type == CAPColor.EType.OUTSIDE_IMAGE)
+			// The empty pixel beside the drawing is painted, so the outline surrounds the drawing;
+			// a neighbour that already has the outline colour leaves the pixel unchanged.
+			if (pixCur.f == (byte)CAPColor.EFLAG.TRANS && pixNext.f == (byte)CAPColor.EFLAG.SOLID)
 			{
 				if (!pixNext.IsEqual(colOutline))
 				{
@@ -106,9 +105,9 @@ namespace AltaRex.Control
 			CAPColor pixCur, pixNext;
 			img.GetPixel(nXCur, nYCur, out pixCur);
 			img.GetPixel(nXNext, nYNext, out pixNext);
-			if (pixCur.type == CAPColor.EType.IN_IMAGE && pixNext.type == CAPColor.EType.OUTSIDE_IMAGE)
+			if (pixCur.f == (byte)CAPColor.EFLAG.TRANS && pixNext.f == (byte)CAPColor.EFLAG.SOLID)
 			{
-				// Only an outside neighbour that matches the outline colour is cleared to
+				// Only a drawn neighbour that matches the outline colour is cleared to
 				// transparent; the inside pixel is never changed.
 				if (pixNext.IsEqual(colOutline))
 				{
@@ -149,7 +148,7 @@ namespace AltaRex.Control
 			// 
 			// btnApply
 			// 
-			this.btnApply.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeLarge;
+			this.btnApply.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeLarge;
 			this.btnApply.Location = new System.Drawing.Point(128, 152);
 			this.btnApply.Name = "btnApply";
 			this.btnApply.Size = new System.Drawing.Size(224, 32);
@@ -159,7 +158,7 @@ namespace AltaRex.Control
 			// 
 			// lblDesc1
 			// 
-			this.lblDesc1.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+			this.lblDesc1.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
 			this.lblDesc1.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.lblDesc1.Location = new System.Drawing.Point(8, 48);
 			this.lblDesc1.Name = "lblDesc1";
@@ -171,7 +170,7 @@ namespace AltaRex.Control
 			// 
 			// lblTitle
 			// 
-			this.lblTitle.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeTitleUnderLine;
+			this.lblTitle.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeTitleUnderLine;
 			this.lblTitle.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.lblTitle.Location = new System.Drawing.Point(8, 8);
 			this.lblTitle.Name = "lblTitle";
@@ -198,7 +197,7 @@ namespace AltaRex.Control
 			// 
 			// lblColor
 			// 
-			this.lblColor.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+			this.lblColor.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
 			this.lblColor.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.lblColor.Location = new System.Drawing.Point(8, 88);
 			this.lblColor.Name = "lblColor";

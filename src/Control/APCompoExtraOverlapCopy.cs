@@ -117,7 +117,7 @@ namespace AltaRex.Control
 			// 
 			// lblTitle
 			// 
-			this.lblTitle.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeTitleUnderLine;
+			this.lblTitle.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeTitleUnderLine;
 			this.lblTitle.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.lblTitle.Location = new System.Drawing.Point(8, 8);
 			this.lblTitle.Name = "lblTitle";
@@ -127,7 +127,7 @@ namespace AltaRex.Control
 			// 
 			// lblDesc1
 			// 
-			this.lblDesc1.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+			this.lblDesc1.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
 			this.lblDesc1.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.lblDesc1.Location = new System.Drawing.Point(8, 48);
 			this.lblDesc1.Name = "lblDesc1";
@@ -138,7 +138,7 @@ namespace AltaRex.Control
 			// 
 			// lblFrameSrc
 			// 
-			this.lblFrameSrc.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+			this.lblFrameSrc.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
 			this.lblFrameSrc.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.lblFrameSrc.Location = new System.Drawing.Point(8, 80);
 			this.lblFrameSrc.Name = "lblFrameSrc";
@@ -149,7 +149,7 @@ namespace AltaRex.Control
 			// 
 			// btnApply
 			// 
-			this.btnApply.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeLarge;
+			this.btnApply.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeLarge;
 			this.btnApply.Location = new System.Drawing.Point(128, 104);
 			this.btnApply.Name = "btnApply";
 			this.btnApply.Size = new System.Drawing.Size(224, 32);
@@ -167,7 +167,7 @@ namespace AltaRex.Control
 			// 
 			// lblFrameDst
 			// 
-			this.lblFrameDst.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+			this.lblFrameDst.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
 			this.lblFrameDst.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.lblFrameDst.Location = new System.Drawing.Point(248, 80);
 			this.lblFrameDst.Name = "lblFrameDst";

@@ -87,7 +87,7 @@ namespace AltaRex.Control
 			// btnApply
 			// 
 			this.btnApply.BorderSize = 4;
-			this.btnApply.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeLarge;
+			this.btnApply.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeLarge;
 			this.btnApply.Location = new System.Drawing.Point(128, 144);
 			this.btnApply.Name = "btnApply";
 			this.btnApply.Size = new System.Drawing.Size(224, 32);
@@ -97,7 +97,7 @@ namespace AltaRex.Control
 			// 
 			// lblDesc1
 			// 
-			this.lblDesc1.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+			this.lblDesc1.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
 			this.lblDesc1.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.lblDesc1.Location = new System.Drawing.Point(8, 48);
 			this.lblDesc1.Name = "lblDesc1";
@@ -108,7 +108,7 @@ namespace AltaRex.Control
 			// 
 			// lblTitle
 			// 
-			this.lblTitle.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeTitleUnderLine;
+			this.lblTitle.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeTitleUnderLine;
 			this.lblTitle.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.lblTitle.Location = new System.Drawing.Point(8, 8);
 			this.lblTitle.Name = "lblTitle";
@@ -118,7 +118,7 @@ namespace AltaRex.Control
 			// 
 			// lblNoUndo
 			// 
-			this.lblNoUndo.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+			this.lblNoUndo.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
 			this.lblNoUndo.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(192)), ((System.Byte)(128)));
 			this.lblNoUndo.Location = new System.Drawing.Point(8, 120);
 			this.lblNoUndo.Name = "lblNoUndo";
@@ -138,7 +138,7 @@ namespace AltaRex.Control
 			// 
 			// lblHint
 			// 
-			this.lblHint.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+			this.lblHint.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
 			this.lblHint.ForeColor = System.Drawing.Color.Silver;
 			this.lblHint.Location = new System.Drawing.Point(8, 184);
 			this.lblHint.Name = "lblHint";
@@ -149,7 +149,7 @@ namespace AltaRex.Control
 			// 
 			// lblNbColor
 			// 
-			this.lblNbColor.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+			this.lblNbColor.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
 			this.lblNbColor.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.lblNbColor.Location = new System.Drawing.Point(8, 80);
 			this.lblNbColor.Name = "lblNbColor";

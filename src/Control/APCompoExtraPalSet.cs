@@ -68,7 +68,7 @@ namespace AltaRex.Control
 			// btnApply
 			// 
 			this.btnApply.BorderSize = 4;
-			this.btnApply.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeLarge;
+			this.btnApply.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeLarge;
 			this.btnApply.Location = new System.Drawing.Point(128, 96);
 			this.btnApply.Name = "btnApply";
 			this.btnApply.Size = new System.Drawing.Size(224, 32);
@@ -78,7 +78,7 @@ namespace AltaRex.Control
 			// 
 			// lblDesc1
 			// 
-			this.lblDesc1.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+			this.lblDesc1.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
 			this.lblDesc1.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.lblDesc1.Location = new System.Drawing.Point(8, 48);
 			this.lblDesc1.Name = "lblDesc1";
@@ -89,7 +89,7 @@ namespace AltaRex.Control
 			// 
 			// lblTitle
 			// 
-			this.lblTitle.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeTitleUnderLine;
+			this.lblTitle.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeTitleUnderLine;
 			this.lblTitle.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.lblTitle.Location = new System.Drawing.Point(8, 8);
 			this.lblTitle.Name = "lblTitle";

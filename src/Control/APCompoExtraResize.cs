@@ -169,7 +169,7 @@ namespace AltaRex.Control
 			// 
 			// btnApply
 			// 
-			this.btnApply.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeLarge;
+			this.btnApply.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeLarge;
 			this.btnApply.Location = new System.Drawing.Point(128, 168);
 			this.btnApply.Name = "btnApply";
 			this.btnApply.Size = new System.Drawing.Size(224, 32);
@@ -179,7 +179,7 @@ namespace AltaRex.Control
 			// 
 			// lblDesc1
 			// 
-			this.lblDesc1.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+			this.lblDesc1.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
 			this.lblDesc1.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.lblDesc1.Location = new System.Drawing.Point(8, 48);
 			this.lblDesc1.Name = "lblDesc1";
@@ -190,7 +190,7 @@ namespace AltaRex.Control
 			// 
 			// lblTitle
 			// 
-			this.lblTitle.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeTitleUnderLine;
+			this.lblTitle.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeTitleUnderLine;
 			this.lblTitle.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.lblTitle.Location = new System.Drawing.Point(8, 8);
 			this.lblTitle.Name = "lblTitle";
@@ -209,7 +209,7 @@ namespace AltaRex.Control
 			// 
 			// lblNewSize
 			// 
-			this.lblNewSize.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+			this.lblNewSize.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
 			this.lblNewSize.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.lblNewSize.Location = new System.Drawing.Point(8, 104);
 			this.lblNewSize.Name = "lblNewSize";
@@ -242,7 +242,7 @@ namespace AltaRex.Control
 			// 
 			// lblNewSizeX
 			// 
-			this.lblNewSizeX.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+			this.lblNewSizeX.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
 			this.lblNewSizeX.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.lblNewSizeX.Location = new System.Drawing.Point(128, 104);
 			this.lblNewSizeX.Name = "lblNewSizeX";
@@ -253,7 +253,7 @@ namespace AltaRex.Control
 			// 
 			// lblActualSizeX
 			// 
-			this.lblActualSizeX.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+			this.lblActualSizeX.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
 			this.lblActualSizeX.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.lblActualSizeX.Location = new System.Drawing.Point(128, 80);
 			this.lblActualSizeX.Name = "lblActualSizeX";
@@ -287,7 +287,7 @@ namespace AltaRex.Control
 			// 
 			// lblActualSize
 			// 
-			this.lblActualSize.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+			this.lblActualSize.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
 			this.lblActualSize.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.lblActualSize.Location = new System.Drawing.Point(8, 80);
 			this.lblActualSize.Name = "lblActualSize";
@@ -297,7 +297,7 @@ namespace AltaRex.Control
 			this.lblActualSize.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			// lblResizeAlign
 			// 
-			this.lblResizeAlign.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+			this.lblResizeAlign.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
 			this.lblResizeAlign.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.lblResizeAlign.Location = new System.Drawing.Point(8, 128);
 			this.lblResizeAlign.Name = "lblResizeAlign";

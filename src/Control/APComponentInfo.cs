@@ -185,7 +185,7 @@ namespace AltaRex.Control
             // lblLicName
             // 
             this.lblLicName.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-            this.lblLicName.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblLicName.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblLicName.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.lblLicName.Location = new System.Drawing.Point(376, 48);
             this.lblLicName.Name = "lblLicName";
@@ -196,7 +196,7 @@ namespace AltaRex.Control
             // lblLicNickName
             // 
             this.lblLicNickName.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-            this.lblLicNickName.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblLicNickName.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblLicNickName.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.lblLicNickName.Location = new System.Drawing.Point(376, 32);
             this.lblLicNickName.Name = "lblLicNickName";
@@ -206,7 +206,7 @@ namespace AltaRex.Control
             // 
             // lblTitleLicWebSite
             // 
-            this.lblTitleLicWebSite.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblTitleLicWebSite.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblTitleLicWebSite.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.lblTitleLicWebSite.Location = new System.Drawing.Point(264, 80);
             this.lblTitleLicWebSite.Name = "lblTitleLicWebSite";
@@ -217,7 +217,7 @@ namespace AltaRex.Control
             // 
             // lblTitleLicEmail
             // 
-            this.lblTitleLicEmail.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblTitleLicEmail.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblTitleLicEmail.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.lblTitleLicEmail.Location = new System.Drawing.Point(264, 64);
             this.lblTitleLicEmail.Name = "lblTitleLicEmail";
@@ -228,7 +228,7 @@ namespace AltaRex.Control
             // 
             // lblTitleLicName
             // 
-            this.lblTitleLicName.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblTitleLicName.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblTitleLicName.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.lblTitleLicName.Location = new System.Drawing.Point(264, 48);
             this.lblTitleLicName.Name = "lblTitleLicName";
@@ -239,7 +239,7 @@ namespace AltaRex.Control
             // 
             // lblTitleLicNickName
             // 
-            this.lblTitleLicNickName.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblTitleLicNickName.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblTitleLicNickName.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.lblTitleLicNickName.Location = new System.Drawing.Point(264, 32);
             this.lblTitleLicNickName.Name = "lblTitleLicNickName";
@@ -250,7 +250,7 @@ namespace AltaRex.Control
             // 
             // lblTitle
             // 
-            this.lblTitle.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMediumUnderLine;
+            this.lblTitle.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMediumUnderLine;
             this.lblTitle.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.lblTitle.Location = new System.Drawing.Point(8, 8);
             this.lblTitle.Name = "lblTitle";
@@ -261,7 +261,7 @@ namespace AltaRex.Control
             // 
             // lblTitleCompoName
             // 
-            this.lblTitleCompoName.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblTitleCompoName.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblTitleCompoName.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.lblTitleCompoName.Location = new System.Drawing.Point(8, 32);
             this.lblTitleCompoName.Name = "lblTitleCompoName";
@@ -273,7 +273,7 @@ namespace AltaRex.Control
             // lblCompoName
             // 
             this.lblCompoName.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-            this.lblCompoName.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblCompoName.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblCompoName.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.lblCompoName.Location = new System.Drawing.Point(96, 32);
             this.lblCompoName.Name = "lblCompoName";
@@ -283,7 +283,7 @@ namespace AltaRex.Control
             // 
             // lblTitleCompoType
             // 
-            this.lblTitleCompoType.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblTitleCompoType.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblTitleCompoType.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.lblTitleCompoType.Location = new System.Drawing.Point(8, 48);
             this.lblTitleCompoType.Name = "lblTitleCompoType";
@@ -295,7 +295,7 @@ namespace AltaRex.Control
             // lblCompoType
             // 
             this.lblCompoType.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-            this.lblCompoType.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblCompoType.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblCompoType.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.lblCompoType.Location = new System.Drawing.Point(96, 48);
             this.lblCompoType.Name = "lblCompoType";
@@ -305,7 +305,7 @@ namespace AltaRex.Control
             // 
             // lblTitleCompoCategory
             // 
-            this.lblTitleCompoCategory.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblTitleCompoCategory.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblTitleCompoCategory.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.lblTitleCompoCategory.Location = new System.Drawing.Point(8, 64);
             this.lblTitleCompoCategory.Name = "lblTitleCompoCategory";
@@ -317,7 +317,7 @@ namespace AltaRex.Control
             // lblCompoCategory
             // 
             this.lblCompoCategory.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-            this.lblCompoCategory.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblCompoCategory.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblCompoCategory.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.lblCompoCategory.Location = new System.Drawing.Point(96, 64);
             this.lblCompoCategory.Name = "lblCompoCategory";
@@ -327,7 +327,7 @@ namespace AltaRex.Control
             // 
             // lblTitleCompoDesc
             // 
-            this.lblTitleCompoDesc.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblTitleCompoDesc.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblTitleCompoDesc.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.lblTitleCompoDesc.Location = new System.Drawing.Point(8, 96);
             this.lblTitleCompoDesc.Name = "lblTitleCompoDesc";
@@ -339,7 +339,7 @@ namespace AltaRex.Control
             // lblCompoDesc
             // 
             this.lblCompoDesc.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-            this.lblCompoDesc.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblCompoDesc.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblCompoDesc.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.lblCompoDesc.Location = new System.Drawing.Point(96, 96);
             this.lblCompoDesc.Name = "lblCompoDesc";
@@ -350,7 +350,7 @@ namespace AltaRex.Control
             // lblCompoLastModif
             // 
             this.lblCompoLastModif.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-            this.lblCompoLastModif.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblCompoLastModif.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblCompoLastModif.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.lblCompoLastModif.Location = new System.Drawing.Point(96, 80);
             this.lblCompoLastModif.Name = "lblCompoLastModif";
@@ -360,7 +360,7 @@ namespace AltaRex.Control
             // 
             // lblTitleCompoLastModif
             // 
-            this.lblTitleCompoLastModif.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblTitleCompoLastModif.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblTitleCompoLastModif.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(255)))));
             this.lblTitleCompoLastModif.Location = new System.Drawing.Point(8, 80);
             this.lblTitleCompoLastModif.Name = "lblTitleCompoLastModif";

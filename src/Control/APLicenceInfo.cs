@@ -100,7 +100,7 @@ namespace AltaRex.Control
             // 
             // lblTitle
             // 
-            this.lblTitle.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMediumUnderLine;
+            this.lblTitle.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMediumUnderLine;
             this.lblTitle.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
             this.lblTitle.Location = new System.Drawing.Point(8, 8);
             this.lblTitle.Name = "lblTitle";
@@ -111,7 +111,7 @@ namespace AltaRex.Control
             // 
             // lblTitleNickName
             // 
-            this.lblTitleNickName.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblTitleNickName.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblTitleNickName.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
             this.lblTitleNickName.Location = new System.Drawing.Point(8, 32);
             this.lblTitleNickName.Name = "lblTitleNickName";
@@ -122,7 +122,7 @@ namespace AltaRex.Control
             // 
             // lblTitleName
             // 
-            this.lblTitleName.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblTitleName.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblTitleName.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
             this.lblTitleName.Location = new System.Drawing.Point(8, 48);
             this.lblTitleName.Name = "lblTitleName";
@@ -133,7 +133,7 @@ namespace AltaRex.Control
             // 
             // lblTitleEmail
             // 
-            this.lblTitleEmail.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblTitleEmail.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblTitleEmail.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
             this.lblTitleEmail.Location = new System.Drawing.Point(8, 64);
             this.lblTitleEmail.Name = "lblTitleEmail";
@@ -144,7 +144,7 @@ namespace AltaRex.Control
             // 
             // lblTitleWebSite
             // 
-            this.lblTitleWebSite.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblTitleWebSite.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblTitleWebSite.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
             this.lblTitleWebSite.Location = new System.Drawing.Point(8, 80);
             this.lblTitleWebSite.Name = "lblTitleWebSite";
@@ -155,7 +155,7 @@ namespace AltaRex.Control
             // 
             // lblUnregistred
             // 
-			this.lblUnregistred.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMediumBold;
+			this.lblUnregistred.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMediumBold;
 			this.lblUnregistred.ForeColor = System.Drawing.Color.Red;
             this.lblUnregistred.Location = new System.Drawing.Point(160, 8);
             this.lblUnregistred.Name = "lblUnregistred";
@@ -168,7 +168,7 @@ namespace AltaRex.Control
             // lblNickName
             // 
             this.lblNickName.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            this.lblNickName.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblNickName.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblNickName.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
             this.lblNickName.Location = new System.Drawing.Point(80, 32);
             this.lblNickName.Name = "lblNickName";
@@ -179,7 +179,7 @@ namespace AltaRex.Control
             // lblName
             // 
             this.lblName.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            this.lblName.FontSize = AltaRex.Control.CRuntimeFont.EFontSize.SizeMedium;
+            this.lblName.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
             this.lblName.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
             this.lblName.Location = new System.Drawing.Point(80, 48);
             this.lblName.Name = "lblName";

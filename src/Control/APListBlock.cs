@@ -1,4 +1,3 @@
-using AltaRex.Components.Basic;
 using System;
 
 using System.Drawing;
@@ -206,6 +205,14 @@ namespace AltaRex.Control
         ctrl.Size = new Size(12, m_nSubCtrlHeight);
       }
       SetLayout();
+    }
+
+    private void SetLayout()
+    {
+      int nBorder = m_drawBorder.GetBorderWidth();
+      // Bottom is the last line inside the border, as SetLayoutChildCtrl lets the last row reach Bottom + 1
+      m_rectSubCtrl = new Rectangle(nBorder, nBorder, this.Width - 2*nBorder, this.Height - 2*nBorder - 1);
+      SetLayoutChildCtrl();
     }
 
     private void SetLayoutChildCtrl()

@@ -145,6 +145,19 @@ namespace AltaRex.Control
 			Draw_Border( e.Graphics );
 		}
 
+		/// <summary>
+		/// The pixels fill the area inside the 3-unit border, column after column from the left.
+		/// </summary>
+		private void APProgressBarPixel_Load(object sender, System.EventArgs e)
+		{
+			m_rectPixel = new System.Drawing.Rectangle( 3, 3, this.Width - 6, this.Height - 6 );
+			SSize szView = GetViewPixel();
+			m_arrPointPixel = new SPoint[ szView.m_nSizeX * szView.m_nSizeY ];
+			for( int i = 0; i < m_arrPointPixel.Length; i ++ )
+				m_arrPointPixel[i] = new SPoint( i / szView.m_nSizeY, i % szView.m_nSizeY );
+			m_arrBrushPixel = InitColorPixel( m_arrPointPixel.Length );
+		}
+
 		#endregion
 
 		#region Public

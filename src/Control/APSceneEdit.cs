@@ -190,7 +190,11 @@ namespace AltaRex.Control
 		}
 		public override void Refresh()
 		{
-			RefreshGenerator();
+			// Mono refreshes the controls when the form is disabled, before a movie is set.
+			if (m_selection.GetCurrentMovie() != null)
+			{
+				RefreshGenerator();
+			}
 			base.Refresh();
 		}
 
@@ -638,6 +642,15 @@ namespace AltaRex.Control
 			{
 				Draw_Cell(graph, new Point(m_ptPointerScene.GetX(), m_ptPointerScene.GetY()), Pens.Yellow);
 			}
+		}
+		// ptScene is the cell's bottom corner, as IsometricToScene gives it.
+		private void Draw_Cell(Graphics graph, Point ptScene, Pen pen)
+		{
+			int x = ptScene.X;
+			int y = ptScene.Y;
+			graph.DrawPolygon(pen, new Point[] {
+				new Point(x, y), new Point(x - ISO_SPACE, y - ISO_SPACE / 2),
+				new Point(x, y - ISO_SPACE), new Point(x + ISO_SPACE, y - ISO_SPACE / 2) });
 		}
 		private void Draw_Grid(Graphics graph)
 		{

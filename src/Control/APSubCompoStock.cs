@@ -1,4 +1,3 @@
-using AltaRex.Components.Basic;
 using System;
 
 using System.Drawing;
@@ -30,6 +29,25 @@ namespace AltaRex.Control
     private APSelectOptionImg optTileBorder;
     private System.Windows.Forms.ToolTip toolTip;
     private System.ComponentModel.IContainer components;
+
+    public APSubCompoStock()
+    {
+      InitializeComponent();
+      InitializeComponentCustom();
+      m_penNormal = new Pen(Brushes.Gray, 1);
+      m_penHighlight = new Pen(Brushes.Yellow, 4);
+      m_ptMouseDown.SetUndef();
+    }
+
+    public APSubCompoStock(APListBlock ctrlListBlock)
+      : base(ctrlListBlock)
+    {
+      InitializeComponent();
+      InitializeComponentCustom();
+      m_penNormal = new Pen(Brushes.Gray, 1);
+      m_penHighlight = new Pen(Brushes.Yellow, 4);
+      m_ptMouseDown.SetUndef();
+    }
 
     public override void SetData(object obj, int iDataIndex, bool bCanDelete)
     {
@@ -165,7 +183,7 @@ namespace AltaRex.Control
       // lblCompoName
       // 
       this.lblCompoName.Enabled = false;
-      this.lblCompoName.FontSize = AltaRex.Components.Basic.CRuntimeFont.EFontSize.SizeMedium;
+      this.lblCompoName.FontSize = AltaRex.CRuntimeFont.EFontSize.SizeMedium;
       this.lblCompoName.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(255)), ((System.Byte)(255)));
       this.lblCompoName.Location = new System.Drawing.Point(48, 4);
       this.lblCompoName.Name = "lblCompoName";
@@ -330,6 +348,31 @@ namespace AltaRex.Control
     private void btnDelete_Click(object sender, System.EventArgs e)
     {
       DeleteData();
+    }
+
+    private void APSubCompoStock_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+    {
+      if (e.Button == MouseButtons.Left)
+      {
+        m_ptMouseDown = new SPoint(e.X, e.Y);
+      }
+    }
+
+    private void APSubCompoStock_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+    {
+      m_ptMouseDown.SetUndef();
+    }
+
+    private void CallDragBegin()
+    {
+      m_ptMouseDown.SetUndef();
+      FormMovie frmMovie = FindForm() as FormMovie;
+      CMovieCompoStock.CStock stock = m_stockCompo;
+      if (frmMovie != null && stock != null)
+      {
+        SetSelectedData();
+        frmMovie.LaunchDragStock(stock);
+      }
     }
 
     private void APSubCompoStock_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)

@@ -80,6 +80,20 @@ namespace AltaRex.ControlGeneric
         }
 		//------------------- Méthodes Privées --------------------
         /// <summary>
+        /// Crée le bitmap GDI compatible avec le contrôle à zoomer
+        /// </summary>
+        /// <param name="ctrlZoom">Contrôle à zoomer</param>
+        private void CreateHBitmap(Control ctrlZoom)
+        {
+            m_szBitmap = new SSize(ctrlZoom.Width, ctrlZoom.Height);
+            IntPtr hdc = User32.GetDC(ctrlZoom.Handle);
+            if (hdc != IntPtr.Zero)
+            {
+                m_hBitmap = Gdi32.CreateCompatibleBitmap(hdc, m_szBitmap.m_nSizeX, m_szBitmap.m_nSizeY);
+                User32.ReleaseDC(ctrlZoom.Handle, hdc);
+            }
+        }
+        /// <summary>
         /// Supprime les ressources GDI du du bitmap
         /// </summary>
         private void DeleteHBitmap()

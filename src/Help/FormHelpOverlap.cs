@@ -8,8 +8,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using AltaRex.Helper;
-using AltaRex.Data;
 
 namespace AltaRex.Help
 {

@@ -3,7 +3,6 @@ using System.IO;
 using System.Xml;
 using System.Collections;
 
-using Compo;
 
 namespace AltaRex.web
 {

@@ -1,0 +1,25 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace AltaRex.Win32
+{
+	/// <summary>
+	/// The Win32 RECT: right and bottom lie just outside the rectangle.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]
+	public struct RECT
+	{
+		public int left;
+		public int top;
+		public int right;
+		public int bottom;
+
+		public RECT(int left, int top, int right, int bottom)
+		{
+			this.left = left;
+			this.top = top;
+			this.right = right;
+			this.bottom = bottom;
+		}
+	}
+}

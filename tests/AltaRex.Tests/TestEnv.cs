@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace AltaRex.Tests
+{
+	/// <summary>
+	/// What every test starts from: the working directory of AltaRex.exe, a data folder of its own under
+	/// a temporary folder, and the licence manager in the state that InitLicenceManager leaves for an
+	/// unregistered author (read by CLicenceInfo.Load from plain test strings; no licence file is made).
+	/// </summary>
+	public static class TestEnv
+	{
+		public const string UNREG_CODE = "UNREGI0000";
+
+		public static string Init()
+		{
+			Directory.SetCurrentDirectory(Path.GetDirectoryName(typeof(FCGlobal).Assembly.Location));
+			string strData = Path.Combine(Path.GetTempPath(), "altarex-test-" + Guid.NewGuid().ToString("N")) + "/";
+			foreach (string strDir in new string[] { "compo", "movie", "palette", "produced" })
+				Directory.CreateDirectory(strData + strDir);
+			FCGlobal.SetDataPath(strData);
+			SetUnregisteredLicence();
+			return strData;
+		}
+
+		private static void SetUnregisteredLicence()
+		{
+			MemoryStream stm = new MemoryStream();
+			BinaryWriter writer = new BinaryWriter(stm, Encoding.UTF8);
+			foreach (string str in new string[] { UNREG_CODE, "Unregistered", "Unregistered", "", "" })
+				writer.Write(str);
+			writer.Flush();
+			stm.Position = 0;
+			CLicenceInfo info = CLicenceInfo.CreateEmpty();
+			info.Load(new BinaryReader(stm, Encoding.UTF8));
+
+			BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+			CLicenceManager mng = (CLicenceManager)Activator.CreateInstance(typeof(CLicenceManager), true);
+			typeof(CLicenceAuthor).GetField("m_licence", flags).SetValue(mng.GetAuthor(), info);
+			typeof(CLicenceManager).GetField("m_instance", flags).SetValue(null, mng);
+		}
+
+		/// <summary>
+		/// Answers every message box that opens (any modal form that is not one of the program's own)
+		/// with the given result, until the returned timer is disposed.
+		/// </summary>
+		public static IDisposable AnswerMessageBoxes(DialogResult nResult)
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				foreach (Form frm in Application.OpenForms)
+					if (frm.Modal && !frm.GetType().FullName.StartsWith("AltaRex."))
+					{
+						frm.DialogResult = nResult;
+						return;
+					}
+			};
+			timer.Start();
+			return timer;
+		}
+
+		/// <summary>
+		/// Answers the next modal form or message box that opens: once a form of the given type (or any
+		/// new form when null) is open, act runs on it on the UI thread.
+		/// </summary>
+		public static void OnNextModal(Type typeForm, Action<Form> act)
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				foreach (Form frm in Application.OpenForms)
+				{
+					if (frm.Modal && (typeForm == null || typeForm.IsInstanceOfType(frm)))
+					{
+						timer.Stop();
+						timer.Dispose();
+						act(frm);
+						return;
+					}
+				}
+			};
+			timer.Start();
+		}
+	}
+}
