@@ -311,7 +311,7 @@ namespace AltaRex
 			private SPoint GetFramingPos(int iTimeAction)
 			{	if (m_lstPt.Count>0)
 				{
-					int idx = (iTimeAction*m_lstPt.Count)/m_action.GetDuration();
+					int idx = ((iTimeAction+1)*m_lstPt.Count)/m_action.GetDuration();
 					return ((SPoint)m_lstPt[Math.Min(idx,m_lstPt.Count-1)]);
 				}
 				return(m_action.GetView());

@@ -112,20 +112,38 @@ namespace AltaRex
 			{
 			m_fontCollection.AddFontFile("04B_03__.TTF");
 			m_fontCollection.AddFontFile("04B_11__.TTF");
-			m_fontPixelS = new System.Drawing.Font(m_fontCollection.Families[0], 8.0f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
-			m_fontPixelM = new System.Drawing.Font(m_fontCollection.Families[1], 8.0f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
-			m_fontPixelMU = new System.Drawing.Font(m_fontCollection.Families[1], 8.0f, System.Drawing.FontStyle.Underline, System.Drawing.GraphicsUnit.Pixel);
-			m_fontPixelMB = new System.Drawing.Font(m_fontCollection.Families[1], 8.0f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel);
-			m_fontPixelL = new System.Drawing.Font(m_fontCollection.Families[0], 16.0f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
-			m_fontPixelLU = new System.Drawing.Font(m_fontCollection.Families[0], 16.0f, System.Drawing.FontStyle.Underline, System.Drawing.GraphicsUnit.Pixel);
-			m_fontPixelT = new System.Drawing.Font(m_fontCollection.Families[0], 24.0f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel);
-			m_fontPixelTU = new System.Drawing.Font(m_fontCollection.Families[0], 24.0f, System.Drawing.FontStyle.Underline|System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel);
-			m_fontPixelX = new System.Drawing.Font(m_fontCollection.Families[0], 48.0f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel);
+			System.Drawing.FontFamily family0 = GetInstalledFamily(m_fontCollection.Families[0]);
+			System.Drawing.FontFamily family1 = GetInstalledFamily(m_fontCollection.Families[1]);
+			m_fontPixelS = new System.Drawing.Font(family0, 8.0f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
+			m_fontPixelM = new System.Drawing.Font(family1, 8.0f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
+			m_fontPixelMU = new System.Drawing.Font(family1, 8.0f, System.Drawing.FontStyle.Underline, System.Drawing.GraphicsUnit.Pixel);
+			m_fontPixelMB = new System.Drawing.Font(family1, 8.0f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel);
+			m_fontPixelL = new System.Drawing.Font(family0, 16.0f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
+			m_fontPixelLU = new System.Drawing.Font(family0, 16.0f, System.Drawing.FontStyle.Underline, System.Drawing.GraphicsUnit.Pixel);
+			m_fontPixelT = new System.Drawing.Font(family0, 24.0f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel);
+			m_fontPixelTU = new System.Drawing.Font(family0, 24.0f, System.Drawing.FontStyle.Underline|System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel);
+			m_fontPixelX = new System.Drawing.Font(family0, 48.0f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel);
 			m_fontGeneric = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 8.0f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Document);
 			}
 			catch (Exception e)
 			{
 				throw new ApplicationException("Error loading runtime font!", e);
+			}
+		}
+
+		/// <summary>
+		/// libgdiplus measures text drawn with a private collection's family at random sizes; a family
+		/// of the same name installed on the system measures right, so it is taken when there is one.
+		/// </summary>
+		private static System.Drawing.FontFamily GetInstalledFamily(System.Drawing.FontFamily family)
+		{
+			try
+			{
+				return new System.Drawing.FontFamily(family.Name);
+			}
+			catch (ArgumentException)
+			{
+				return family;
 			}
 		}
 

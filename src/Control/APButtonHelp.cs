@@ -111,6 +111,16 @@ namespace AltaRex.Control
 			this.ReLocateControl();
 		}
 
+		/// <summary>
+		/// A form's auto-scaling resizes the parent first and then scales this button's location
+		/// again, which under Mono (where forms scale) pushes it past the parent's corner.
+		/// </summary>
+		protected override void ScaleCore(float dx, float dy)
+		{
+			base.ScaleCore(dx, dy);
+			this.ReLocateControl();
+		}
+
 		protected void APButton_Click(object sender, System.EventArgs e)
 		{
 			Form frmTmp = CreateFormInstance(m_strHelpFormName);

@@ -126,7 +126,6 @@ namespace AltaRex.Tests
 			Make(CComponent.EType.SPRITE, "Hero", 6, 5);
 			string strOut = strData + "out/";
 			Directory.CreateDirectory(strOut);
-			FormCompoExport frmExport = null;
 			CComponent compo = null;
 			bool bSave = true, bNotice = false;
 
@@ -145,7 +144,6 @@ namespace AltaRex.Tests
 					}
 					TestEnv.OnNextModal(typeof(FormCompoExport), fe =>
 					{
-						frmExport = (FormCompoExport)fe;
 						compo = Get<CComponent>(fe, "m_compo");
 						bSave = Get<APButtonText>(fe, "btnSave").Visible;
 						bNotice = Get<APLabel>(fe, "lblUnregist").Visible && Get<PictureBox>(fe, "imgUnregist").Visible;
@@ -155,12 +153,13 @@ namespace AltaRex.Tests
 						fe.Close();
 					});
 					Call(f, "btnLoad_Click", f, EventArgs.Empty);
+					if (!lst.IsSelectedKey())
+						f.Close();
 				});
 				Call(frm, "btnExportCompo_Click", frm, EventArgs.Empty);
 				frm.Close();
 			}
 
-			Assert.NotNull(frmExport);
 			Assert.Equal("Hero", compo.GetInfo().GetName());
 			Assert.Equal(CComponent.EType.SPRITE, compo.GetTypeCompo());
 			Assert.Equal(CAPColor.GetColorCode(0, 0, 255, (byte)CAPColor.EFLAG.SOLID), ((CCompoDataSprite)compo.GetData()).GetImgAnimDn().GetImage(0).GetPixel(0, 0));

@@ -77,11 +77,13 @@ namespace AltaRex.Tests
 			m_timerWatchdog.Interval = 200;
 			m_timerWatchdog.Tick += delegate
 			{
+				List<Form> lstLate = new List<Form>();
 				foreach (Form frm in Application.OpenForms)
 					if (frm.Modal && !dictSeen.ContainsKey(frm))
 						dictSeen[frm] = DateTime.Now;
 					else if (frm.Modal && DateTime.Now - dictSeen[frm] > TimeSpan.FromSeconds(10))
-						frm.DialogResult = DialogResult.Cancel;
+						lstLate.Add(frm);
+				lstLate.ForEach(frm => frm.DialogResult = DialogResult.Cancel);
 			};
 			m_timerWatchdog.Start();
 		}
@@ -508,7 +510,7 @@ namespace AltaRex.Tests
 		[Fact]
 		public void PreviewWithTheDummySpriteWalkingOverIsoScenery()
 		{
-			TestEnv.Init();
+			string strData = TestEnv.Init();
 			FormCompo frm = OpenNew("optCompoScenery", "PREVSCENERY", "80", false);
 			// A grey scenery: in front of the walker on the right half, behind it on the left one
 			CAPImageIso imgScenery = (CAPImageIso)frm.GetCtrlImageEdit().GetImageActual();
@@ -518,7 +520,21 @@ namespace AltaRex.Tests
 					imgScenery.SetPixel(x, y, 128, 128, 128);
 					imgScenery.SetOverlap(x, y, x < 40 ? 0 : 1000);
 				}
+			// The dummy.bmp shipped is a blank placeholder: a figure on a white ground stands in for it
+			string strDirCur = Directory.GetCurrentDirectory();
+			Directory.CreateDirectory(strData + "dummy");
+			using (Bitmap bmp = new Bitmap(8, 12, System.Drawing.Imaging.PixelFormat.Format24bppRgb))
+			{
+				using (Graphics g = Graphics.FromImage(bmp))
+				{
+					g.Clear(Color.White);
+					g.FillRectangle(Brushes.Blue, 2, 1, 4, 10);
+				}
+				bmp.Save(strData + "dummy/dummy.bmp", System.Drawing.Imaging.ImageFormat.Bmp);
+			}
+			Directory.SetCurrentDirectory(strData + "dummy");
 			Click(frm, "btnPreview_Click");
+			Directory.SetCurrentDirectory(strDirCur);
 			Assert.True(FormImagePreview.IsPreviewOpen());
 			FormImagePreview frmPrev = (FormImagePreview)typeof(FormImagePreview).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 			Assert.Same(Editor(frm).GetCurrentImgAnim(), Get<CCompoImgAnim>(frmPrev, "m_compoImgAnim"));
@@ -526,7 +542,7 @@ namespace AltaRex.Tests
 
 			CDummySprite dummy = Get<CDummySprite>(frmPrev, "m_dummySprite");
 			CAPImageIso imgDummy = dummy.GetImg();
-			Assert.InRange(CountSolid(imgDummy), 1, imgDummy.GetSizeX() * imgDummy.GetSizeY() - 1);
+			Assert.Equal(40, CountSolid(imgDummy));
 			// Each step of the walk is drawn in the same pass of the preview's thread
 			List<SPoint> lstPos = new List<SPoint>() { dummy.GetPos() };
 			for (int i = 0; i < 60 && lstPos.Count < 5; i++)

@@ -46,14 +46,10 @@ namespace AltaRex.Tests
 
 		static CMovieActionDialog MakeDialog(int iTime, int nDuration, string strText, SPoint pt)
 		{
-			// as APActionViewDialog sets it: the text measured, then SetText
+			// as APActionViewDialog sets it, with a fixed text size: libgdiplus's first measures of the
+			// pixel fonts can give a height of millions, and so a bitmap that cairo refuses
 			CMovieActionDialog dialog = new CMovieActionDialog(iTime, nDuration, strText, pt, CRuntimeFont.EFontSize.SizeMedium);
-			using (Graphics g = Graphics.FromImage(new Bitmap(1, 1)))
-			{
-				int nLineHeight;
-				SSize sz = FCDialogHelper.CalculateTextSize(strText, CRuntimeFont.EFontSize.SizeMedium, g, out nLineHeight);
-				dialog.SetText(strText, CRuntimeFont.EFontSize.SizeMedium, sz, nLineHeight);
-			}
+			dialog.SetText(strText, CRuntimeFont.EFontSize.SizeMedium, new SSize(70, 10), 10);
 			return dialog;
 		}
 
@@ -385,7 +381,7 @@ namespace AltaRex.Tests
 
 			int nEstimate = new CMovieCompiler(movie, "gif", strData + "produced/x.gif", null).GetEstimatedFrame();
 			string strFileName = null, strProcessing = null, strBox = null, strEnd = null;
-			int nMax = -1, nLit = -1, nDark = -1;
+			int nMax = -1, nHalf = -1, nFull = -1;
 			bool bRunVisible = false;
 			TestEnv.OnNextModal(typeof(FormMovieCompiler), fc =>
 			{
@@ -396,15 +392,23 @@ namespace AltaRex.Tests
 				nMax = bar.GetValueMax();
 				strProcessing = ((Label)F(fc, "lblProgress")).Text;
 
-				// the progress bar's pixels, half of them lit: the left half coloured, the right half black
+				// the progress bar's pixels fill from the left: a row of them, half way and at the end
 				bar.StopAnim();
-				bar.SetValue(nMax / 2);
-				using (Bitmap bmp = new Bitmap(bar.Width, bar.Height))
+				Func<int, int> litRun = nValue =>
 				{
-					bar.DrawToBitmap(bmp, new Rectangle(0, 0, bar.Width, bar.Height));
-					nLit = Count(bmp.GetPixel, bar.Width / 2 - 6, bar.Height - 6, c => c.R + c.G + c.B >= 180);
-					nDark = Count((x, y) => bmp.GetPixel(bar.Width / 2 + 6 + x, y + 3), bar.Width / 2 - 12, bar.Height - 6, c => c.R + c.G + c.B > 0);
-				}
+					bar.SetValue(nValue);
+					using (Bitmap bmp = new Bitmap(bar.Width, bar.Height))
+					{
+						bar.DrawToBitmap(bmp, new Rectangle(0, 0, bar.Width, bar.Height));
+						int x = 3;
+						while (x < bar.Width - 3 && bmp.GetPixel(x, 20).ToArgb() != Color.Black.ToArgb()) x++;
+						for (int x1 = x; x1 < bar.Width - 3; x1++)
+							if (bmp.GetPixel(x1, 20).ToArgb() != Color.Black.ToArgb()) return -1;
+						return x - 3;
+					}
+				};
+				nHalf = litRun(nMax / 2);
+				nFull = litRun(nMax);
 
 				TestEnv.OnNextModal(MsgBox, fm =>
 				{
@@ -429,8 +433,8 @@ namespace AltaRex.Tests
 			Assert.Equal(FCGlobal.GetCompilDirectory() + "form_movie.avi", strFileName);
 			Assert.Equal(nEstimate, nMax);
 			Assert.Equal("Start Processing...", strProcessing);
-			Assert.True(nLit > 0);
-			Assert.Equal(0, nDark);
+			Assert.True(nHalf > 0);
+			Assert.InRange(nFull - 2 * nHalf, -12, 12);
 			// the intro page's hidden text ends the run in the error report
 			Assert.StartsWith("Error when compiling movie :", strBox);
 			Assert.Contains("GetProducedByMovieText", File.ReadAllText(strCrashLog).Substring((int)nCrashLog));

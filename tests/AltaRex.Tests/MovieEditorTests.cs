@@ -21,6 +21,9 @@ namespace AltaRex.Tests
 		/// <summary>A test that failed may have left its windows open: close them first.</summary>
 		public MovieEditorTests()
 		{
+			foreach (System.Windows.Forms.Timer timer in s_arrTimer)
+				timer.Stop();
+			s_arrTimer.Clear();
 			foreach (Form frm in new ArrayList(Application.OpenForms))
 				frm.Close();
 		}
@@ -57,30 +60,41 @@ namespace AltaRex.Tests
 		static void Text(object frm, string edt, string str) { ((System.Windows.Forms.Control)F(frm, edt)).Text = str; }
 
 		static readonly ArrayList s_arrAnswered = new ArrayList();
+		static readonly ArrayList s_arrTimer = new ArrayList();
 
 		/// <summary>
-		/// Answers the next message box not answered yet with res (Mono closes a modal form a little
-		/// later), after check has read its text; then runs next, which may wait for the next form.
+		/// As TestEnv.OnNextModal, but a form is answered once only (Mono closes a modal form a little
+		/// later), and the constructor stops what a failed test left waiting.
 		/// </summary>
-		static void AnswerBox(DialogResult res, Action<string> check = null, Action next = null)
+		static void OnModal(Type typeForm, Action<Form> act)
 		{
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 			timer.Interval = 50;
 			timer.Tick += delegate
 			{
 				foreach (Form frm in Application.OpenForms)
-					if (MsgBox.IsInstanceOfType(frm) && !s_arrAnswered.Contains(frm))
+					if (frm.Modal && typeForm.IsInstanceOfType(frm) && !s_arrAnswered.Contains(frm))
 					{
 						timer.Stop();
-						timer.Dispose();
+						s_arrTimer.Remove(timer);
 						s_arrAnswered.Add(frm);
-						if (check != null) check(GetBoxText(frm));
-						frm.DialogResult = res;
-						if (next != null) next();
+						act(frm);
 						return;
 					}
 			};
+			s_arrTimer.Add(timer);
 			timer.Start();
+		}
+
+		/// <summary>Answers the next message box with res after check has read its text; then runs next.</summary>
+		static void AnswerBox(DialogResult res, Action<string> check = null, Action next = null)
+		{
+			OnModal(MsgBox, frm =>
+			{
+				if (check != null) check(GetBoxText(frm));
+				frm.DialogResult = res;
+				if (next != null) next();
+			});
 		}
 
 		static string GetBoxText(Form frm)
@@ -141,7 +155,7 @@ namespace AltaRex.Tests
 		/// <summary>Opens FormMovie as the main window does; answer runs on the first modal form.</summary>
 		static FormMovie Open(bool bNew, Type typeModal, Action<Form> answer)
 		{
-			TestEnv.OnNextModal(typeModal, answer);
+			OnModal(typeModal, answer);
 			FormMovie frm = new FormMovie(bNew);
 			frm.Show();
 			Application.DoEvents();
@@ -160,7 +174,7 @@ namespace AltaRex.Tests
 		static void AddStock(FormMovie frm, string view, string name)
 		{
 			ClickOption(frm, view);
-			TestEnv.OnNextModal(typeof(FormCompoLoad), f => { Pick(f, "lstBoxCompo", name); Click(f, "btnLoad"); });
+			OnModal(typeof(FormCompoLoad), f => { Pick(f, "lstBoxCompo", name); Click(f, "btnLoad"); });
 			Click(F(frm, "lstblkStock"), "btnAddNew");
 		}
 
@@ -243,7 +257,7 @@ namespace AltaRex.Tests
 			Assert.Equal(1, Sel(frm).GetCurrentMovie().GetSceneCount());
 			Assert.Equal("Scene : scene name (1/1)", ((System.Windows.Forms.Control)F(frm, "lblTitle")).Text);
 
-			TestEnv.OnNextModal(typeof(FormMovieProp), f => { Text(f, "edtDesc", "A story"); Click(f, "btnClose"); });
+			OnModal(typeof(FormMovieProp), f => { Text(f, "edtDesc", "A story"); Click(f, "btnClose"); });
 			Click(frm, "btnMovieProperties");
 			Assert.Equal("A story", info.GetDescription());
 			frm.Close();
@@ -259,10 +273,10 @@ namespace AltaRex.Tests
 			FormMovie frm = Open(true, typeof(FormMovieProp), f =>
 			{
 				Text(f, "edtName", "SHORT");
-				AnswerBox(DialogResult.OK, s => arrMsg[0] = s, () => TestEnv.OnNextModal(typeof(FormMovieProp), f2 =>
+				AnswerBox(DialogResult.OK, s => arrMsg[0] = s, () => OnModal(typeof(FormMovieProp), f2 =>
 				{
 					Text(f2, "edtName", "TAKEN1");
-					AnswerBox(DialogResult.OK, s => arrMsg[1] = s, () => TestEnv.OnNextModal(typeof(FormMovieProp), f3 =>
+					AnswerBox(DialogResult.OK, s => arrMsg[1] = s, () => OnModal(typeof(FormMovieProp), f3 =>
 					{
 						bStillOpen = true;
 						Text(f3, "edtName", "FREE01");
@@ -322,7 +336,7 @@ namespace AltaRex.Tests
 
 			string[] arrListed = null;
 			string strMissing = null;
-			TestEnv.OnNextModal(typeof(FormMovieCompoMissing), f => { strMissing = ((System.Windows.Forms.Control)F(f, "edtListError")).Text; Click(f, "btnClose"); });
+			OnModal(typeof(FormMovieCompoMissing), f => { strMissing = ((System.Windows.Forms.Control)F(f, "edtListError")).Text; Click(f, "btnClose"); });
 			FormMovie frm = Open(false, typeof(FormMovieLoad), f =>
 			{
 				arrListed = Listed(f, "lstBoxMovie");
@@ -353,7 +367,7 @@ namespace AltaRex.Tests
 			string strMsg = null;
 			string[] arrListed = null;
 			AnswerBox(DialogResult.OK, s => strMsg = s, () =>
-				TestEnv.OnNextModal(typeof(FormMovieLoad), f => { arrListed = Listed(f, "lstBoxMovie"); Click(f, "btnCancel"); }));
+				OnModal(typeof(FormMovieLoad), f => { arrListed = Listed(f, "lstBoxMovie"); Click(f, "btnCancel"); }));
 			FormMovie frm = new FormMovie(false);
 			frm.Show();
 			for (int i = 0; i < 10; i++) Application.DoEvents();
@@ -384,7 +398,7 @@ namespace AltaRex.Tests
 			Assert.Equal(1, Sel(frm).GetSceneSelected());
 			Assert.Equal(2, movie.GetSceneCount());
 
-			TestEnv.OnNextModal(typeof(FormMovieSceneProp), f =>
+			OnModal(typeof(FormMovieSceneProp), f =>
 			{
 				Text(f, "edtSceneName", "Forest");
 				Text(f, "edtFramingSizeX", "100");
@@ -424,14 +438,14 @@ namespace AltaRex.Tests
 			Assert.Equal(1, movie.GetSceneCount());
 
 			string[] arrMsg = new string[2];
-			TestEnv.OnNextModal(typeof(FormMovieSceneProp), f =>
+			OnModal(typeof(FormMovieSceneProp), f =>
 			{
 				Text(f, "edtZoomFactor", "0");
-				AnswerBox(DialogResult.OK, s => arrMsg[0] = s, () => TestEnv.OnNextModal(typeof(FormMovieSceneProp), f2 =>
+				AnswerBox(DialogResult.OK, s => arrMsg[0] = s, () => OnModal(typeof(FormMovieSceneProp), f2 =>
 				{
 					Text(f2, "edtZoomFactor", "3");
 					Text(f2, "edtFramingSizeX", "300");
-					AnswerBox(DialogResult.OK, s => arrMsg[1] = s, () => TestEnv.OnNextModal(typeof(FormMovieSceneProp), f3 =>
+					AnswerBox(DialogResult.OK, s => arrMsg[1] = s, () => OnModal(typeof(FormMovieSceneProp), f3 =>
 					{
 						Text(f3, "edtFramingSizeX", "200");
 						Click(f3, "btnClose");

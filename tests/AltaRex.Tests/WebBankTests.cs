@@ -94,7 +94,7 @@ namespace AltaRex.Tests
 					TestEnv.OnNextModal(typeof(FormCompoWebUploadInfo), info => Guard(() =>
 					{
 						bNotice = Ctrl<APLabel>(info, "lblUnregist").Visible;
-						Ctrl<APTextBox>(info, "edtName").Text = "Pixel Author";
+						Ctrl<APTextBox>(info, "edtName").Text = "Pix & Co";
 						Ctrl<APTextBox>(info, "edtEMail").Text = "author@example.org";
 						Handler(info, "btnAccept_Click");
 					}));
@@ -110,8 +110,9 @@ namespace AltaRex.Tests
 			Assert.StartsWith("Your component have been uploaded successfully!", strMsg);
 			string strUp = strWeb + "upload/0001/";
 			Assert.Equal("send", File.ReadAllText(strUp + "fields/action"));
-			Assert.Equal("Pixel Author", File.ReadAllText(strUp + "fields/from_name"));
+			Assert.Equal("Pix &amp; Co", File.ReadAllText(strUp + "fields/from_name"));	// HTML-encoded by the client
 			Assert.Equal("author@example.org", File.ReadAllText(strUp + "fields/from_email"));
+			Assert.Equal("!Upload Component from AltaRexs", File.ReadAllText(strUp + "fields/subject"));
 			Assert.Equal("Upload from AltaRexs : Licence Code [" + TestEnv.UNREG_CODE + "]", File.ReadAllText(strUp + "fields/body"));
 			Assert.Equal(File.ReadAllBytes(strFile), File.ReadAllBytes(strUp + "files/" + Path.GetFileName(strFile)));
 		}
