@@ -63,8 +63,8 @@ namespace AltaRex.Tests
 		static readonly ArrayList s_arrTimer = new ArrayList();
 
 		/// <summary>
-		/// As TestEnv.OnNextModal, but a form is answered once only (Mono closes a modal form a little
-		/// later), and the constructor stops what a failed test left waiting.
+		/// As TestEnv.OnNextModal, but a message box is answered once only (Mono closes a modal form a
+		/// little later), and the constructor stops what a failed test left waiting.
 		/// </summary>
 		static void OnModal(Type typeForm, Action<Form> act)
 		{
@@ -77,7 +77,8 @@ namespace AltaRex.Tests
 					{
 						timer.Stop();
 						s_arrTimer.Remove(timer);
-						s_arrAnswered.Add(frm);
+						if (typeForm == MsgBox)
+							s_arrAnswered.Add(frm);
 						act(frm);
 						return;
 					}
