@@ -215,7 +215,17 @@ namespace AltaRex.Tests
 			Mouse(frm, "Move", x1, y1);
 			Mouse(frm, "Down", x1, y1);
 			Mouse(frm, "Move", x2, y2);
+			Shot(frm).Dispose();
 			Mouse(frm, "Up", x2, y2);
+		}
+
+		/// <summary>The scene as it is painted now (with the tool being dragged).</summary>
+		static Bitmap Shot(FormMovie frm)
+		{
+			System.Windows.Forms.Control scene = (System.Windows.Forms.Control)F(frm, "ctrlEditScene");
+			Bitmap bmp = new Bitmap(scene.Width, scene.Height);
+			scene.DrawToBitmap(bmp, new Rectangle(0, 0, scene.Width, scene.Height));
+			return bmp;
 		}
 
 		/// <summary>Alt-drag: the iso-adjust tool that GetSceneTool hands out while Alt is held.</summary>
@@ -517,6 +527,11 @@ namespace AltaRex.Tests
 			string strTree = SaveCompo(CComponent.EType.SCENERY, "TREE01", 40, 40);
 			FormMovie frm = OpenNew();
 			AddStock(frm, "optViewScenery", "TREE01");
+			// The pointer's iso cell (20 pixels high, its bottom corner snapped to 200,210) is outlined.
+			Mouse(frm, "Move", 200, 205);
+			using (Bitmap bmp = Shot(frm))
+				foreach (Point ptCell in new Point[] { new Point(200, 210), new Point(180, 200), new Point(200, 190), new Point(220, 200) })
+					Assert.Equal(Color.Yellow.ToArgb(), bmp.GetPixel(ptCell.X, ptCell.Y).ToArgb());
 			GridOff(frm);
 			CMovieScenery fore = Scene(frm).GetSceneryFore();
 

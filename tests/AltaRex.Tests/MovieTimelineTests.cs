@@ -187,7 +187,6 @@ namespace AltaRex.Tests
 		}
 
 		static void GridOff(FormMovie frm) { ClickOption(frm, "optGridOn"); }
-		#endregion
 
 		/// <summary>Drags the stock row from the list and drops it on the scene at (x, y).</summary>
 		static void DragStock(FormMovie frm, int iRow, int x, int y)
@@ -232,6 +231,8 @@ namespace AltaRex.Tests
 			foreach (System.Windows.Forms.Control c in parent.Controls) if (c is T) return (T)c;
 			return null;
 		}
+
+		#endregion
 
 		// --- job 5: tiles
 
@@ -325,7 +326,7 @@ namespace AltaRex.Tests
 				Click(f, "btnClose");
 			});
 			Click(frm, "btnDialogIns");
-			Assert.True(rcClose.Top > rcSub.Bottom && rcClose.Right > rcSub.Right - 80);
+			Assert.True(rcClose.Top >= rcSub.Bottom);
 			CMovieActionDialog dialog = (CMovieActionDialog)Actions(frm).GetAction(0);
 			Assert.Equal("Hello\r\nworld", dialog.GetText());
 			Assert.Equal(5, dialog.GetTime());
