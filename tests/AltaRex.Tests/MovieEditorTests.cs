@@ -124,34 +124,6 @@ namespace AltaRex.Tests
 			return (string[])arr.ToArray(typeof(string));
 		}
 
-		/// <summary>Makes a component with one solid frame and saves it into compo/, as the component editor does.</summary>
-		static string SaveCompo(CComponent.EType type, string name, int w, int h)
-		{
-			CComponent compo = CComponent.CreateNew(type, name, "desc", "misc", new Size(w, h));
-			ArrayList imgs = new ArrayList();
-			if (type == CComponent.EType.SCENERY)
-			{
-				CCompoImgAnim anim = ((CCompoDataScenery)compo.GetData()).GetImgAnim();
-				anim.AddEmptyImage();
-				imgs.Add(anim.GetCompoImg(0));
-			}
-			if (type == CComponent.EType.SPRITE)
-			{
-				CCompoDataSprite data = (CCompoDataSprite)compo.GetData();
-				foreach (string seq in new string[] { "$Y$_UP", "$Y$_RG", "$Y$_DN", "$Y$_LF" })
-				{
-					data.GetImgSeq().AddAnim(seq);
-					data.GetImgSeq().GetAnim(seq).AddEmptyImage();
-					imgs.Add(data.GetImgSeq().GetAnim(seq).GetCompoImg(0));
-				}
-			}
-			if (type == CComponent.EType.TILE)
-				imgs.Add(((CCompoDataTile)compo.GetData()).GetCompoImg());
-			foreach (CCompoImg img in imgs)
-				img.GetImage().Fill(new CAPColor(200, 40, 40, CAPColor.EFLAG.SOLID));
-			compo.SaveToFile(FCGlobal.GetCompoDirectory());
-			return compo.GetCode();
-		}
 
 		/// <summary>Opens FormMovie as the main window does; answer runs on the first modal form.</summary>
 		static FormMovie Open(bool bNew, Type typeModal, Action<Form> answer)
@@ -333,7 +305,7 @@ namespace AltaRex.Tests
 		public void OpenMovie_ListsOwnUnregAndSystemMovies_AndShowsMissingComponents()
 		{
 			TestEnv.Init();
-			string strTree = SaveCompo(CComponent.EType.SCENERY, "TREE01", 40, 40);
+			string strTree = TestEnv.SaveCompo(CComponent.EType.SCENERY, "TREE01", 40, 40);
 			string strGhost = FCMiscFormat.MakeComponentCode(TestEnv.UNREG_CODE, CComponent.EType.SPRITE, "GHOST1");
 			CMovie own = MakeMovie("OWNFILM", null);
 			CMovieScene scene = own.GetScene(0);
@@ -479,8 +451,8 @@ namespace AltaRex.Tests
 		public void Stock_AddRemoveTileBorderAndPreview_FollowTheScene()
 		{
 			TestEnv.Init();
-			string strTree = SaveCompo(CComponent.EType.SCENERY, "TREE01", 40, 40);
-			string strTile = SaveCompo(CComponent.EType.TILE, "GRASS1", 40, 20);
+			string strTree = TestEnv.SaveCompo(CComponent.EType.SCENERY, "TREE01", 40, 40);
+			string strTile = TestEnv.SaveCompo(CComponent.EType.TILE, "GRASS1", 40, 20);
 			FormMovie frm = OpenNew();
 			CMovieCompoStock stock = Scene(frm).GetCompoStock();
 
@@ -524,7 +496,7 @@ namespace AltaRex.Tests
 		public void Scenery_PlaceFromStockMoveIsoAdjustAndDeleteOnTheBin()
 		{
 			TestEnv.Init();
-			string strTree = SaveCompo(CComponent.EType.SCENERY, "TREE01", 40, 40);
+			string strTree = TestEnv.SaveCompo(CComponent.EType.SCENERY, "TREE01", 40, 40);
 			FormMovie frm = OpenNew();
 			AddStock(frm, "optViewScenery", "TREE01");
 			// The pointer's iso cell (20 pixels high, its bottom corner snapped to 200,210) is outlined.
@@ -566,7 +538,7 @@ namespace AltaRex.Tests
 		public void Actors_CreateFromStockMoveIsoAdjustAndHideOnTheBin()
 		{
 			TestEnv.Init();
-			string strMan = SaveCompo(CComponent.EType.SPRITE, "MAN001", 20, 40);
+			string strMan = TestEnv.SaveCompo(CComponent.EType.SPRITE, "MAN001", 20, 40);
 			FormMovie frm = OpenNew();
 			AddStock(frm, "optViewSprite", "MAN001");
 			GridOff(frm);
@@ -605,8 +577,8 @@ namespace AltaRex.Tests
 		public void Save_BacksUpTheOldFile_AndTheMovieComesBack()
 		{
 			TestEnv.Init();
-			string strTree = SaveCompo(CComponent.EType.SCENERY, "TREE01", 40, 40);
-			string strMan = SaveCompo(CComponent.EType.SPRITE, "MAN001", 20, 40);
+			string strTree = TestEnv.SaveCompo(CComponent.EType.SCENERY, "TREE01", 40, 40);
+			string strMan = TestEnv.SaveCompo(CComponent.EType.SPRITE, "MAN001", 20, 40);
 			FormMovie frm = Open(true, typeof(FormMovieProp), f => { Text(f, "edtName", "SAVED1"); Click(f, "btnClose"); });
 			AddStock(frm, "optViewScenery", "TREE01");
 			GridOff(frm);

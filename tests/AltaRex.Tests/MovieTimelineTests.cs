@@ -80,34 +80,6 @@ namespace AltaRex.Tests
 			TestEnv.OnNextModal(typeof(FormMovieActionView), f => act(f, C<T>(f, "m_ctrlSub")));
 		}
 
-		static string SaveCompo(CComponent.EType type, string name, int w, int h)
-		{
-			CComponent compo = CComponent.CreateNew(type, name, "desc", "misc", new Size(w, h));
-			ArrayList imgs = new ArrayList();
-			if (type == CComponent.EType.SCENERY)
-			{
-				CCompoImgAnim anim = ((CCompoDataScenery)compo.GetData()).GetImgAnim();
-				anim.AddEmptyImage();
-				imgs.Add(anim.GetCompoImg(0));
-			}
-			if (type == CComponent.EType.SPRITE)
-			{
-				CCompoDataSprite data = (CCompoDataSprite)compo.GetData();
-				foreach (string seq in new string[] { "$Y$_UP", "$Y$_RG", "$Y$_DN", "$Y$_LF" })
-				{
-					data.GetImgSeq().AddAnim(seq);
-					data.GetImgSeq().GetAnim(seq).AddEmptyImage();
-					imgs.Add(data.GetImgSeq().GetAnim(seq).GetCompoImg(0));
-				}
-			}
-			if (type == CComponent.EType.TILE)
-				imgs.Add(((CCompoDataTile)compo.GetData()).GetCompoImg());
-			foreach (CCompoImg img in imgs)
-				img.GetImage().Fill(new CAPColor(200, 40, 40, CAPColor.EFLAG.SOLID));
-			compo.SaveToFile(FCGlobal.GetCompoDirectory());
-			return compo.GetCode();
-		}
-
 		static FormMovie OpenNew()
 		{
 			TestEnv.OnNextModal(typeof(FormMovieProp), f => Click(f, "btnClose"));
@@ -240,7 +212,7 @@ namespace AltaRex.Tests
 		public void Tiles_PaintWithAndWithoutBorders_AndErase()
 		{
 			TestEnv.Init();
-			string strGrass = SaveCompo(CComponent.EType.TILE, "GRASS1", 40, 20);
+			string strGrass = TestEnv.SaveCompo(CComponent.EType.TILE, "GRASS1", 40, 20);
 			FormMovie frm = OpenNew();
 			AddStock(frm, "optViewTitle", "GRASS1");
 			CMovieScenery back = Scene(frm).GetSceneryBack(), border = Scene(frm).GetSceneryBorder();
@@ -288,7 +260,7 @@ namespace AltaRex.Tests
 		public void Tiles_NeedATileFromTheStock_AndOtherViewsPaintNone()
 		{
 			TestEnv.Init();
-			SaveCompo(CComponent.EType.TILE, "GRASS1", 40, 20);
+			TestEnv.SaveCompo(CComponent.EType.TILE, "GRASS1", 40, 20);
 			FormMovie frm = OpenNew();
 			ClickOption(frm, "optViewTitle");
 			string strMsg = null;
@@ -488,7 +460,7 @@ namespace AltaRex.Tests
 		/// <summary>A movie with a sprite actor created at time 0 (at 190,180) and moved at time 10.</summary>
 		static FormMovie OpenWithActor(out CMovieActionCreateActor create, out CMovieActionMoveActor move)
 		{
-			SaveCompo(CComponent.EType.SPRITE, "MAN001", 20, 40);
+			TestEnv.SaveCompo(CComponent.EType.SPRITE, "MAN001", 20, 40);
 			FormMovie frm = OpenNew();
 			AddStock(frm, "optViewSprite", "MAN001");
 			GridOff(frm);
@@ -617,9 +589,9 @@ namespace AltaRex.Tests
 		/// <summary>A movie whose first scene has a tree, a tile and three sprite actors, and a second scene.</summary>
 		static FormMovie OpenForExtra(out string strTree)
 		{
-			strTree = SaveCompo(CComponent.EType.SCENERY, "TREE01", 40, 40);
-			string strMan = SaveCompo(CComponent.EType.SPRITE, "MAN001", 20, 40);
-			string strTile = SaveCompo(CComponent.EType.TILE, "GRASS1", 40, 20);
+			strTree = TestEnv.SaveCompo(CComponent.EType.SCENERY, "TREE01", 40, 40);
+			string strMan = TestEnv.SaveCompo(CComponent.EType.SPRITE, "MAN001", 20, 40);
+			string strTile = TestEnv.SaveCompo(CComponent.EType.TILE, "GRASS1", 40, 20);
 			FormMovie frm = OpenNew();
 			AddStock(frm, "optViewScenery", "TREE01");
 			GridOff(frm);

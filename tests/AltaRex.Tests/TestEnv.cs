@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -45,6 +47,35 @@ namespace AltaRex.Tests
 			CLicenceManager mng = (CLicenceManager)Activator.CreateInstance(typeof(CLicenceManager), true);
 			typeof(CLicenceAuthor).GetField("m_licence", flags).SetValue(mng.GetAuthor(), info);
 			typeof(CLicenceManager).GetField("m_instance", flags).SetValue(null, mng);
+		}
+
+		/// <summary>Makes a component with one solid frame and saves it into compo/, as the component editor does.</summary>
+		public static string SaveCompo(CComponent.EType type, string name, int w, int h)
+		{
+			CComponent compo = CComponent.CreateNew(type, name, "desc", "misc", new Size(w, h));
+			ArrayList imgs = new ArrayList();
+			if (type == CComponent.EType.SCENERY)
+			{
+				CCompoImgAnim anim = ((CCompoDataScenery)compo.GetData()).GetImgAnim();
+				anim.AddEmptyImage();
+				imgs.Add(anim.GetCompoImg(0));
+			}
+			if (type == CComponent.EType.SPRITE)
+			{
+				CCompoDataSprite data = (CCompoDataSprite)compo.GetData();
+				foreach (string seq in new string[] { "$Y$_UP", "$Y$_RG", "$Y$_DN", "$Y$_LF" })
+				{
+					data.GetImgSeq().AddAnim(seq);
+					data.GetImgSeq().GetAnim(seq).AddEmptyImage();
+					imgs.Add(data.GetImgSeq().GetAnim(seq).GetCompoImg(0));
+				}
+			}
+			if (type == CComponent.EType.TILE)
+				imgs.Add(((CCompoDataTile)compo.GetData()).GetCompoImg());
+			foreach (CCompoImg img in imgs)
+				img.GetImage().Fill(new CAPColor(200, 40, 40, CAPColor.EFLAG.SOLID));
+			compo.SaveToFile(FCGlobal.GetCompoDirectory());
+			return compo.GetCode();
 		}
 
 		/// <summary>
