@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Security;
 
 using Microsoft.Win32;
 
@@ -44,13 +42,6 @@ namespace AltaRex
 
 			if(obj is int)
 				return (int)obj != 0;
-			if(obj is string)
-			{
-				bool	bValue;
-
-				if(bool.TryParse((string)obj, out bValue))
-					return bValue;
-			}
 			return false;
 		}
 
@@ -81,31 +72,15 @@ namespace AltaRex
 		}
 
 		/// <summary>
-		/// Read a value of the program's key; null when it is absent or the store can't be read,
-		/// so that the program still starts with its default settings.
+		/// Read a value of the program's key; null when it is absent.
 		/// </summary>
 		/// <param name="strName"></param>
 		/// <returns></returns>
 		private static object ReadValue(string strName)
 		{
-			try
+			using(RegistryKey key = Registry.CurrentUser.OpenSubKey(REGISTRY_KEY, false))
 			{
-				using(RegistryKey key = Registry.CurrentUser.OpenSubKey(REGISTRY_KEY, false))
-				{
-					return (key != null) ? key.GetValue(strName) : null;
-				}
-			}
-			catch(SecurityException)
-			{
-				return null;
-			}
-			catch(UnauthorizedAccessException)
-			{
-				return null;
-			}
-			catch(IOException)
-			{
-				return null;
+				return (key != null) ? key.GetValue(strName) : null;
 			}
 		}
 	}
