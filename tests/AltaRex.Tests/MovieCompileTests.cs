@@ -8,6 +8,7 @@ using System.Text;
 using System.Windows.Forms;
 using AltaRex.Control;
 using Xunit;
+using static AltaRex.Tests.TestEnv;
 
 namespace AltaRex.Tests
 {
@@ -28,21 +29,6 @@ namespace AltaRex.Tests
 		const int T_MOVE = 2, T_HIDE = 14, T_DIALOG = 4, DUR_DIALOG = 5, ZOOM = 2;
 		// The scene's first image is shaded in over 6 frames: scene time t is frame FIRST + t.
 		const int FIRST = 5, SCENE_FRAMES = T_HIDE + 1 + 2 * CMovieCompiler.FRAME_SCENE_TRANS;
-
-		static object F(object o, string name)
-		{
-			for (Type t = o.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, BF);
-				if (f != null) return f.GetValue(o);
-			}
-			throw new MissingFieldException(o.GetType().Name, name);
-		}
-
-		static void Click(object o, string ctrl)
-		{
-			o.GetType().GetMethod(ctrl + "_Click", BF).Invoke(o, new object[] { null, EventArgs.Empty });
-		}
 
 		static CMovieActionDialog MakeDialog(int iTime, int nDuration, string strText, SPoint pt)
 		{

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using AltaRex.Control;
 using Xunit;
+using static AltaRex.Tests.TestEnv;
 
 namespace AltaRex.Tests
 {
@@ -29,33 +30,6 @@ namespace AltaRex.Tests
 		}
 
 		// --- reflection and UI helpers
-
-		static object F(object o, string name)
-		{
-			for (Type t = o.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, BF);
-				if (f != null) return f.GetValue(o);
-			}
-			throw new MissingFieldException(o.GetType().Name, name);
-		}
-
-		static object Call(object o, string name, params object[] args)
-		{
-			for (Type t = o.GetType(); t != null; t = t.BaseType)
-				foreach (MethodInfo m in t.GetMethods(BF | BindingFlags.DeclaredOnly))
-					if (m.Name == name && m.GetParameters().Length == args.Length)
-						return m.Invoke(o, args);
-			throw new MissingMethodException(o.GetType().Name, name);
-		}
-
-		static void Click(object o, string ctrl) { Call(o, ctrl + "_Click", null, EventArgs.Empty); }
-
-		static void ClickOption(object frm, string opt)
-		{
-			object ctrl = F(frm, opt);
-			Call(ctrl, "APSelectOption_Click", ctrl, EventArgs.Empty);
-		}
 
 		static void Text(object frm, string edt, string str) { ((System.Windows.Forms.Control)F(frm, edt)).Text = str; }
 

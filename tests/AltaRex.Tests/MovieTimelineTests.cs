@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using AltaRex.Control;
 using Xunit;
+using static AltaRex.Tests.TestEnv;
 
 namespace AltaRex.Tests
 {
@@ -18,33 +19,6 @@ namespace AltaRex.Tests
 		static readonly Type MsgBox = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic);
 
 		#region Helpers
-		static object F(object o, string name)
-		{
-			for (Type t = o.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, BF | BindingFlags.Static);
-				if (f != null) return f.GetValue(o);
-			}
-			throw new MissingFieldException(o.GetType().Name, name);
-		}
-
-		static object Call(object o, string name, params object[] args)
-		{
-			for (Type t = o.GetType(); t != null; t = t.BaseType)
-				foreach (MethodInfo m in t.GetMethods(BF | BindingFlags.DeclaredOnly))
-					if (m.Name == name && m.GetParameters().Length == args.Length)
-						return m.Invoke(o, args);
-			throw new MissingMethodException(o.GetType().Name, name);
-		}
-
-		static void Click(object o, string ctrl) { Call(o, ctrl + "_Click", null, EventArgs.Empty); }
-
-		static void ClickOption(object o, string opt)
-		{
-			object ctrl = F(o, opt);
-			Call(ctrl, "APSelectOption_Click", ctrl, EventArgs.Empty);
-		}
-
 		static T C<T>(object o, string name) { return (T)F(o, name); }
 
 		/// <summary>Answers the next message box with res; its text goes to check.</summary>

@@ -21,6 +21,37 @@ namespace AltaRex.Tests
 	{
 		public const string UNREG_CODE = "UNREGI0000";
 
+		// --- reflection helpers of the form tests: fields, handlers and option clicks reached as the
+		// form's own events reach them.
+		const BindingFlags BF = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+		public static object F(object o, string name)
+		{
+			for (Type t = o.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(name, BF | BindingFlags.Static);
+				if (f != null) return f.GetValue(o);
+			}
+			throw new MissingFieldException(o.GetType().Name, name);
+		}
+
+		public static object Call(object o, string name, params object[] args)
+		{
+			for (Type t = o.GetType(); t != null; t = t.BaseType)
+				foreach (MethodInfo m in t.GetMethods(BF | BindingFlags.DeclaredOnly))
+					if (m.Name == name && m.GetParameters().Length == args.Length)
+						return m.Invoke(o, args);
+			throw new MissingMethodException(o.GetType().Name, name);
+		}
+
+		public static void Click(object o, string ctrl) { Call(o, ctrl + "_Click", null, EventArgs.Empty); }
+
+		public static void ClickOption(object o, string opt)
+		{
+			object ctrl = F(o, opt);
+			Call(ctrl, "APSelectOption_Click", ctrl, EventArgs.Empty);
+		}
+
 		public static string Init()
 		{
 			Directory.SetCurrentDirectory(Path.GetDirectoryName(typeof(FCGlobal).Assembly.Location));
