@@ -6,11 +6,16 @@
  * libgdiplus's flat API and locks it again (GdipGetDC).
  * Pens, brushes and the stock objects live in a table here; a font handle is the GpFont* that Mono's
  * Font.ToHfont() returns. Lines are drawn pixel by pixel as GDI's cosmetic pens do (the end point is
- * left out); pen styles other than PS_NULL draw solid. Nothing copies from a window's screen: GetDC,
- * CreateCompatibleDC and CreateCompatibleBitmap hand out nothing, BitBlt and StretchBlt do nothing.
+ * left out); pen styles other than PS_NULL draw solid.
+ * Copies from a window's screen (the zoom window): under Mono's X11 driver a control's Handle is its X
+ * window, so GetDC gives a DC of that window on a connection of our own to $DISPLAY, BitBlt reads its
+ * pixels with XGetImage (a 24-bit TrueColor visual) into a memory DC's bitmap (a libgdiplus GpBitmap
+ * from CreateCompatibleBitmap), and StretchBlt draws that bitmap on a Graphics, nearest-neighbour.
  */
 #include <stdint.h>
 #include <stdlib.h>
+#include <X11/Xlib.h>
+#include <X11/Xutil.h>
 
 typedef int BOOL;
 typedef struct { float X, Y, Width, Height; } RectF;
@@ -26,18 +31,34 @@ int GdipDrawString(void *graphics, const uint16_t *str, int length, const void *
 int GdipMeasureString(void *graphics, const uint16_t *str, int length, const void *font,
 	const RectF *layout, const void *format, RectF *box, int *fitted, int *lines);
 int GdipStringFormatGetGenericTypographic(void **format);
+int GdipCreateBitmapFromScan0(int width, int height, int stride, int format, void *scan0, void **bitmap);
+int GdipDisposeImage(void *image);
+int GdipBitmapSetPixel(void *bitmap, int x, int y, uint32_t argb);
+int GdipGetInterpolationMode(void *graphics, int *mode);
+int GdipSetInterpolationMode(void *graphics, int mode);
+int GdipGetPixelOffsetMode(void *graphics, int *mode);
+int GdipSetPixelOffsetMode(void *graphics, int mode);
+int GdipDrawImageRectRectI(void *graphics, void *image, int dstx, int dsty, int dstwidth, int dstheight,
+	int srcx, int srcy, int srcwidth, int srcheight, int srcUnit, const void *attributes, void *callback,
+	void *data);
 
-enum { OBJ_FREE, OBJ_PEN, OBJ_BRUSH, OBJ_FONT };
+enum { OBJ_FREE, OBJ_PEN, OBJ_BRUSH, OBJ_FONT, OBJ_BITMAP };
 enum { PS_NULL = 5, TRANSPARENT = 1, OPAQUE = 2 };
+enum { PixelFormat32bppARGB = 0x26200A, UnitPixel = 2, InterpolationModeNearestNeighbor = 5, PixelOffsetModeHalf = 4 };
 
-typedef struct { int kind, color, width, style; void *brush; } Obj;	/* brush: GpBrush* of the colour */
+/* brush: GpBrush* of the colour; a bitmap's GpBitmap* (width x height) */
+typedef struct { int kind, color, width, style, height; void *brush; } Obj;
 typedef struct { void *hdc; Obj *pen, *brush; void *font; int textcolor, bkmode, x, y; } DcState;
+/* A DC of GetDC (window: its X window) or of CreateCompatibleDC (window 0, bitmap: the one selected). */
+typedef struct { int used; Window window; Obj *bitmap; } XDc;
 
 #define NOBJ 10000	/* the GDI objects a Windows process may hold */
 #define NDC 32
 static Obj objs[NOBJ];	/* 0: black pen, 1: white brush, 2: system font (stock objects) */
 static DcState dcs[NDC];
 static int objNext, dcNext;
+static XDc xdcs[NDC];
+static Display *display;
 
 static uint32_t argb(int cr)
 {
@@ -85,6 +106,23 @@ static DcState *dc(void *hdc)
 	return d;
 }
 
+static XDc *xdc_of(void *h)
+{
+	XDc *x = (XDc *)h;
+	return (x >= xdcs && x < xdcs + NDC && x->used) ? x : NULL;
+}
+
+static XDc *xdc_new(Window window)
+{
+	int i;
+	for (i = 0; i < NDC; i++)
+		if (!xdcs[i].used) {
+			xdcs[i].used = 1; xdcs[i].window = window; xdcs[i].bitmap = NULL;
+			return &xdcs[i];
+		}
+	return NULL;
+}
+
 /* Drawing on the Graphics: release the hdc lock before, take it again after. */
 static int unlock(void *hdc) { return hdc && GdipReleaseDC(hdc, hdc) == 0; }
 static void relock(void *hdc) { void *h; GdipGetDC(hdc, &h); }
@@ -116,9 +154,18 @@ void *CreateSolidBrush(int cr) { return obj_new(OBJ_BRUSH, cr, 0, 0); }
 
 void *SelectObject(void *hdc, void *h)
 {
-	DcState *d = dc(hdc);
+	DcState *d;
 	Obj *o = obj_of(h);
+	XDc *x = xdc_of(hdc);
 	void *old;
+	if (x) {	/* a memory DC takes a bitmap */
+		if (!o || o->kind != OBJ_BITMAP)
+			return NULL;
+		old = x->bitmap;
+		x->bitmap = o;
+		return old;
+	}
+	d = dc(hdc);
 	if (!d || !h || (o && o->kind == OBJ_FREE))
 		return NULL;
 	if (o && o->kind == OBJ_PEN) {
@@ -139,9 +186,12 @@ BOOL DeleteObject(void *h)
 	if (!o || o < objs + 3 || o->kind == OBJ_FREE)
 		return 0;
 	for (i = 0; i < NDC; i++)
-		if (dcs[i].pen == o || dcs[i].brush == o)
+		if (dcs[i].pen == o || dcs[i].brush == o || (xdcs[i].used && xdcs[i].bitmap == o))
 			return 0;	/* still selected */
-	GdipDeleteBrush(o->brush);
+	if (o->kind == OBJ_BITMAP)
+		GdipDisposeImage(o->brush);
+	else
+		GdipDeleteBrush(o->brush);
 	o->kind = OBJ_FREE;
 	return 1;
 }
@@ -243,12 +293,100 @@ int FrameRect(void *hdc, const RECT *rc, void *hbr)
 	return 1;
 }
 
-/* Copies from a window's screen: no window DC is handed out here. */
-void *GetDC(void *hwnd) { return NULL; }
-int ReleaseDC(void *hwnd, void *hdc) { return 0; }
-void *CreateCompatibleDC(void *hdc) { return NULL; }
-void *CreateCompatibleBitmap(void *hdc, int cx, int cy) { return NULL; }
-BOOL DeleteDC(void *hdc) { return 0; }
-BOOL BitBlt(void *hdcDest, int x, int y, int cx, int cy, void *hdcSrc, int xSrc, int ySrc, uint32_t rop) { return 0; }
+/* Copies from a window's screen. */
+void *GetDC(void *hwnd)
+{
+	if (!display)
+		display = XOpenDisplay(NULL);
+	return display && hwnd ? xdc_new((Window)hwnd) : NULL;
+}
+
+int ReleaseDC(void *hwnd, void *hdc)
+{
+	XDc *x = xdc_of(hdc);
+	if (!x || !x->window)
+		return 0;
+	x->used = 0;
+	return 1;
+}
+
+void *CreateCompatibleDC(void *hdc) { return xdc_new(0); }
+
+BOOL DeleteDC(void *hdc)
+{
+	XDc *x = xdc_of(hdc);
+	if (!x || x->window)
+		return 0;
+	x->used = 0;
+	return 1;
+}
+
+void *CreateCompatibleBitmap(void *hdc, int cx, int cy)
+{
+	int i;
+	for (i = 3; i < NOBJ; i++)
+		if (objs[i].kind == OBJ_FREE) {
+			if (GdipCreateBitmapFromScan0(cx, cy, 0, PixelFormat32bppARGB, NULL, &objs[i].brush) != 0)
+				return NULL;
+			objs[i].kind = OBJ_BITMAP; objs[i].width = cx; objs[i].height = cy;
+			return &objs[i];
+		}
+	return NULL;
+}
+
+/* From a window DC into a memory DC's bitmap, clipped to the window and to the screen (XGetImage
+   refuses a rectangle that lies outside either). */
+BOOL BitBlt(void *hdcDest, int x, int y, int cx, int cy, void *hdcSrc, int xSrc, int ySrc, uint32_t rop)
+{
+	XDc *dst = xdc_of(hdcDest), *src = xdc_of(hdcSrc);
+	XWindowAttributes attr;
+	XImage *img;
+	Window child;
+	int rx, ry, x0, y0, x1, y1, i, j;
+	if (!dst || !dst->bitmap || !src || !src->window || !XGetWindowAttributes(display, src->window, &attr)
+		|| attr.map_state != IsViewable
+		|| !XTranslateCoordinates(display, src->window, attr.root, 0, 0, &rx, &ry, &child))
+		return 0;
+	x0 = xSrc; y0 = ySrc; x1 = xSrc + cx; y1 = ySrc + cy;
+	if (x0 < 0) x0 = 0;
+	if (y0 < 0) y0 = 0;
+	if (x0 < -rx) x0 = -rx;
+	if (y0 < -ry) y0 = -ry;
+	if (x1 > attr.width) x1 = attr.width;
+	if (y1 > attr.height) y1 = attr.height;
+	if (x1 > WidthOfScreen(attr.screen) - rx) x1 = WidthOfScreen(attr.screen) - rx;
+	if (y1 > HeightOfScreen(attr.screen) - ry) y1 = HeightOfScreen(attr.screen) - ry;
+	if (x1 > xSrc + dst->bitmap->width - x) x1 = xSrc + dst->bitmap->width - x;
+	if (y1 > ySrc + dst->bitmap->height - y) y1 = ySrc + dst->bitmap->height - y;
+	if (x1 <= x0 || y1 <= y0)
+		return 1;
+	img = XGetImage(display, src->window, x0, y0, x1 - x0, y1 - y0, AllPlanes, ZPixmap);
+	if (!img)
+		return 0;
+	for (j = 0; j < y1 - y0; j++)
+		for (i = 0; i < x1 - x0; i++)
+			GdipBitmapSetPixel(dst->bitmap->brush, x + x0 - xSrc + i, y + y0 - ySrc + j,
+				0xFF000000u | (XGetPixel(img, i, j) & 0xFFFFFF));
+	XDestroyImage(img);
+	return 1;
+}
+
+/* A memory DC's bitmap drawn scaled on the Graphics, each pixel a square block. */
 BOOL StretchBlt(void *hdcDest, int xDest, int yDest, int wDest, int hDest,
-	void *hdcSrc, int xSrc, int ySrc, int wSrc, int hSrc, uint32_t rop) { return 0; }
+	void *hdcSrc, int xSrc, int ySrc, int wSrc, int hSrc, uint32_t rop)
+{
+	XDc *src = xdc_of(hdcSrc);
+	int interpolation, offset, ok;
+	if (!src || !src->bitmap || !unlock(hdcDest))
+		return 0;
+	GdipGetInterpolationMode(hdcDest, &interpolation);
+	GdipGetPixelOffsetMode(hdcDest, &offset);
+	GdipSetInterpolationMode(hdcDest, InterpolationModeNearestNeighbor);
+	GdipSetPixelOffsetMode(hdcDest, PixelOffsetModeHalf);
+	ok = GdipDrawImageRectRectI(hdcDest, src->bitmap->brush, xDest, yDest, wDest, hDest,
+		xSrc, ySrc, wSrc, hSrc, UnitPixel, NULL, NULL, NULL) == 0;
+	GdipSetInterpolationMode(hdcDest, interpolation);
+	GdipSetPixelOffsetMode(hdcDest, offset);
+	relock(hdcDest);
+	return ok;
+}

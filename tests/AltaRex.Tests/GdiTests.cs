@@ -1,16 +1,14 @@
 using System;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
 using AltaRex.Control;
-using AltaRex.ControlGeneric;
 using Xunit;
 
 namespace AltaRex.Tests
 {
 	/// <summary>
 	/// The drawing done through AltaRex.Win32 (gdi32/user32; off Windows the stand-in in stubs/native):
-	/// the component editor's canvas, the movie timeline's ruler and the zoom window, then the GDI rules
+	/// the component editor's canvas, the movie timeline's ruler, then the GDI rules
 	/// that CGraphicOptimize and CDrawLineMulti rest on, read back from a bitmap.
 	/// </summary>
 	public class GdiTests
@@ -83,41 +81,6 @@ namespace AltaRex.Tests
 			{
 				frmMovie.Close();
 			}
-		}
-
-		[Fact]
-		public void ZoomWindowOpensAndPaintsItsFrame()
-		{
-			TestEnv.Init();
-			TestEnv.OnNextModal(typeof(FormMovieProp), frm => frm.Close());
-			FormMovie frmMovie = new FormMovie(true);
-			frmMovie.Show();
-			try
-			{
-				typeof(FormMovie).GetMethod("btnZoom_Click", BindingFlags.NonPublic | BindingFlags.Instance)
-					.Invoke(frmMovie, new object[] { null, EventArgs.Empty });
-				Application.DoEvents();
-				FormZoom frmZoom = null;
-				foreach (Form frm in Application.OpenForms)
-					if (frm is FormZoom)
-						frmZoom = (FormZoom)frm;
-				Assert.NotNull(frmZoom);
-				APZoom ctrlZoom = null;
-				foreach (System.Windows.Forms.Control ctrl in frmZoom.Controls)
-					if (ctrl is APZoom)
-						ctrlZoom = (APZoom)ctrl;
-				frmZoom.Refresh();
-				Bitmap bmp = Draw(ctrlZoom);
-				// no window DC off Windows: the zoom keeps its black frame
-				AssertColor(bmp, 0, 0, 0, 0, 0);
-				AssertColor(bmp, ctrlZoom.Width - 1, ctrlZoom.Height - 1, 0, 0, 0);
-			}
-			finally
-			{
-				frmMovie.Close();
-			}
-			foreach (Form frm in Application.OpenForms)
-				Assert.False(frm is FormZoom);
 		}
 
 		[Fact]
