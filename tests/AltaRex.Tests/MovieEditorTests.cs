@@ -5,7 +5,6 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using AltaRex.Control;
-using AltaRex.ControlGeneric;
 using Xunit;
 using static AltaRex.Tests.TestEnv;
 
@@ -13,7 +12,7 @@ namespace AltaRex.Tests
 {
 	/// <summary>
 	/// The movie editor's first jobs, driven through FormMovie as the main window opens it: create and
-	/// open a movie, its scenes, the scene's stock, scenery, actors, save, and the zoom window.
+	/// open a movie, its scenes, the scene's stock, scenery, actors, and save.
 	/// </summary>
 	public class MovieEditorTests
 	{
@@ -590,60 +589,6 @@ namespace AltaRex.Tests
 			Assert.Equal(new SPoint(290, 180), ((CMovieActionCreateActor)scene.GetActionList().GetAction(0)).GetPos());
 			Assert.True(CMovieCompoCache.Instance.IsCompoExist(strMan));
 			frm2.Close();
-		}
-
-		// --- the zoom window
-
-		/// <summary>The widest run of the tree's colour on the zoom control's screen rows, once its update thread has run.</summary>
-		static int ZoomRun(APZoom ctrlZoom)
-		{
-			DateTime tEnd = DateTime.Now.AddMilliseconds(800);
-			while (DateTime.Now < tEnd)
-				Application.DoEvents();
-			Rectangle rect = ctrlZoom.RectangleToScreen(ctrlZoom.ClientRectangle);
-			int nMax = 0;
-			using (Bitmap bmp = new Bitmap(rect.Width, rect.Height))
-			{
-				using (Graphics g = Graphics.FromImage(bmp))
-					g.CopyFromScreen(rect.Location, Point.Empty, rect.Size);
-				for (int y = 0; y < bmp.Height; y++)
-					for (int x = 0, n = 0; x < bmp.Width; x++)
-					{
-						n = bmp.GetPixel(x, y).ToArgb() == Color.FromArgb(200, 40, 40).ToArgb() ? n + 1 : 0;
-						nMax = Math.Max(nMax, n);
-					}
-			}
-			return nMax;
-		}
-
-		[Fact]
-		public void Zoom_ShowsTheScenePixelsAroundTheMouseMagnified()
-		{
-			TestEnv.Init();
-			TestEnv.SaveCompo(CComponent.EType.SCENERY, "TREE01", 40, 40);
-			FormMovie frm = OpenNew();
-			AddStock(frm, "optViewScenery", "TREE01");
-			GridOff(frm);
-			DragStock(frm, 0, 200, 200);
-			Click(frm, "btnZoom");
-			FormZoom frmZoom = null;
-			foreach (Form f in Application.OpenForms)
-				if (f is FormZoom)
-					frmZoom = (FormZoom)f;
-			// away from the scene, whose window pixels the zoom reads
-			frmZoom.Location = new Point(900, 700);
-			APZoom ctrlZoom = (APZoom)F(frmZoom, "ctrlZoom");
-			System.Windows.Forms.Control scene = (System.Windows.Forms.Control)F(frm, "ctrlEditScene");
-			Cursor.Position = scene.PointToScreen(new Point(200, 200));
-			int nRun1 = ZoomRun(ctrlZoom);
-			Click(frmZoom, "btnZoomIn");
-			int nRun2 = ZoomRun(ctrlZoom);
-			Assert.True(nRun1 >= 30, "zoom 1: " + nRun1);
-			// each scene pixel a 2x2 block (the tree's dotted selection border shifts a run by a pixel)
-			Assert.InRange(nRun2, 2 * nRun1 - 2, 2 * nRun1 + 2);
-			frm.Close();
-			foreach (Form f in Application.OpenForms)
-				Assert.False(f is FormZoom);
 		}
 
 		[Fact]

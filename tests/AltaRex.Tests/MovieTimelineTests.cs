@@ -711,6 +711,52 @@ namespace AltaRex.Tests
 			Assert.False(zoom.Visible);
 		}
 
+		/// <summary>The widest run of the tree's colour on the zoom control's screen rows, once its update thread has run.</summary>
+		static int ZoomRun(System.Windows.Forms.Control ctrlZoom)
+		{
+			DateTime tEnd = DateTime.Now.AddMilliseconds(800);
+			while (DateTime.Now < tEnd)
+				Application.DoEvents();
+			Rectangle rect = ctrlZoom.RectangleToScreen(ctrlZoom.ClientRectangle);
+			int nMax = 0;
+			using (Bitmap bmp = new Bitmap(rect.Width, rect.Height))
+			{
+				using (Graphics g = Graphics.FromImage(bmp))
+					g.CopyFromScreen(rect.Location, Point.Empty, rect.Size);
+				for (int y = 0; y < bmp.Height; y++)
+					for (int x = 0, n = 0; x < bmp.Width; x++)
+					{
+						n = bmp.GetPixel(x, y).ToArgb() == Color.FromArgb(200, 40, 40).ToArgb() ? n + 1 : 0;
+						nMax = Math.Max(nMax, n);
+					}
+			}
+			return nMax;
+		}
+
+		[Fact]
+		public void Zoom_ShowsTheScenePixelsAroundTheMouseMagnified()
+		{
+			TestEnv.Init();
+			TestEnv.SaveCompo(CComponent.EType.SCENERY, "TREE01", 40, 40);
+			FormMovie frm = OpenNew();
+			AddStock(frm, "optViewScenery", "TREE01");
+			GridOff(frm);
+			DragStock(frm, 0, 200, 200);
+			Click(frm, "btnZoom");
+			Form zoom = Zoom();
+			// away from the scene, whose window pixels the zoom reads
+			zoom.Location = new Point(900, 700);
+			System.Windows.Forms.Control ctrlZoom = C<System.Windows.Forms.Control>(zoom, "ctrlZoom");
+			Cursor.Position = C<System.Windows.Forms.Control>(frm, "ctrlEditScene").PointToScreen(new Point(200, 200));
+			int nRun1 = ZoomRun(ctrlZoom);
+			Click(zoom, "btnZoomIn");
+			int nRun2 = ZoomRun(ctrlZoom);
+			Assert.True(nRun1 >= 30, "zoom 1: " + nRun1);
+			// each scene pixel a 2x2 block (the tree's dotted selection border shifts a run by a pixel)
+			Assert.InRange(nRun2, 2 * nRun1 - 2, 2 * nRun1 + 2);
+			frm.Close();
+		}
+
 		// --- job 14: time line help
 
 		[Fact]
