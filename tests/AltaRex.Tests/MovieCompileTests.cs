@@ -20,8 +20,6 @@ namespace AltaRex.Tests
 	/// </summary>
 	public class MovieCompileTests
 	{
-		const BindingFlags BF = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-		static readonly Type MsgBox = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic);
 
 		// The test movie: a 10x10 red actor created at (20,20), moved from time 2 to (100,60) in 10
 		// frames, hidden at time 14; a dialog from time 4 to 8. The framing 160x120 is zoomed twice.

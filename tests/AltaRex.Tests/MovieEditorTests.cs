@@ -16,8 +16,6 @@ namespace AltaRex.Tests
 	/// </summary>
 	public class MovieEditorTests
 	{
-		const BindingFlags BF = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-		static readonly Type MsgBox = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic);
 
 		/// <summary>A test that failed may have left its windows open: close them first.</summary>
 		public MovieEditorTests()
@@ -77,18 +75,6 @@ namespace AltaRex.Tests
 			return (string)F(frm, "msgbox_text");
 		}
 
-		static void Pick(object frm, string lst, string name)
-		{
-			APListBox lb = (APListBox)F(frm, lst);
-			foreach (object item in (ArrayList)F(lb, "m_lstItem"))
-				if (((string[])F(item, "m_arrValue"))[0] == name)
-				{
-					lb.SetSelectedKey(F(item, "m_objKey"));
-					return;
-				}
-			throw new InvalidOperationException(name + " not listed");
-		}
-
 		static string[] Listed(object frm, string lst)
 		{
 			ArrayList arr = new ArrayList();
@@ -109,43 +95,10 @@ namespace AltaRex.Tests
 			return frm;
 		}
 
-		static FormMovie OpenNew()
-		{
-			return Open(true, typeof(FormMovieProp), f => Click(f, "btnClose"));
-		}
-
-		static CEditMovieSelection Sel(FormMovie frm) { return (CEditMovieSelection)F(frm, "m_selection"); }
-		static CMovieScene Scene(FormMovie frm) { return Sel(frm).GetCurrentScene(); }
-
-		/// <summary>Adds a component to the scene's stock: the list's Add button and FormCompoLoad.</summary>
-		static void AddStock(FormMovie frm, string view, string name)
-		{
-			ClickOption(frm, view);
-			OnModal(typeof(FormCompoLoad), f => { Pick(f, "lstBoxCompo", name); Click(f, "btnLoad"); });
-			Click(F(frm, "lstblkStock"), "btnAddNew");
-		}
-
-		static APSubCompoStock Row(FormMovie frm, int i)
-		{
-			return (APSubCompoStock)((Array)F(F(frm, "lstblkStock"), "m_arrSubCtrl")).GetValue(i);
-		}
-
-		static MouseEventArgs M(int x, int y) { return new MouseEventArgs(MouseButtons.Left, 1, x, y, 0); }
-
 		static void Mouse(FormMovie frm, string evt, int x, int y)
 		{
 			object ctrl = F(frm, "ctrlEditScene");
 			Call(ctrl, "APSceneEdit_Mouse" + evt, ctrl, M(x, y));
-		}
-
-		/// <summary>Drags the stock row from the list and drops it on the scene at (x, y).</summary>
-		static void DragStock(FormMovie frm, int iRow, int x, int y)
-		{
-			APSubCompoStock row = Row(frm, iRow);
-			Call(row, "APSubCompoStock_MouseDown", row, M(5, 5));
-			Call(row, "APSubCompoStock_MouseMove", row, M(12, 5));
-			Mouse(frm, "Move", x, y);
-			Mouse(frm, "Up", x, y);
 		}
 
 		/// <summary>Drags on the scene from one point to another (the bin when bin is true).</summary>
@@ -191,8 +144,6 @@ namespace AltaRex.Tests
 			Call(ctrl, "APActionList_MouseUp", ctrl, M(nTime * 10, 5));
 			Assert.Equal(nTime, Sel(frm).GetTimeSelected());
 		}
-
-		static void GridOff(FormMovie frm) { ClickOption(frm, "optGridOn"); }
 
 		// --- job 1: create a movie and edit its properties
 

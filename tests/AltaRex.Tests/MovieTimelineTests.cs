@@ -15,8 +15,6 @@ namespace AltaRex.Tests
 	/// </summary>
 	public class MovieTimelineTests
 	{
-		const BindingFlags BF = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-		static readonly Type MsgBox = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic);
 
 		#region Helpers
 		static T C<T>(object o, string name) { return (T)F(o, name); }
@@ -54,40 +52,7 @@ namespace AltaRex.Tests
 			TestEnv.OnNextModal(typeof(FormMovieActionView), f => act(f, C<T>(f, "m_ctrlSub")));
 		}
 
-		static FormMovie OpenNew()
-		{
-			TestEnv.OnNextModal(typeof(FormMovieProp), f => Click(f, "btnClose"));
-			FormMovie frm = new FormMovie(true);
-			frm.Show();
-			Application.DoEvents();
-			return frm;
-		}
-
-		static CEditMovieSelection Sel(FormMovie frm) { return C<CEditMovieSelection>(frm, "m_selection"); }
-		static CMovieScene Scene(FormMovie frm) { return Sel(frm).GetCurrentScene(); }
 		static CMovieActionList Actions(FormMovie frm) { return Scene(frm).GetActionList(); }
-
-		/// <summary>Adds a component to the scene's stock: the list's Add button and FormCompoLoad.</summary>
-		static void AddStock(FormMovie frm, string view, string name)
-		{
-			ClickOption(frm, view);
-			TestEnv.OnNextModal(typeof(FormCompoLoad), f =>
-			{
-				APListBox lb = C<APListBox>(f, "lstBoxCompo");
-				foreach (object item in C<ArrayList>(lb, "m_lstItem"))
-					if (((string[])F(item, "m_arrValue"))[0] == name)
-						lb.SetSelectedKey(F(item, "m_objKey"));
-				Click(f, "btnLoad");
-			});
-			Click(F(frm, "lstblkStock"), "btnAddNew");
-		}
-
-		static APSubCompoStock Row(FormMovie frm, int i)
-		{
-			return (APSubCompoStock)((Array)F(F(frm, "lstblkStock"), "m_arrSubCtrl")).GetValue(i);
-		}
-
-		static MouseEventArgs M(int x, int y) { return new MouseEventArgs(MouseButtons.Left, 1, x, y, 0); }
 
 		static void Mouse(object ctrl, string handler, int x, int y) { Call(ctrl, handler, ctrl, M(x, y)); }
 
@@ -130,19 +95,6 @@ namespace AltaRex.Tests
 		static Point ActionPoint(CMovieActionBase action)
 		{
 			return new Point(action.GetTime() * 10 + 5, 24 + action.GetEditorLine() * 10 + 5);
-		}
-
-		static void GridOff(FormMovie frm) { ClickOption(frm, "optGridOn"); }
-
-		/// <summary>Drags the stock row from the list and drops it on the scene at (x, y).</summary>
-		static void DragStock(FormMovie frm, int iRow, int x, int y)
-		{
-			APSubCompoStock row = Row(frm, iRow);
-			Mouse(row, "APSubCompoStock_MouseDown", 5, 5);
-			Mouse(row, "APSubCompoStock_MouseMove", 12, 5);
-			object scene = F(frm, "ctrlEditScene");
-			Mouse(scene, "APSceneEdit_MouseMove", x, y);
-			Mouse(scene, "APSceneEdit_MouseUp", x, y);
 		}
 
 		/// <summary>The border piece (0..12) placed at pt, or -1 when there is none.</summary>

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using AltaRex.Control;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -23,7 +24,8 @@ namespace AltaRex.Tests
 
 		// --- reflection helpers of the form tests: fields, handlers and option clicks reached as the
 		// form's own events reach them.
-		const BindingFlags BF = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+		public const BindingFlags BF = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+		public static readonly Type MsgBox = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic);
 
 		public static object F(object o, string name)
 		{
@@ -153,5 +155,60 @@ namespace AltaRex.Tests
 			};
 			timer.Start();
 		}
+
+		// --- the movie editor, opened as the main window opens it
+
+		public static FormMovie OpenNew()
+		{
+			OnNextModal(typeof(FormMovieProp), f => Click(f, "btnClose"));
+			FormMovie frm = new FormMovie(true);
+			frm.Show();
+			Application.DoEvents();
+			return frm;
+		}
+
+		public static CEditMovieSelection Sel(FormMovie frm) { return (CEditMovieSelection)F(frm, "m_selection"); }
+		public static CMovieScene Scene(FormMovie frm) { return Sel(frm).GetCurrentScene(); }
+
+		/// <summary>Selects the list's row whose first column is name.</summary>
+		public static void Pick(object frm, string lst, string name)
+		{
+			APListBox lb = (APListBox)F(frm, lst);
+			foreach (object item in (ArrayList)F(lb, "m_lstItem"))
+				if (((string[])F(item, "m_arrValue"))[0] == name)
+				{
+					lb.SetSelectedKey(F(item, "m_objKey"));
+					return;
+				}
+			throw new InvalidOperationException(name + " not listed");
+		}
+
+		/// <summary>Adds a component to the scene's stock: the list's Add button and FormCompoLoad.</summary>
+		public static void AddStock(FormMovie frm, string view, string name)
+		{
+			ClickOption(frm, view);
+			OnNextModal(typeof(FormCompoLoad), f => { Pick(f, "lstBoxCompo", name); Click(f, "btnLoad"); });
+			Click(F(frm, "lstblkStock"), "btnAddNew");
+		}
+
+		public static APSubCompoStock Row(FormMovie frm, int i)
+		{
+			return (APSubCompoStock)((Array)F(F(frm, "lstblkStock"), "m_arrSubCtrl")).GetValue(i);
+		}
+
+		public static MouseEventArgs M(int x, int y) { return new MouseEventArgs(MouseButtons.Left, 1, x, y, 0); }
+
+		/// <summary>Drags the stock row from the list and drops it on the scene at (x, y).</summary>
+		public static void DragStock(FormMovie frm, int iRow, int x, int y)
+		{
+			APSubCompoStock row = Row(frm, iRow);
+			Call(row, "APSubCompoStock_MouseDown", row, M(5, 5));
+			Call(row, "APSubCompoStock_MouseMove", row, M(12, 5));
+			object scene = F(frm, "ctrlEditScene");
+			Call(scene, "APSceneEdit_MouseMove", scene, M(x, y));
+			Call(scene, "APSceneEdit_MouseUp", scene, M(x, y));
+		}
+
+		public static void GridOff(FormMovie frm) { ClickOption(frm, "optGridOn"); }
 	}
 }
