@@ -5,10 +5,10 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using AltaRex.Control;
 using Xunit;
+using static AltaRex.Tests.TestEnv;
 
 namespace AltaRex.Tests
 {
@@ -19,22 +19,8 @@ namespace AltaRex.Tests
 	/// </summary>
 	public class CompoExportTests
 	{
-		const BindingFlags ANY = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 		static readonly Color[] COLS = { Color.FromArgb(255, 0, 0), Color.FromArgb(0, 255, 0), Color.FromArgb(0, 0, 255),
 			Color.FromArgb(255, 255, 0), Color.FromArgb(0, 255, 255), Color.FromArgb(255, 0, 255) };
-
-		static T Get<T>(object obj, string strField)
-		{
-			return (T)obj.GetType().GetField(strField, ANY).GetValue(obj);
-		}
-
-		static object Call(object obj, string strMethod, params object[] args)
-		{
-			Type t = obj.GetType();
-			while (t.GetMethod(strMethod, ANY | BindingFlags.DeclaredOnly) == null)
-				t = t.BaseType;
-			return t.GetMethod(strMethod, ANY | BindingFlags.DeclaredOnly).Invoke(obj, args);
-		}
 
 		static List<CCompoImg> Frames(CCompoImgSeq seq)
 		{
@@ -102,7 +88,7 @@ namespace AltaRex.Tests
 			using (FormCompoExport frm = new FormCompoExport(compo))
 			using (TestEnv.AnswerMessageBoxes(DialogResult.OK))
 			{
-				Call(Get<APSelectOptionImg>(frm, strOption), "APSelectOption_Click", null, EventArgs.Empty);
+				Call(F<APSelectOptionImg>(frm, strOption), "APSelectOption_Click", null, EventArgs.Empty);
 				Assert.True((bool)Call(frm, "ExportCompo", compo, strOut));
 			}
 			return strOut;
@@ -135,20 +121,20 @@ namespace AltaRex.Tests
 				frm.Show();
 				TestEnv.OnNextModal(typeof(FormCompoLoad), f =>
 				{
-					APListBox lst = Get<APListBox>(f, "lstBoxCompo");
-					foreach (object item in Get<IList>(lst, "m_lstItem"))
+					APListBox lst = F<APListBox>(f, "lstBoxCompo");
+					foreach (object item in F<IList>(lst, "m_lstItem"))
 					{
-						object objKey = Get<object>(item, "m_objKey");
+						object objKey = F<object>(item, "m_objKey");
 						if (((CComponent)objKey).GetInfo().GetName() == "Hero")
 							lst.SetSelectedKey(objKey);
 					}
 					TestEnv.OnNextModal(typeof(FormCompoExport), fe =>
 					{
-						compo = Get<CComponent>(fe, "m_compo");
-						bSave = Get<APButtonText>(fe, "btnSave").Visible;
-						bNotice = Get<APLabel>(fe, "lblUnregist").Visible && Get<PictureBox>(fe, "imgUnregist").Visible;
+						compo = F<CComponent>(fe, "m_compo");
+						bSave = F<APButtonText>(fe, "btnSave").Visible;
+						bNotice = F<APLabel>(fe, "lblUnregist").Visible && F<PictureBox>(fe, "imgUnregist").Visible;
 						// The Export handler itself refuses too.
-						Get<APTextBox>(fe, "edtFileName").Text = strOut;
+						F<APTextBox>(fe, "edtFileName").Text = strOut;
 						Call(fe, "btnSave_Click", fe, EventArgs.Empty);
 						fe.Close();
 					});

@@ -8,6 +8,7 @@ using System.Text;
 using System.Windows.Forms;
 using AltaRex.Control;
 using Xunit;
+using static AltaRex.Tests.TestEnv;
 
 namespace AltaRex.Tests
 {
@@ -17,31 +18,9 @@ namespace AltaRex.Tests
 	/// </summary>
 	public class ComponentEditorTests : IDisposable
 	{
-		const BindingFlags ANY = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly;
-		static readonly Type MSGBOX = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic);
 		static readonly List<Form> s_lstAnswered = new List<Form>();
 
 		#region Helpers
-		static T Get<T>(object obj, string strField)
-		{
-			for (Type t = obj.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo fi = t.GetField(strField, ANY);
-				if (fi != null)
-					return (T)fi.GetValue(obj);
-			}
-			throw new MissingFieldException(obj.GetType().Name, strField);
-		}
-
-		static object Call(object obj, string strMethod, params object[] args)
-		{
-			for (Type t = obj.GetType(); t != null; t = t.BaseType)
-				foreach (MethodInfo mi in t.GetMethods(ANY))
-					if (mi.Name == strMethod && mi.GetParameters().Length == args.Length)
-						return mi.Invoke(obj, args);
-			throw new MissingMethodException(obj.GetType().Name, strMethod);
-		}
-
 		static void Click(object obj, string strHandler)
 		{
 			Call(obj, strHandler, null, EventArgs.Empty);
@@ -102,10 +81,10 @@ namespace AltaRex.Tests
 		static void AnswerFrom(List<string> lstText, DialogResult[] arrRet, int i)
 		{
 			if (i < arrRet.Length)
-				OnModal(MSGBOX, frm =>
+				OnModal(MsgBox, frm =>
 				{
 					if (lstText != null)
-						lstText.Add(Get<string>(frm, "msgbox_text"));
+						lstText.Add(F<string>(frm, "msgbox_text"));
 					AnswerFrom(lstText, arrRet, i + 1);
 					frm.DialogResult = arrRet[i];
 				});
@@ -116,13 +95,13 @@ namespace AltaRex.Tests
 		{
 			OnModal(typeof(FormCompoSelectType), frm =>
 			{
-				Click(Get<APSelectOptionDetail>(frm, strOption), "APSelectOption_Click");
+				Click(F<APSelectOptionDetail>(frm, strOption), "APSelectOption_Click");
 				if (strSizeX != null)
-					Get<APTextBox>(frm, "edtImageSizeX").Text = strSizeX;
-				Get<APCheckBox>(frm, "chkUnidirect").Checked = bUnidirectional;
+					F<APTextBox>(frm, "edtImageSizeX").Text = strSizeX;
+				F<APCheckBox>(frm, "chkUnidirect").Checked = bUnidirectional;
 				OnModal(typeof(FormCompoProp), frmProp =>
 				{
-					Get<APTextBox>(frmProp, "edtName").Text = strName;
+					F<APTextBox>(frmProp, "edtName").Text = strName;
 					frmProp.Close();
 				});
 				Click(frm, "btnAccept_Click");
@@ -134,12 +113,12 @@ namespace AltaRex.Tests
 
 		static CEditCompo Editor(FormCompo frm)
 		{
-			return Get<CEditCompo>(frm, "m_editor");
+			return F<CEditCompo>(frm, "m_editor");
 		}
 
 		static APListBlock.CSubCtrl Row(APListBlock lst, int i)
 		{
-			return Get<APListBlock.CSubCtrl[]>(lst, "m_arrSubCtrl")[i];
+			return F<APListBlock.CSubCtrl[]>(lst, "m_arrSubCtrl")[i];
 		}
 
 		/// <summary>Opens FormExtra through a FormCompo button and runs act on its extra control.</summary>
@@ -166,7 +145,7 @@ namespace AltaRex.Tests
 				stm.Position = 0;
 				CLicenceInfo lic = CLicenceInfo.CreateEmpty();
 				lic.Load(new BinaryReader(stm, Encoding.UTF8));
-				typeof(CComponent).GetField("m_licence", ANY).SetValue(compo, lic);
+				typeof(CComponent).GetField("m_licence", BF).SetValue(compo, lic);
 			}
 			if (nType == CComponent.EType.SCENERY)
 				((CCompoDataScenery)compo.GetData()).GetImgAnim().AddEmptyImage();
@@ -178,8 +157,8 @@ namespace AltaRex.Tests
 		static List<CComponent> Items(APListBox lst)
 		{
 			List<CComponent> lstCompo = new List<CComponent>();
-			foreach (object item in Get<ArrayList>(lst, "m_lstItem"))
-				lstCompo.Add(Get<CComponent>(item, "m_objKey"));
+			foreach (object item in F<ArrayList>(lst, "m_lstItem"))
+				lstCompo.Add(F<CComponent>(item, "m_objKey"));
 			return lstCompo;
 		}
 
@@ -232,9 +211,9 @@ namespace AltaRex.Tests
 			bool bPreview = false;
 			OnModal(typeof(FormCompoLoad), frm =>
 			{
-				APListBox lst = Get<APListBox>(frm, "lstBoxCompo");
+				APListBox lst = F<APListBox>(frm, "lstBoxCompo");
 				Items(lst).ForEach(c => lstAll.Add(c.GetInfo().GetName()));
-				Click(Get<APSelectOptionImg>(frm, "optScenery"), "APSelectOption_Click");
+				Click(F<APSelectOptionImg>(frm, "optScenery"), "APSelectOption_Click");
 				Items(lst).ForEach(c => lstScenery.Add(c.GetInfo().GetName()));
 				lst.SetSelectedKey(Items(lst)[0]);
 				Click(frm, "btnPreview_Click");
@@ -264,7 +243,7 @@ namespace AltaRex.Tests
 			CCompoImgSeq seq = ((CCompoDataFlat)frm.GetComponent().GetData()).GetImgSeq();
 			// The rows follow each other inside the border (4 pixels), the last one cut to fit
 			int nTop = 4;
-			foreach (APListBlock.CSubCtrl row in Get<APListBlock.CSubCtrl[]>(lstFrame, "m_arrSubCtrl"))
+			foreach (APListBlock.CSubCtrl row in F<APListBlock.CSubCtrl[]>(lstFrame, "m_arrSubCtrl"))
 				nTop = (row.Top == nTop) ? row.Bottom : -1;
 			Assert.Equal(lstFrame.Height - 4, nTop);
 
@@ -272,7 +251,7 @@ namespace AltaRex.Tests
 			Click(lstSeq, "btnAddNew_Click");
 			Assert.Equal(2, seq.GetAnimCount());
 			Assert.Equal(1, lstSeq.GetSelectedDataIndex());
-			Get<APTextBox>(Row(lstSeq, 1), "edtCode").Text = "WALK";
+			F<APTextBox>(Row(lstSeq, 1), "edtCode").Text = "WALK";
 			CCompoImgAnim anim = seq.GetAnim(1);
 			Assert.Equal("WALK", anim.GetCode());
 			Assert.Same(anim, Editor(frm).GetCurrentImgAnim());
@@ -300,7 +279,7 @@ namespace AltaRex.Tests
 			Answer(null, DialogResult.Yes);
 			Click(Row(lstSeq, 1), "btnDelete_Click");
 			Assert.Equal(1, seq.GetAnimCount());
-			Assert.False(Get<APButtonImage>(Row(lstSeq, 0), "btnDelete").Visible);
+			Assert.False(F<APButtonImage>(Row(lstSeq, 0), "btnDelete").Visible);
 			Click(Row(lstSeq, 0), "btnDelete_Click");
 			Assert.Equal("$Y$_UNI", seq.GetAnim(0).GetCode());
 			frm.Close();
@@ -312,7 +291,7 @@ namespace AltaRex.Tests
 			lstSeq.SetSelectedDataIndex(5);
 			Assert.Same(tile.GetCompoImgBorder(5).GetImage(), frm.GetCtrlImageEdit().GetImageActual());
 			Assert.Equal("$Y$_TIUPRGIN", ((IAPObjectCode)tile.GetObj(5)).GetCode());
-			Assert.False(Get<APButtonText>(lstSeq, "btnAddNew").Visible);
+			Assert.False(F<APButtonText>(lstSeq, "btnAddNew").Visible);
 			Assert.False(lstSeq.CanDeleteData(5));
 			frm.Close();
 		}
@@ -347,7 +326,7 @@ namespace AltaRex.Tests
 			Assert.Equal(Code(255, 0, 0), ctrlPal.GetColorSelected().GetColorCode());
 			OnModal(typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic), frmDlg =>
 			{
-				Get<ColorDialog>(frmDlg, "owner").Color = Color.FromArgb(10, 20, 30);
+				F<ColorDialog>(frmDlg, "owner").Color = Color.FromArgb(10, 20, 30);
 				frmDlg.DialogResult = DialogResult.OK;
 			});
 			Cursor.Position = ctrlPal.PointToScreen(pt);
@@ -358,7 +337,7 @@ namespace AltaRex.Tests
 			// Save it as "MY PAL" and read the file back
 			OnModal(typeof(FormPaletteSaveLoad), frmPal =>
 			{
-				Get<APTextBox>(frmPal, "edtPaletteCode").Text = "MY PAL";
+				F<APTextBox>(frmPal, "edtPaletteCode").Text = "MY PAL";
 				Click(frmPal, "btnSave_Click");
 			});
 			Click(ctrlPal, "btnSave_Click");
@@ -377,9 +356,9 @@ namespace AltaRex.Tests
 			List<string> lstCodes = new List<string>();
 			OnModal(typeof(FormPaletteSaveLoad), frmPal =>
 			{
-				APListBox lst = Get<APListBox>(frmPal, "lstPalette");
-				foreach (object item in Get<ArrayList>(lst, "m_lstItem"))
-					lstCodes.Add((string)Get<object>(item, "m_objKey"));
+				APListBox lst = F<APListBox>(frmPal, "lstPalette");
+				foreach (object item in F<ArrayList>(lst, "m_lstItem"))
+					lstCodes.Add((string)F<object>(item, "m_objKey"));
 				lst.SetSelectedKey(lstCodes[0]);
 				Click(frmPal, "btnLoad_Click");
 			});
@@ -401,10 +380,10 @@ namespace AltaRex.Tests
 			RunExtra<APCompoExtraFlip>(frm, "btnImgOperation_Click", ctrl =>
 			{
 				// A vertical flip warns that it resets the overlap: cancelled, nothing changes
-				Get<APSelectOptionImg>(ctrl, "optFlipVer").SetSelected();
+				F<APSelectOptionImg>(ctrl, "optFlipVer").SetSelected();
 				Answer(lstMsg, DialogResult.Cancel);
 				Click(ctrl, "btnApply_Click");
-				Get<APSelectOptionImg>(ctrl, "optFlipHor").SetSelected();
+				F<APSelectOptionImg>(ctrl, "optFlipHor").SetSelected();
 				Answer(lstMsg, DialogResult.OK);
 				Click(ctrl, "btnApply_Click");
 			});
@@ -416,15 +395,15 @@ namespace AltaRex.Tests
 			// 10x30 to 20x40, bottom aligned: the drawing moves by (5, 10) in every frame
 			RunExtra<APCompoExtraResize>(frm, "btnImgOperation_Click", ctrl =>
 			{
-				Assert.Equal("10", Get<APTextBox>(ctrl, "edtActualSizeX").Text);
-				Get<APTextBox>(ctrl, "edtNewSizeX").Text = "4";
-				Get<APTextBox>(ctrl, "edtNewSizeY").Text = "40";
+				Assert.Equal("10", F<APTextBox>(ctrl, "edtActualSizeX").Text);
+				F<APTextBox>(ctrl, "edtNewSizeX").Text = "4";
+				F<APTextBox>(ctrl, "edtNewSizeY").Text = "40";
 				Answer(lstMsg, DialogResult.OK);
 				Click(ctrl, "btnApply_Click");
-				Get<APTextBox>(ctrl, "edtNewSizeX").Text = "20";
+				F<APTextBox>(ctrl, "edtNewSizeX").Text = "20";
 				Answer(lstMsg, DialogResult.OK);
 				Click(ctrl, "btnApply_Click");
-				Get<APSelectOptionImg>(ctrl, "optResizeB").SetSelected();
+				F<APSelectOptionImg>(ctrl, "optResizeB").SetSelected();
 				Answer(lstMsg, DialogResult.OK, DialogResult.OK);
 				Click(ctrl, "btnApply_Click");
 			});
@@ -449,8 +428,8 @@ namespace AltaRex.Tests
 			img.DrawRect(4, 10, 2, 2, new CAPColor(0, 200, 0, CAPColor.EFLAG.SOLID));
 			Action<bool> outline = bRemove => RunExtra<APCompoExtraOutline>(frm, "btnTool_Click", ctrl =>
 			{
-				Get<APColorSelector>(ctrl, "ctrlColorSelect").SetColorSelected(CAPColor.Black);
-				Get<APCheckBox>(ctrl, "chkRemoveOutline").Checked = bRemove;
+				F<APColorSelector>(ctrl, "ctrlColorSelect").SetColorSelected(CAPColor.Black);
+				F<APCheckBox>(ctrl, "chkRemoveOutline").Checked = bRemove;
 				Answer(null, DialogResult.OK);
 				Click(ctrl, "btnApply_Click");
 			});
@@ -473,8 +452,8 @@ namespace AltaRex.Tests
 			anim.GetImageIso(0).SetOverlap(7, 20, 99);
 			RunExtra<APCompoExtraOverlapCopy>(frm, "btnTool_Click", ctrl =>
 			{
-				Get<ComboBox>(ctrl, "cmbFrameSrc").SelectedIndex = 0;
-				Get<ComboBox>(ctrl, "cmbFrameDst").SelectedIndex = 1;
+				F<ComboBox>(ctrl, "cmbFrameSrc").SelectedIndex = 0;
+				F<ComboBox>(ctrl, "cmbFrameDst").SelectedIndex = 1;
 				Answer(null, DialogResult.OK, DialogResult.OK);
 				Click(ctrl, "btnApply_Click");
 			});
@@ -537,10 +516,10 @@ namespace AltaRex.Tests
 			Directory.SetCurrentDirectory(strDirCur);
 			Assert.True(FormImagePreview.IsPreviewOpen());
 			FormImagePreview frmPrev = (FormImagePreview)typeof(FormImagePreview).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-			Assert.Same(Editor(frm).GetCurrentImgAnim(), Get<CCompoImgAnim>(frmPrev, "m_compoImgAnim"));
-			Get<APSelectOptionImg>(frmPrev, "optDummySprite").SetSelected();
+			Assert.Same(Editor(frm).GetCurrentImgAnim(), F<CCompoImgAnim>(frmPrev, "m_compoImgAnim"));
+			F<APSelectOptionImg>(frmPrev, "optDummySprite").SetSelected();
 
-			CDummySprite dummy = Get<CDummySprite>(frmPrev, "m_dummySprite");
+			CDummySprite dummy = F<CDummySprite>(frmPrev, "m_dummySprite");
 			CAPImageIso imgDummy = dummy.GetImg();
 			Assert.Equal(40, CountSolid(imgDummy));
 			// Each step of the walk is drawn in the same pass of the preview's thread
@@ -551,7 +530,7 @@ namespace AltaRex.Tests
 				System.Threading.Thread.Sleep(50);
 				lock (frmPrev)
 				{
-					CAPImage imgBuf = Get<CAPImage>(frmPrev, "m_imgBuf");
+					CAPImage imgBuf = F<CAPImage>(frmPrev, "m_imgBuf");
 					SPoint pt = dummy.GetPos();
 					if (lstPos[lstPos.Count - 1].IsEqual(pt))
 						continue;
@@ -601,7 +580,7 @@ namespace AltaRex.Tests
 			// Opened again through the editor: both pixels come back
 			OnModal(typeof(FormCompoLoad), frmLoad =>
 			{
-				APListBox lst = Get<APListBox>(frmLoad, "lstBoxCompo");
+				APListBox lst = F<APListBox>(frmLoad, "lstBoxCompo");
 				lst.SetSelectedKey(Items(lst)[0]);
 				Click(frmLoad, "btnLoad_Click");
 			});
@@ -620,7 +599,7 @@ namespace AltaRex.Tests
 		{
 			TestEnv.Init();
 			FormCompo frm = OpenNew("optCompoSprite", "HELPSPRITE", null, false);
-			foreach (System.Windows.Forms.Control ctrl in new System.Windows.Forms.Control[] { frm.GetCtrlListSequence(), Get<APSelectOptionImg>(frm, "optToolOverlap") })
+			foreach (System.Windows.Forms.Control ctrl in new System.Windows.Forms.Control[] { frm.GetCtrlListSequence(), F<APSelectOptionImg>(frm, "optToolOverlap") })
 			{
 				APButtonHelp btn = null;
 				foreach (System.Windows.Forms.Control child in ctrl.Controls)
@@ -670,12 +649,12 @@ namespace AltaRex.Tests
 			File.WriteAllText(FCGlobal.GetCompoDirectory() + "BROKEN.apc", "not a component");
 			List<string> lstMsg = new List<string>();
 			List<CComponent> lstItems = null;
-			OnModal(MSGBOX, frmMsg =>
+			OnModal(MsgBox, frmMsg =>
 			{
-				lstMsg.Add(Get<string>(frmMsg, "msgbox_text"));
+				lstMsg.Add(F<string>(frmMsg, "msgbox_text"));
 				OnModal(typeof(FormCompoLoad), frmLoad =>
 				{
-					lstItems = Items(Get<APListBox>(frmLoad, "lstBoxCompo"));
+					lstItems = Items(F<APListBox>(frmLoad, "lstBoxCompo"));
 					Click(frmLoad, "btnCancel_Click");
 				});
 				frmMsg.DialogResult = DialogResult.OK;
@@ -708,20 +687,20 @@ namespace AltaRex.Tests
 			List<string> lstMsg = new List<string>();
 			OnModal(typeof(FormCompoSelectType), frm =>
 			{
-				Click(Get<APSelectOptionDetail>(frm, "optCompoFlat"), "APSelectOption_Click");
+				Click(F<APSelectOptionDetail>(frm, "optCompoFlat"), "APSelectOption_Click");
 				OnModal(typeof(FormCompoProp), frmProp =>
 				{
-					Get<APTextBox>(frmProp, "edtName").Text = "SHORT";
+					F<APTextBox>(frmProp, "edtName").Text = "SHORT";
 					Answer(lstMsg, DialogResult.OK);
 					frmProp.Close();
-					Get<APTextBox>(frmProp, "edtName").Text = "USEDNAME";
+					F<APTextBox>(frmProp, "edtName").Text = "USEDNAME";
 					Answer(lstMsg, DialogResult.OK);
 					frmProp.Close();
-					Get<APTextBox>(frmProp, "edtCategory").Text = "abc";
-					Get<APTextBox>(frmProp, "edtName").Text = "FREENAME";
+					F<APTextBox>(frmProp, "edtCategory").Text = "abc";
+					F<APTextBox>(frmProp, "edtName").Text = "FREENAME";
 					Answer(lstMsg, DialogResult.OK);
 					frmProp.Close();
-					Get<APTextBox>(frmProp, "edtCategory").Text = "abcd";
+					F<APTextBox>(frmProp, "edtCategory").Text = "abcd";
 					frmProp.Close();
 				});
 				Click(frm, "btnAccept_Click");
@@ -748,13 +727,13 @@ namespace AltaRex.Tests
 			APListBlock lstSeq = frm.GetCtrlListSequence(), lstFrame = frm.GetCtrlListFrame();
 			CCompoImgSeq seq = ((CCompoDataSprite)frm.GetComponent().GetData()).GetImgSeq();
 			for (int i = 0; i < 4; i++)
-				Assert.False(Get<APButtonImage>(Row(lstSeq, i), "btnDelete").Visible);
-			while (Get<APButtonText>(lstSeq, "btnAddNew").Visible)
+				Assert.False(F<APButtonImage>(Row(lstSeq, i), "btnDelete").Visible);
+			while (F<APButtonText>(lstSeq, "btnAddNew").Visible)
 				Click(lstSeq, "btnAddNew_Click");
 			Assert.Equal(12, seq.GetAnimCount());
 
 			Assert.False(lstFrame.CanDeleteData(0));
-			Assert.False(Get<APButtonImage>(Row(lstFrame, 0), "btnDelete").Visible);
+			Assert.False(F<APButtonImage>(Row(lstFrame, 0), "btnDelete").Visible);
 			lstFrame.DeleteData(0);
 			Assert.Equal(1, Editor(frm).GetCurrentImgAnim().GetCompoImgCount());
 			frm.Close();
@@ -774,8 +753,8 @@ namespace AltaRex.Tests
 				FormPaletteSaveLoad frm = new FormPaletteSaveLoad(pal, bSave);
 				OnModal(typeof(FormPaletteSaveLoad), frmPal =>
 				{
-					foreach (object item in Get<ArrayList>(Get<APListBox>(frmPal, "lstPalette"), "m_lstItem"))
-						lstCodes.Add((string)Get<object>(item, "m_objKey"));
+					foreach (object item in F<ArrayList>(F<APListBox>(frmPal, "lstPalette"), "m_lstItem"))
+						lstCodes.Add((string)F<object>(item, "m_objKey"));
 					Answer(lstMsg, DialogResult.OK);
 					Click(frmPal, bSave ? "btnSave_Click" : "btnLoad_Click");
 					frmPal.Close();

@@ -1,7 +1,7 @@
 using System;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using static AltaRex.Tests.TestEnv;
 
 namespace AltaRex.Tests
 {
@@ -11,20 +11,10 @@ namespace AltaRex.Tests
 	/// </summary>
 	public class ComponentToolTests
 	{
-		const BindingFlags ANY = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
 		static readonly CAPColor RED = new CAPColor(200, 40, 80, CAPColor.EFLAG.SOLID);
 		static readonly CAPColor BLUE = new CAPColor(0, 0, 255, CAPColor.EFLAG.SOLID);
-		static readonly Type BOX = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic);
 
-		static object Get(object o, string strField) { return o.GetType().GetField(strField, ANY).GetValue(o); }
-		static void Call(object o, string strMethod, params object[] args)
-		{
-			MethodInfo mi = null;
-			for (Type t = o.GetType(); mi == null; t = t.BaseType)
-				mi = t.GetMethod(strMethod, ANY | BindingFlags.DeclaredOnly);
-			mi.Invoke(o, args);
-		}
-		static void Click(Form frm, string strCtrl) { Call(Get(frm, strCtrl), "OnClick", EventArgs.Empty); }
+		static void Click(Form frm, string strCtrl) { Call(F(frm, strCtrl), "OnClick", EventArgs.Empty); }
 
 		/// <summary>New component, as the main window's button does: type and default size chosen, properties closed.</summary>
 		static FormCompo OpenNew(string strOption, bool bUnidirectional = false)
@@ -33,7 +23,7 @@ namespace AltaRex.Tests
 			TestEnv.OnNextModal(typeof(FormCompoSelectType), frm =>
 			{
 				Click(frm, strOption);
-				((CheckBox)Get(frm, "chkUnidirect")).Checked = bUnidirectional;
+				((CheckBox)F(frm, "chkUnidirect")).Checked = bUnidirectional;
 				Call(frm, "btnAccept_Click", null, EventArgs.Empty);
 			});
 			TestEnv.OnNextModal(typeof(FormCompoProp), frm => frm.Close());
@@ -76,7 +66,7 @@ namespace AltaRex.Tests
 			timer.Tick += delegate
 			{
 				foreach (Form box in Application.OpenForms)
-					if (BOX.IsInstanceOfType(box) && box.DialogResult == DialogResult.None)
+					if (MsgBox.IsInstanceOfType(box) && box.DialogResult == DialogResult.None)
 					{
 						box.DialogResult = DialogResult.OK;
 						if (--n == 0)

@@ -17,7 +17,6 @@ namespace AltaRex.Tests
 	{
 
 		#region Helpers
-		static T C<T>(object o, string name) { return (T)F(o, name); }
 
 		/// <summary>Answers the next message box with res; its text goes to check.</summary>
 		static void AnswerBox(DialogResult res, Action<string> check = null)
@@ -49,7 +48,7 @@ namespace AltaRex.Tests
 		/// <summary>Answers the next FormMovieActionView through its action view control.</summary>
 		static void OnActionView<T>(Action<Form, T> act) where T : APActionViewBase
 		{
-			TestEnv.OnNextModal(typeof(FormMovieActionView), f => act(f, C<T>(f, "m_ctrlSub")));
+			TestEnv.OnNextModal(typeof(FormMovieActionView), f => act(f, F<T>(f, "m_ctrlSub")));
 		}
 
 		static CMovieActionList Actions(FormMovie frm) { return Scene(frm).GetActionList(); }
@@ -69,7 +68,7 @@ namespace AltaRex.Tests
 
 		static void BinPoint(FormMovie frm, object ctrl, out int x, out int y)
 		{
-			System.Windows.Forms.Control from = (System.Windows.Forms.Control)ctrl, bin = C<System.Windows.Forms.Control>(frm, "ctrlBin");
+			System.Windows.Forms.Control from = (System.Windows.Forms.Control)ctrl, bin = F<System.Windows.Forms.Control>(frm, "ctrlBin");
 			x = bin.Left - from.Left + bin.Width / 2;
 			y = bin.Top - from.Top + bin.Height / 2;
 		}
@@ -112,7 +111,7 @@ namespace AltaRex.Tests
 		/// <summary>The control as it paints itself.</summary>
 		static Bitmap Snap(FormMovie frm, string strCtrl)
 		{
-			System.Windows.Forms.Control ctrl = C<System.Windows.Forms.Control>(frm, strCtrl);
+			System.Windows.Forms.Control ctrl = F<System.Windows.Forms.Control>(frm, strCtrl);
 			Bitmap bmp = new Bitmap(ctrl.Width, ctrl.Height);
 			ctrl.DrawToBitmap(bmp, new Rectangle(0, 0, ctrl.Width, ctrl.Height));
 			return bmp;
@@ -219,7 +218,7 @@ namespace AltaRex.Tests
 				rcSub = v.Bounds;
 				rcClose = f.Controls["btnClose"].Bounds;
 				v.Controls["edtText"].Text = "Hello\r\nworld";
-				C<ComboBox>(v, "cmbFont").SelectedIndex = 2;
+				F<ComboBox>(v, "cmbFont").SelectedIndex = 2;
 				ClickOption(v, "optApposRg");
 				Click(f, "btnClose");
 			});
@@ -247,10 +246,10 @@ namespace AltaRex.Tests
 			OnActionView<APActionViewDialog>((f, v) =>
 			{
 				Assert.Equal("Hello\r\nworld", v.Controls["edtText"].Text);
-				Assert.True(C<APSelectOptionImg>(v, "optApposRg").IsSelected());
+				Assert.True(F<APSelectOptionImg>(v, "optApposRg").IsSelected());
 				v.Controls["edtText"].Text = "Bye";
-				C<ComboBox>(v, "cmbFont").SelectedIndex = 0;
-				C<AltaRex.ControlGeneric.APSlideNum>(v, "slideDuration").SetValue(12);
+				F<ComboBox>(v, "cmbFont").SelectedIndex = 0;
+				F<AltaRex.ControlGeneric.APSlideNum>(v, "slideDuration").SetValue(12);
 				Click(f, "btnClose");
 			});
 			object lst = F(frm, "ctrlActionList");
@@ -371,7 +370,7 @@ namespace AltaRex.Tests
 			{
 				Assert.Equal("242", v.Controls["lblMoveDistanceValue"].Text);
 				v.Controls["edtPosX"].Text = "2000";
-				C<AltaRex.ControlGeneric.APSlideNum>(v, "slideDuration").SetValue(4);
+				F<AltaRex.ControlGeneric.APSlideNum>(v, "slideDuration").SetValue(4);
 				Click(f, "btnClose");
 			});
 			object lst = F(frm, "ctrlActionList");
@@ -405,7 +404,7 @@ namespace AltaRex.Tests
 			CMovieActionCreateActor create;
 			CMovieActionMoveActor move;
 			FormMovie frm = OpenWithActor(out create, out move);
-			System.Windows.Forms.Control lst = C<System.Windows.Forms.Control>(frm, "ctrlActionList");
+			System.Windows.Forms.Control lst = F<System.Windows.Forms.Control>(frm, "ctrlActionList");
 			Assert.Equal(Color.Red.ToArgb(), Snap(frm, "ctrlActionList").GetPixel(100, 40).ToArgb());
 
 			// Dragged 10 units right and 2 lines down.
@@ -423,9 +422,9 @@ namespace AltaRex.Tests
 				v.Controls["edtPosX"].Text = "400";
 				v.Controls["edtPosY"].Text = "300";
 				Assert.Equal("242", v.Controls["lblMoveDistanceValue"].Text);
-				C<AltaRex.ControlGeneric.APSlideNum>(v, "slideDuration").SetValue(20);
+				F<AltaRex.ControlGeneric.APSlideNum>(v, "slideDuration").SetValue(20);
 				Assert.Equal("12.1", v.Controls["lblSpeedValue"].Text);
-				C<ComboBox>(v, "cmbSequence").SelectedIndex = 2;
+				F<ComboBox>(v, "cmbSequence").SelectedIndex = 2;
 				Click(f, "btnClose");
 			});
 			Call(lst, "APActionList_DoubleClick", lst, EventArgs.Empty);
@@ -448,7 +447,7 @@ namespace AltaRex.Tests
 			CMovieActionCreateActor create;
 			CMovieActionMoveActor move;
 			FormMovie frm = OpenWithActor(out create, out move);
-			System.Windows.Forms.Control lst = C<System.Windows.Forms.Control>(frm, "ctrlActionList");
+			System.Windows.Forms.Control lst = F<System.Windows.Forms.Control>(frm, "ctrlActionList");
 
 			// Every kind of action shows on the time line; a hide's editor changes nothing.
 			SetTime(frm, 30);
@@ -566,9 +565,9 @@ namespace AltaRex.Tests
 
 			RunExtra<APMovieExtraCopyScenery>(frm, (f, c) =>
 			{
-				Assert.Equal(new object[] { "1 - scene name", "2 - New Scene #2" }, new ArrayList(C<ComboBox>(c, "cmbSceneSrc").Items).ToArray());
-				C<ComboBox>(c, "cmbSceneSrc").SelectedIndex = 0;
-				C<ComboBox>(c, "cmbSceneDst").SelectedIndex = 1;
+				Assert.Equal(new object[] { "1 - scene name", "2 - New Scene #2" }, new ArrayList(F<ComboBox>(c, "cmbSceneSrc").Items).ToArray());
+				F<ComboBox>(c, "cmbSceneSrc").SelectedIndex = 0;
+				F<ComboBox>(c, "cmbSceneDst").SelectedIndex = 1;
 				AnswerBoxes(lstMsg, DialogResult.OK, DialogResult.OK);
 				Click(c, "btnApply");
 			});
@@ -599,10 +598,10 @@ namespace AltaRex.Tests
 			var lstMsg = new System.Collections.Generic.List<string>();
 			RunExtra<APMovieExtraCopyScenery>(frm, (f, c) =>
 			{
-				C<ComboBox>(c, "cmbSceneSrc").SelectedIndex = 0;
+				F<ComboBox>(c, "cmbSceneSrc").SelectedIndex = 0;
 				AnswerBoxes(lstMsg, DialogResult.OK);
 				Click(c, "btnApply");
-				C<ComboBox>(c, "cmbSceneDst").SelectedIndex = 1;
+				F<ComboBox>(c, "cmbSceneDst").SelectedIndex = 1;
 				AnswerBoxes(lstMsg, DialogResult.Cancel);
 				Click(c, "btnApply");
 				AnswerBoxes(lstMsg, DialogResult.Cancel);
@@ -698,8 +697,8 @@ namespace AltaRex.Tests
 			Form zoom = Zoom();
 			// away from the scene, whose window pixels the zoom reads
 			zoom.Location = new Point(900, 700);
-			System.Windows.Forms.Control ctrlZoom = C<System.Windows.Forms.Control>(zoom, "ctrlZoom");
-			Cursor.Position = C<System.Windows.Forms.Control>(frm, "ctrlEditScene").PointToScreen(new Point(200, 200));
+			System.Windows.Forms.Control ctrlZoom = F<System.Windows.Forms.Control>(zoom, "ctrlZoom");
+			Cursor.Position = F<System.Windows.Forms.Control>(frm, "ctrlEditScene").PointToScreen(new Point(200, 200));
 			int nRun1 = ZoomRun(ctrlZoom);
 			Click(zoom, "btnZoomIn");
 			int nRun2 = ZoomRun(ctrlZoom);
@@ -716,16 +715,16 @@ namespace AltaRex.Tests
 		{
 			TestEnv.Init();
 			FormMovie frm = OpenNew();
-			System.Windows.Forms.Control lst = C<System.Windows.Forms.Control>(frm, "ctrlActionList");
+			System.Windows.Forms.Control lst = F<System.Windows.Forms.Control>(frm, "ctrlActionList");
 			APButtonHelp btn = Child<APButtonHelp>(lst);
 			Assert.Equal("AltaRex.Help.FormHelpTimeLine", btn.HelpFormName);
 			Assert.Equal(new Point(lst.Width - btn.Width, lst.Height - btn.Height), btn.Location);
 			Call(btn, "APButton_Click", btn, EventArgs.Empty);
 			Form help = OpenedForm(typeof(AltaRex.Help.FormHelpTimeLine));
 			Assert.True(help.Visible);
-			Assert.Same(CImgResource.Instance.GetImgActionFraming(), C<PictureBox>(help, "imgActionFraming").Image);
-			Assert.NotNull(C<PictureBox>(help, "imgInstruction1").Image);
-			Assert.NotNull(C<PictureBox>(help, "imgEditLine").Image);
+			Assert.Same(CImgResource.Instance.GetImgActionFraming(), F<PictureBox>(help, "imgActionFraming").Image);
+			Assert.NotNull(F<PictureBox>(help, "imgInstruction1").Image);
+			Assert.NotNull(F<PictureBox>(help, "imgEditLine").Image);
 			Click(help, "btnClose");
 			Assert.Null(OpenedForm(typeof(AltaRex.Help.FormHelpTimeLine)));
 			frm.Close();
@@ -734,7 +733,7 @@ namespace AltaRex.Tests
 			try
 			{
 				frm = OpenNew();
-				Assert.Null(Child<APButtonHelp>(C<System.Windows.Forms.Control>(frm, "ctrlActionList")));
+				Assert.Null(Child<APButtonHelp>(F<System.Windows.Forms.Control>(frm, "ctrlActionList")));
 				frm.Close();
 			}
 			finally

@@ -1,8 +1,8 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using static AltaRex.Tests.TestEnv;
 
 namespace AltaRex.Tests
 {
@@ -11,16 +11,6 @@ namespace AltaRex.Tests
 	/// </summary>
 	public class StartTests
 	{
-		static object Call(object obj, string strMethod, params object[] args)
-		{
-			return obj.GetType().GetMethod(strMethod, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(obj, args);
-		}
-
-		static T Field<T>(object obj, string strField)
-		{
-			return (T)obj.GetType().GetField(strField, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(obj);
-		}
-
 		[Fact]
 		public void MainMenuShowsLogoAndLicencePanel()
 		{
@@ -29,10 +19,10 @@ namespace AltaRex.Tests
 			{
 				frm.Show();
 				Application.DoEvents();
-				Control.APLicenceInfo info = Field<Control.APLicenceInfo>(frm, "ctrlLicenceInfo");
-				Assert.True(Field<Control.APMainLogo>(frm, "ctrlLogo").Visible);
-				Assert.Equal("Unregistered", Field<Control.APLabel>(info, "lblNickName").Text);
-				Assert.True(Field<Control.APLabel>(info, "lblUnregistred").Visible);
+				Control.APLicenceInfo info = F<Control.APLicenceInfo>(frm, "ctrlLicenceInfo");
+				Assert.True(F<Control.APMainLogo>(frm, "ctrlLogo").Visible);
+				Assert.Equal("Unregistered", F<Control.APLabel>(info, "lblNickName").Text);
+				Assert.True(F<Control.APLabel>(info, "lblUnregistred").Visible);
 				frm.Close();
 			}
 		}
@@ -51,7 +41,7 @@ namespace AltaRex.Tests
 				{
 					TestEnv.OnNextModal(typeof(FormSetting), f =>
 					{
-						Field<Control.APTextBox>(f, "edtDataPath").Text = strNew;
+						F<Control.APTextBox>(f, "edtDataPath").Text = strNew;
 						Call(f, "btnClose_Click", f, EventArgs.Empty);
 					});
 					frm.ShowDialog();

@@ -37,6 +37,8 @@ namespace AltaRex.Tests
 			throw new MissingFieldException(o.GetType().Name, name);
 		}
 
+		public static T F<T>(object o, string name) { return (T)F(o, name); }
+
 		public static object Call(object o, string name, params object[] args)
 		{
 			for (Type t = o.GetType(); t != null; t = t.BaseType)

@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using AltaRex.Control;
 using AltaRex.web;
 using Xunit;
+using static AltaRex.Tests.TestEnv;
 
 namespace AltaRex.Tests
 {
@@ -20,8 +21,6 @@ namespace AltaRex.Tests
 	/// </summary>
 	public class WebBankTests
 	{
-		private const BindingFlags ANY = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-		private static readonly Type MSGBOX = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic);
 		private static Exception s_error;
 
 		[Fact]
@@ -46,7 +45,7 @@ namespace AltaRex.Tests
 					When(() => img.Image != null, () =>
 					{
 						colPreview = ((Bitmap)img.Image).GetPixel(1, 1);
-						TestEnv.OnNextModal(MSGBOX, mb => { strMsg = MsgText(mb); mb.Close(); });
+						TestEnv.OnNextModal(MsgBox, mb => { strMsg = MsgText(mb); mb.Close(); });
 						lst.ItemDoubleClicked(lst, EventArgs.Empty);
 						frm.Close();
 					});
@@ -98,7 +97,7 @@ namespace AltaRex.Tests
 						Ctrl<APTextBox>(info, "edtEMail").Text = "author@example.org";
 						Handler(info, "btnAccept_Click");
 					}));
-					TestEnv.OnNextModal(MSGBOX, mb => { strMsg = MsgText(mb); mb.Close(); });
+					TestEnv.OnNextModal(MsgBox, mb => { strMsg = MsgText(mb); mb.Close(); });
 					lst.ItemDoubleClicked(lst, EventArgs.Empty);
 					f.Close();
 				}));
@@ -131,7 +130,7 @@ namespace AltaRex.Tests
 			using (new Bank("http://127.0.0.1:" + nPort + "/"))
 			{
 				APLabel lbl = Ctrl<APLabel>(frm, "lblListBoxStatus");
-				TestEnv.OnNextModal(MSGBOX, mb => { strMsg = MsgText(mb); mb.Close(); });
+				TestEnv.OnNextModal(MsgBox, mb => { strMsg = MsgText(mb); mb.Close(); });
 				When(() => strMsg != null && lbl.Text.StartsWith("No new"), () => frm.Close());
 				Run(frm);
 			}
@@ -161,7 +160,7 @@ namespace AltaRex.Tests
 			using (new Bank(strWeb))
 			{
 				FormCompoWeb frm = new FormCompoWeb();
-				TestEnv.OnNextModal(MSGBOX, mb => { rows = Rows(Ctrl<APListBox>(frm, "lstBoxCompo")); strMsg = MsgText(mb); mb.Close(); });
+				TestEnv.OnNextModal(MsgBox, mb => { rows = Rows(Ctrl<APListBox>(frm, "lstBoxCompo")); strMsg = MsgText(mb); mb.Close(); });
 				When(() => strMsg != null, () => frm.Close());
 				Run(frm);
 			}
@@ -266,18 +265,18 @@ namespace AltaRex.Tests
 
 		private static void Handler(object obj, string strName)
 		{
-			obj.GetType().GetMethod(strName, ANY).Invoke(obj, new object[] { obj, EventArgs.Empty });
+			Call(obj, strName, obj, EventArgs.Empty);
 		}
 
 		private static string MsgText(Form mb)
 		{
-			return (string)MSGBOX.GetField("msgbox_text", ANY).GetValue(mb);
+			return (string)MsgBox.GetField("msgbox_text", BF).GetValue(mb);
 		}
 
 		/// <summary>The list box's rows: its items' keys and texts.</summary>
 		private static object[] Items(APListBox lst)
 		{
-			return ((ArrayList)typeof(APListBox).GetField("m_lstItem", ANY).GetValue(lst)).ToArray();
+			return ((ArrayList)typeof(APListBox).GetField("m_lstItem", BF).GetValue(lst)).ToArray();
 		}
 
 		private static string[][] Rows(APListBox lst)
