@@ -27,6 +27,7 @@ namespace AltaRex
 			m_img = null;
 			// Defaults to drawing the image unscaled at the top-left corner.
 			m_nDisplayType = EImageDisplayType.SIMPLE;
+			SetStyle( ControlStyles.ResizeRedraw, true );
 
 			InitializeComponent();
 		}
