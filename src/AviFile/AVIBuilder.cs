@@ -63,6 +63,8 @@ private IntPtr		m_aviStreamCompressed = IntPtr.Zero;	//<! 압축된 AVIFile Stre
 /// Also serves as the sample index of the next write, so frames land at 0, 1, 2 and onward.
 /// </summary>
 private int			m_nCountFrames;		//<! 현재 추가된 프레임 수.
+
+private Avi.AVICOMPRESSOPTIONS_CLASS m_aviCompOptionClass = null;	//<! Dialog 에서 받은 압축 옵션.
 //---------------------------------------------
 
 
@@ -191,6 +193,11 @@ private IntPtr CreateStreamCompressed( IntPtr	aviStreamBase )
 	
 	hr = Avi.AVIMakeCompressedStream( out aviStreamCompressed, aviStreamBase, ref aviCompOption, 0);
 
+	if( m_aviCompOptionClass != null ) {
+		Avi.AVISaveOptionsFree( 1, ref m_aviCompOptionClass );
+		m_aviCompOptionClass = null;
+	}
+
  	if( hr != 0 ) {
 		throw new ApplicationException( "AviBuilder - AVIMakeCompressedStream error [" + hr.ToString() + "]" );
 	}
@@ -279,7 +286,7 @@ public Avi.AVICOMPRESSOPTIONS OpenCompressOptionDialog()
 	// The flags let the user pick a key-frame interval and a data rate for one stream,
 	// m_aviStream, which must therefore already exist.
 	Avi.AVISaveOptions( IntPtr.Zero, Avi.ICMF_CHOOSE_KEYFRAME | Avi.ICMF_CHOOSE_DATARATE, 1, ref m_aviStream, ref aviCompOption );
-	Avi.AVISaveOptionsFree( 1, ref aviCompOption );
+	m_aviCompOptionClass = aviCompOption;
 
 	return aviCompOption.ToStruct();
 
@@ -374,6 +381,7 @@ private int GetStride( int nWidth, int nHeight )
 	stride = bmpData.Stride;
 
 	bmp.UnlockBits( bmpData );
+	bmp.Dispose();
 
 	return stride;
 }
