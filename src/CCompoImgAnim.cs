@@ -206,6 +206,8 @@ namespace AltaRex
 
 		public void Save(CBinaryWriter writer)
 		{
+			if( m_lstImg.Count > byte.MaxValue )
+				throw new InvalidOperationException( "Too many images in CCompoImgAnim to save (maximum 255)." );
 			writer.WriteKeyWord( BINARY_KEYWORD );
 			writer.Write(m_strCode);
 			writer.Write(m_nX);
