@@ -169,6 +169,8 @@ namespace AltaRex
 
 		public void Save(CBinaryWriter writer)
 		{
+			if( m_lstAnim.Count > byte.MaxValue )
+				throw new InvalidOperationException( "Too many animations in CCompoImgSeq to save." );
 			writer.WriteKeyWord( BINARY_KEYWORD );
 			writer.Write(m_nX);
 			writer.Write(m_nY);
