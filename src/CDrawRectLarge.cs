@@ -46,12 +46,14 @@ namespace AltaRex
             CDrawRectMulti multiParent;
             if (ctrlParent != null)
             {
-                multiParent = new CDrawRectMulti(new SolidBrush(ctrlParent.BackColor), 4);
+                SolidBrush brushParent = new SolidBrush(ctrlParent.BackColor);
+                multiParent = new CDrawRectMulti(brushParent, 4);
                 multiParent.AddRect(new Rectangle(x1, y1, nBorderWidth, nBorderWidth));
                 multiParent.AddRect(new Rectangle(x2 - nBorderWidth, y1, nBorderWidth, nBorderWidth));
                 multiParent.AddRect(new Rectangle(x1, y2 - nBorderWidth, nBorderWidth, nBorderWidth));
                 multiParent.AddRect(new Rectangle(x2 - nBorderWidth, y2 - nBorderWidth, nBorderWidth, nBorderWidth));
                 multiParent.Draw(g);
+                brushParent.Dispose();
             }
 
             CDrawRectMulti multiBorder = new CDrawRectMulti(m_brushBorder, 4);
