@@ -61,6 +61,7 @@ namespace AltaRex
 
             imgDummy = new CAPImageIso(img.Width, img.Height);
             FCMiscGraph.PasteBitmap(img, imgDummy);
+            img.Dispose();
             for (int nY = 0; nY < imgDummy.GetSizeY(); nY++)
             {
                 for (int nX = 0; nX < imgDummy.GetSizeX(); nX++)
@@ -84,6 +85,7 @@ namespace AltaRex
                     img = new Bitmap(bmpFile);
                 if (img.Width <= 5 || img.Height <= 5 || img.Width >= 100 || img.Height >= 100)
                 {
+                    img.Dispose();
                     return null;
                 }
                 img.MakeTransparent(img.GetPixel(0, 0));
