@@ -26,6 +26,10 @@ namespace AltaRex
 			if (compo != null && compo.GetTypeCompo() == CComponent.EType.SCENERY)
             {
 				m_compoScenery = compo;
+				if (m_bmpCompo != null)
+				{
+					m_bmpCompo.Dispose();
+				}
 				CreateBitmap(m_compoScenery, out m_bmpCompo);
 				FCMiscGraphIso.GetPointerOffsetCompo(new SPoint(0, 0), new SSize(compo.GetData().GetSizeX(), compo.GetData().GetSizeY()), new SPoint(compo.GetData().GetSizeX() / 2, compo.GetData().GetSizeY() / 2), bSnapTo, 20, out m_nOffsetX, out m_nOffsetY);
 				return 0;
