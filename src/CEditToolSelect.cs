@@ -23,7 +23,7 @@ namespace AltaRex
                         : base(undoMng)
         {
             SetNotSelection();
-            m_bInitSelectAll = true;
+            m_bInitSelectAll = bSelectAll;
         }
 
         public  bool    IsSelection()
