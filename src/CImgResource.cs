@@ -148,7 +148,9 @@ namespace AltaRex
 				throw new ApplicationException("Missing embeded image resource: [" + strFileName + "]");
 			}
 			
-			Image imgRet = Image.FromStream(stmImg);
+			Image imgTmp = Image.FromStream(stmImg);
+			Image imgRet = new Bitmap(imgTmp);
+			imgTmp.Dispose();
 			stmImg.Close();
 
 			return imgRet;
@@ -181,8 +183,9 @@ namespace AltaRex
 					{
 						if(m_instance == null) 
 						{
-							m_instance = new CImgResource();
-							m_instance.InitImage();
+							CImgResource instNew = new CImgResource();
+							instNew.InitImage();
+							m_instance = instNew;
 						}
 					}
 				}
