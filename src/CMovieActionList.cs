@@ -116,7 +116,7 @@ namespace AltaRex
 					}
 					else if( actionActorCurrent is CMovieActionHideActor )
 					{
-						this.SetAction(new CMovieActionMoveActor( iTime, DEFAULT_MOVEACTOR_DUR, iActor, ptPos), iAction );
+						iAction = this.SetAction(new CMovieActionMoveActor( iTime, DEFAULT_MOVEACTOR_DUR, iActor, ptPos), iAction );
 						return iAction;
 					}
 					else return -1;
@@ -157,7 +157,7 @@ namespace AltaRex
 					}
 					if( actionActorCurrent is CMovieActionMoveActor )
 					{ 
-						this.SetAction(new CMovieActionHideActor(iTime, iActor), iAction );
+						iAction = this.SetAction(new CMovieActionHideActor(iTime, iActor), iAction );
 						return iAction;
 					}
 					else return -1;

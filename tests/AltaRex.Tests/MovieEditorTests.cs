@@ -493,6 +493,10 @@ namespace AltaRex.Tests
 			CMovieActionBase hide = actions.GetActionActor(30, 1);
 			Assert.IsType<CMovieActionHideActor>(hide);
 			Assert.Equal(3, actions.GetActionCount());
+
+			// A hide during the move replaces it and sorts past a later framing: the index returned is its new place.
+			actions.MoveFraming(12, new SPoint(0, 0));
+			Assert.IsType<CMovieActionHideActor>(actions.GetAction(actions.HideActor(15, 1)));
 			frm.Close();
 		}
 
