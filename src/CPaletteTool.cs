@@ -218,7 +218,7 @@ namespace AltaRex
 			for (int nLoop = 0; nLoop < m_lstColorTool.Count; nLoop++)
 			{
 				CColorTool color = GetColorTool(nLoop);
-				string strSort = GetColorOrderCode(color.GetColor());
+				string strSort = GetColorOrderCode(color.GetColor()) + nLoop.ToString("0000000000");
 				lstSort.Add(strSort);
 				if (!hashtableSort.ContainsKey(strSort))
 				{

@@ -470,7 +470,8 @@ namespace AltaRex.Tests
 			Assert.Equal(Code(200, 0, 0), img.GetPixel(0, 0));
 			Assert.Equal(Code(0, 200, 0), img.GetPixel(4, 10));
 
-			// Palette extraction: the palette is rebuilt from the colours the images use
+			// Palette extraction: the palette is rebuilt from the colours the images use, also two that sort alike
+			img.SetPixel(1, 0, 199, 1, 0);
 			RunExtra<APCompoExtraPalExtract>(frm, "btnTool_Click", ctrl =>
 			{
 				Answer(null, DialogResult.OK, DialogResult.OK);
@@ -482,6 +483,7 @@ namespace AltaRex.Tests
 				lstCol.Add(pal.GetColor(i).GetColorCode());
 			Assert.Contains(Code(200, 0, 0), lstCol);
 			Assert.Contains(Code(0, 200, 0), lstCol);
+			Assert.Contains(Code(199, 1, 0), lstCol);
 			Assert.DoesNotContain(Code(255, 255, 255), lstCol);
 			frm.Close();
 		}
