@@ -33,6 +33,10 @@ namespace AltaRex
             }
 
             m_bRunning = true;
+            if (m_thread.ThreadState != ThreadState.Unstarted)
+            {
+                m_thread = new Thread(new ThreadStart(Run));
+            }
             m_thread.Start();
         }
 
@@ -80,7 +84,7 @@ namespace AltaRex
 
                     m_cbNext = null;
                     m_objStateNext = null; 
-                    m_cbNext = null;
+                    m_cbNextEnd = null;
                 }
                 else
                 {
