@@ -315,6 +315,15 @@ namespace AltaRex.Control
 
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing)
+			{
+				this.m_brushAct.Dispose();
+				this.m_brushActH.Dispose();
+				this.m_penAct.Dispose();
+				this.m_penActSel.Dispose();
+				this.m_penActDel.Dispose();
+				this.m_penTime.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 
@@ -602,6 +611,7 @@ namespace AltaRex.Control
 						if (action.GetEditorLine() != nEditorLine)
 						{
 							action.SetEditorLine((byte) nEditorLine);
+							bRefreshNeed = true;
 						}
 					}
 
