@@ -130,7 +130,7 @@ namespace AltaRex.Control
 			cmbSequence.Items.Clear();
 			cmbSequence.SelectedIndex=-1;
 
-			for(int i=0;i<imgSequence.GetAnimCount();i++)
+			for(int i=0;imgSequence!=null && i<imgSequence.GetAnimCount();i++)
 			{
 				CCompoImgAnim imageAnimation=imgSequence.GetAnim(i);
 
