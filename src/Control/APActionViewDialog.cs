@@ -82,6 +82,7 @@ namespace AltaRex.Control
 			// The measured size, and the height returned through nHeight, are stored with the
 			// text, so the action keeps dimensions that match the chosen font.
 			SSize size=FCDialogHelper.CalculateTextSize(strText,font,grp,out nHeight);
+			grp.Dispose();
 
 			//get data and set
 			dialogX.SetText(edtText.Text,font,size,nHeight);
