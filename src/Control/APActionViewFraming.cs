@@ -95,7 +95,7 @@ namespace AltaRex.Control
 			{
 				return 0;
 			}
-			return this.m_nMoveDistance / 100 / nSpeed;
+			return this.m_nMoveDistance * 100 / nSpeed;
 		}
 		private void SliderDurationUpdated(int nValue)
 		{
