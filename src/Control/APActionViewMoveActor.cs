@@ -160,7 +160,7 @@ namespace AltaRex.Control
 				return 0;
 			}
 
-			return m_nMoveDistance / 100 / nSpeed;
+			return m_nMoveDistance * 100 / nSpeed;
 		}
 
 		private void SliderDurationUpdated( int nValue)
