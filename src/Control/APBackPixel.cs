@@ -27,9 +27,10 @@ namespace AltaRex.Control
 		private SSize m_szNbPixel;
 		private Brush[] m_arrPixelBrush;
 		private Random m_random;
+		private readonly object m_lock = new object();
 		/// <summary>
 		/// Index of the cell currently drawn white, or -1 when none; written by the timer thread
-		/// and read by Paint.
+		/// and on resize, and read by Paint.
 		/// </summary>
 		private int m_nHighlightPixel;
 		private bool m_bMouseOver;
@@ -76,6 +77,7 @@ namespace AltaRex.Control
 		{
 			if (disposing)
 			{
+				StopAnim();
 				if (components != null) 
 					components.Dispose();
 			}
@@ -91,25 +93,29 @@ namespace AltaRex.Control
 		/// </summary>
 		private void RunAnim(object state)
 		{
-			if (m_arrPixelBrush == null || m_arrPixelBrush.Length == 0)
-				return;
-			if (Form.ActiveForm == null || Parent != Form.ActiveForm)
-				return;
 			int i = -1;
-			if (m_nHighlightPixel == -1)
+			lock (m_lock)
 			{
-				if (m_random.Next(8) == 1 || m_bMouseOver)
+				if (m_arrPixelBrush == null || m_arrPixelBrush.Length == 0)
+					return;
+				if (Form.ActiveForm == null || Parent != Form.ActiveForm)
+					return;
+				if (m_nHighlightPixel == -1)
 				{
-					m_nHighlightPixel = m_random.Next(m_arrPixelBrush.Length - 1);
-					i = m_nHighlightPixel;
+					if (m_random.Next(8) == 1 || m_bMouseOver)
+					{
+						m_nHighlightPixel = m_random.Next(m_arrPixelBrush.Length);
+						i = m_nHighlightPixel;
+					}
 				}
-			}
-			else
-			{
-				// Ending a highlight gives the cell a new random colour at its usual shade.
-				m_arrPixelBrush[m_nHighlightPixel] = new SolidBrush(MakePixelColor(GetPcShadeFromPixelY(m_nHighlightPixel, m_arrPixelBrush.Length)));
-				i = m_nHighlightPixel;
-				m_nHighlightPixel = -1;
+				else
+				{
+					// Ending a highlight gives the cell a new random colour at its usual shade.
+					m_arrPixelBrush[m_nHighlightPixel].Dispose();
+					m_arrPixelBrush[m_nHighlightPixel] = new SolidBrush(MakePixelColor(GetPcShadeFromPixelY(m_nHighlightPixel, m_arrPixelBrush.Length)));
+					i = m_nHighlightPixel;
+					m_nHighlightPixel = -1;
+				}
 			}
 			// This runs on a thread-pool thread, so the repaint goes through BeginInvoke, which
 			// needs the control's handle to be created.
@@ -167,7 +173,14 @@ namespace AltaRex.Control
 
 		private void APBackPixel_Resize(object sender, System.EventArgs e)
 		{
-			m_arrPixelBrush = CreateBrushArray(ClientSize, out m_szNbPixel);
+			lock (m_lock)
+			{
+				if (m_arrPixelBrush != null)
+					foreach (Brush brush in m_arrPixelBrush)
+						brush.Dispose();
+				m_arrPixelBrush = CreateBrushArray(ClientSize, out m_szNbPixel);
+				m_nHighlightPixel = -1;
+			}
 		}
 
 		private void APBackPixel_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
