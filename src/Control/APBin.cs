@@ -45,6 +45,12 @@ namespace AltaRex.Control
 				{
 					components.Dispose();
 				}
+				m_penNormal.Dispose();
+				m_penSel.Dispose();
+				if( m_instance == this)
+				{
+					m_instance = null;
+				}
 			}
 			base.Dispose( disposing );
 		}
@@ -95,13 +101,12 @@ namespace AltaRex.Control
 			// image
 			if( m_imgIcon != null)
 			{
-				// The hover state is read through the static IsDropOver, so it is the flag of the
-				// bin in m_instance.
-				e.Graphics.DrawImage( (IsDropOver()) ? m_imgIconHigh : m_imgIcon, 0, 0);
+				// The hover state is read from this bin's own flag.
+				e.Graphics.DrawImage( (IsDropOverPr()) ? m_imgIconHigh : m_imgIcon, 0, 0);
 			}
 
 			// border
-			e.Graphics.DrawRectangle( (IsDropOver()) ? m_penSel : m_penNormal , 0, 0, Width - 1, Height - 1); 
+			e.Graphics.DrawRectangle( (IsDropOverPr()) ? m_penSel : m_penNormal , 0, 0, Width - 1, Height - 1); 
 		}
 
 		//-------------------------------------
