@@ -90,6 +90,7 @@ namespace AltaRex.Control
 			drawBackRect.AddRect(new Rectangle(0, Height-nSizeBorder, nSizeBorder, nSizeBorder));
 			drawBackRect.AddRect(new Rectangle(Width-nSizeBorder, Height-nSizeBorder, nSizeBorder, nSizeBorder));
 			drawBackRect.Draw(g);
+			brush.Dispose();
 
 
 			// lignes
