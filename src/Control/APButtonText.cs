@@ -92,6 +92,7 @@ namespace AltaRex.Control
 			drawBorderInside.AddRect(new Rectangle(0		   ,Height-m_nBorderSize,m_nBorderSize,m_nBorderSize));
 			drawBorderInside.AddRect(new Rectangle(Width -m_nBorderSize,Height-m_nBorderSize,m_nBorderSize,m_nBorderSize));
 			drawBorderInside.Draw(g);
+			brush.Dispose();
 
 			// define brush
 			Brush l_pLeftTop		= Enabled ? (bMouseOver && bButtonDown ? m_brushShadow : m_brushHight ) : m_brushShadow;
