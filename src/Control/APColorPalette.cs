@@ -196,7 +196,7 @@ namespace AltaRex.Control
             m_nTableSelSecond = nColorIndex;
             if( m_nTableSelSecond >= 0 )            m_colorSelectedS = m_compoPalette.GetColor( m_nTableSelSecond );
             if( m_nTableSelSecond == INDEX_TRANS )  m_colorSelectedS = m_colorTrans;
-            if( m_nTableSelSecond == INDEX_SELECTED )   m_colorSelectedS = m_colorSelectedS;
+            if( m_nTableSelSecond == INDEX_SELECTED )   m_colorSelectedS = m_colorSelectedP;
 
             Invalidate();                    
         }
@@ -377,6 +377,12 @@ namespace AltaRex.Control
             {
                 components.Dispose();
             }
+            if( disposing )
+            {
+                m_penFrame.Dispose();
+                m_penFrameSelPrimai.Dispose();
+                m_penFrameSelSecond.Dispose();
+            }
             base.Dispose( disposing );
         }
 
@@ -471,8 +477,10 @@ namespace AltaRex.Control
         //-------------------------------------------------------------------------------------------------
         private void btnSave_Click(object sender, System.EventArgs e)
         {
-            FormPaletteSaveLoad form = new FormPaletteSaveLoad(m_compoPalette, true );
-            form.ShowDialog();
+            using( FormPaletteSaveLoad form = new FormPaletteSaveLoad(m_compoPalette, true ) )
+            {
+                form.ShowDialog();
+            }
             Invalidate();
         }
 
@@ -485,8 +493,10 @@ namespace AltaRex.Control
         //-------------------------------------------------------------------------------------------------
         private void btnLoad_Click(object sender, System.EventArgs e)
         {
-            FormPaletteSaveLoad form = new FormPaletteSaveLoad(m_compoPalette, false );
-            form.ShowDialog();
+            using( FormPaletteSaveLoad form = new FormPaletteSaveLoad(m_compoPalette, false ) )
+            {
+                form.ShowDialog();
+            }
             Invalidate();              
         }
 
@@ -527,7 +537,10 @@ namespace AltaRex.Control
                     rectItem.Inflate(-2,-2);
                     rectItem.Width  += 1;
                     rectItem.Height += 1;
-                    graph.FillRectangle( new SolidBrush( col.ToColor() ), rectItem );
+                    using( SolidBrush brush = new SolidBrush( col.ToColor() ) )
+                    {
+                        graph.FillRectangle( brush, rectItem );
+                    }
                 }
             }
         }
@@ -580,7 +593,10 @@ namespace AltaRex.Control
 
             if( m_colorSelectedP != null )
             {
-                graph.FillRectangle( new SolidBrush(   m_colorSelectedP.ToColor() ), rectItem );
+                using( SolidBrush brush = new SolidBrush(   m_colorSelectedP.ToColor() ) )
+                {
+                    graph.FillRectangle( brush, rectItem );
+                }
                 graph.DrawString( m_colorSelectedP.r + " - " + m_colorSelectedP.g + " - " + m_colorSelectedP.b, CRuntimeFont.Instance.GetFontPixelSmall(), Brushes.White, rectString, CRuntimeFont.Instance.GetAlignCenter() );
             }
         }
