@@ -70,7 +70,12 @@ namespace AltaRex.Control
         public void SetColorSelected(CAPColor col)
         {
             m_colorSelected = col;
+            Brush brushOld = m_brushColor;
             m_brushColor = new SolidBrush(m_colorSelected.ToColor());
+            if (brushOld != null)
+            {
+                brushOld.Dispose();
+            }
         }
 
         public CAPColor GetColorSelected()
@@ -109,6 +114,10 @@ namespace AltaRex.Control
                 if (components != null)
                 {
                     components.Dispose();
+                }
+                if (m_brushColor != null)
+                {
+                    m_brushColor.Dispose();
                 }
             }
             base.Dispose(disposing);
