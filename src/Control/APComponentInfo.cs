@@ -53,7 +53,10 @@ namespace AltaRex.Control
 		{
 			// Built before InitializeComponent, which wires up the Paint handler, so the pen
 			// already exists when the handler first draws.
-			m_penBorder = new Pen( new SolidBrush( Color.FromArgb( 100, 180, 255 ) ), 1 );
+			using ( SolidBrush brushBorder = new SolidBrush( Color.FromArgb( 100, 180, 255 ) ) )
+			{
+				m_penBorder = new Pen( brushBorder, 1 );
+			}
 
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
@@ -125,6 +128,11 @@ namespace AltaRex.Control
 				if (components != null) 
 				{
 					components.Dispose();
+				}
+				if (m_penBorder != null)
+				{
+					m_penBorder.Dispose();
+					m_penBorder = null;
 				}
 			}
             base.Dispose( disposing );
