@@ -25,7 +25,10 @@ namespace AltaRex.Control
 			m_img = null;
 			m_bitmapBuf = null;
 			// A Percent50 hatch in white turns the one-pixel border into a dotted line.
-			m_penBorder = new Pen(new HatchBrush(HatchStyle.Percent50, Color.White), 1.0F);
+			using( HatchBrush brushHatch = new HatchBrush(HatchStyle.Percent50, Color.White) )
+			{
+				m_penBorder = new Pen(brushHatch, 1.0F);
+			}
 			m_brushBack = new SolidBrush(Color.DarkGray);
 
 			InitializeComponent();
@@ -37,7 +40,12 @@ namespace AltaRex.Control
 			m_img = img;
 			// The buffer is rebuilt only when the size changes, because CreateBlankBitmap hands
 			// back the current buffer when its width and height already match.
+			Bitmap bitmapOld = m_bitmapBuf;
 			m_bitmapBuf = ( m_img != null ) ? CreateBlankBitmap( m_img.GetSizeX(), m_img.GetSizeY() ) : null;
+			if( ( bitmapOld != null ) && ( bitmapOld != m_bitmapBuf ) )
+			{
+				bitmapOld.Dispose();
+			}
 			Invalidate();
 		}
 
@@ -65,6 +73,12 @@ namespace AltaRex.Control
 				if(components != null)
 				{
 					components.Dispose();
+				}
+				m_penBorder.Dispose();
+				m_brushBack.Dispose();
+				if( m_bitmapBuf != null )
+				{
+					m_bitmapBuf.Dispose();
 				}
 			}
 			base.Dispose( disposing );
