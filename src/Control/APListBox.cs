@@ -57,6 +57,8 @@ namespace AltaRex.Control
 			if(IsSelectedKey())
 				SetSelectedKey(null);
 			m_lstItem.Clear(); 
+			RefreshScrollInfo();
+			Invalidate();
 		}
 
 		// col def access
@@ -70,7 +72,7 @@ namespace AltaRex.Control
 		protected CItem GetItem(object objKey) {
 			for(int i=0;i<m_lstItem.Count;i++) {
 				CItem item = (CItem)m_lstItem[i];
-				if(item.m_objKey == objKey)
+				if(object.Equals(item.m_objKey, objKey))
 					return item;
 			}
 			return null; 
@@ -257,8 +259,14 @@ namespace AltaRex.Control
 		/// private methods
 
 		protected override void Dispose( bool disposing ) {
-			if( disposing && components != null )
-				components.Dispose();
+			if( disposing ) {
+				if( components != null )
+					components.Dispose();
+				m_brushColDef.Dispose();
+				m_penColDef.Dispose();
+				m_penItem.Dispose();
+				m_penItemSel.Dispose();
+			}
 			base.Dispose( disposing );
 		}
 
@@ -385,11 +393,11 @@ namespace AltaRex.Control
 			public int Compare(object x, object y) {
 				CItem itemX = (CItem)x;
 				CItem itemY = (CItem)y;
-				if(itemX.m_arrValue==null || itemX.m_arrValue.Length <= m_iCol)
-					return -1;
-				if(itemY.m_arrValue==null || itemY.m_arrValue.Length <= m_iCol)
-					return +1;
-				return itemX.m_arrValue[m_iCol].CompareTo(itemY.m_arrValue[m_iCol]);
+				bool bNoX = itemX.m_arrValue==null || itemX.m_arrValue.Length <= m_iCol;
+				bool bNoY = itemY.m_arrValue==null || itemY.m_arrValue.Length <= m_iCol;
+				if(bNoX || bNoY)
+					return bNoX == bNoY ? 0 : (bNoX ? -1 : +1);
+				return string.Compare(itemX.m_arrValue[m_iCol], itemY.m_arrValue[m_iCol]);
 			}
 			#endregion
 		}
