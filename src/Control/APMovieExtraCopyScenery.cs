@@ -64,6 +64,10 @@ namespace AltaRex.Control
 		//----------------------------------------------------------------------------
 		private void CopyScenery(CMovieScenery scenerySrc, CMovieScenery sceneryDst)
 		{
+			// A layer copied onto itself already matches its source.
+			if (scenerySrc == sceneryDst)
+				return;
+
 			// Clearing first makes the destination an exact copy rather than a merge of old and
 			// new components.
 			ClearScenery(sceneryDst);

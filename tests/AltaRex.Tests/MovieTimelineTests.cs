@@ -585,6 +585,18 @@ namespace AltaRex.Tests
 			Assert.Equal(3, nOption);
 			Assert.Equal(4, src.GetActionList().GetActionCount());
 			Assert.Equal(0, dst.GetActionList().GetActionCount());
+
+			// A scene copied onto itself keeps its scenery.
+			RunExtra<APMovieExtraCopyScenery>(frm, (f, c) =>
+			{
+				F<ComboBox>(c, "cmbSceneSrc").SelectedIndex = 1;
+				F<ComboBox>(c, "cmbSceneDst").SelectedIndex = 1;
+				AnswerBoxes(lstMsg, DialogResult.OK, DialogResult.OK);
+				Click(c, "btnApply");
+			});
+			Assert.Equal(strTree, dst.GetSceneryFore().GetCompoCode(0, out pt));
+			Assert.Equal(src.GetSceneryBack().GetCompoCode(0), dst.GetSceneryBack().GetCompoCode(new SPoint(40, 50)));
+			Assert.Equal(1, dst.GetSceneryBorder().GetCompoCount());
 			frm.Close();
 		}
 
