@@ -41,7 +41,7 @@ namespace AltaRex.Control
 		public APMovieInfo()
 		{
 			// One pen of width 1 is built once and reused by every Paint call.
-			m_penBorder = new Pen(new SolidBrush(Color.FromArgb(100, 180, 255)), 1);
+			m_penBorder = new Pen(Color.FromArgb(100, 180, 255), 1);
 
 			// Cet appel est requis par le Concepteur de formasulaire Windows.
 			InitializeComponent();
@@ -89,6 +89,10 @@ namespace AltaRex.Control
 				if(components != null)
 				{
 					components.Dispose();
+				}
+				if(m_penBorder != null)
+				{
+					m_penBorder.Dispose();
 				}
 			}
 			base.Dispose(disposing);
