@@ -97,6 +97,7 @@ namespace AltaRex.Control
 		{
 			if( disposing )
 			{
+				StopAnim();
 				if(components != null)
 				{
 					components.Dispose();
@@ -225,15 +226,16 @@ namespace AltaRex.Control
 			// after the flash.
 			if( m_nHighLigthPixel != -1 )
 			{
+				m_arrBrushPixel[m_nHighLigthPixel].Dispose();
 				m_arrBrushPixel[m_nHighLigthPixel] = new SolidBrush( MakePixelColor() );
 				m_nHighLigthPixel = -1;
 			}
 
 			// A new flash is picked on about one tick in four, and on every tick while the mouse
 			// is over the bar.
-			if( m_random.Next( 0, 4 ) == 1 ||
-				m_bMouseOver )
-				m_nHighLigthPixel = m_random.Next( 0, m_arrBrushPixel.Length-1 );
+			if( ( m_random.Next( 0, 4 ) == 1 ||
+				m_bMouseOver ) && m_arrBrushPixel.Length > 0 )
+				m_nHighLigthPixel = m_random.Next( 0, m_arrBrushPixel.Length );
 
 			// Example: with red at 250 and a step of +10 the sum is 260, which is clamped to 255
 			// and reverses the step. Red then falls by 10 each tick until it is clamped at 60.
@@ -318,7 +320,8 @@ namespace AltaRex.Control
 		{	
 			// A 3-unit pen centred on a rectangle starting at (1,1) and Width-3 wide keeps the
 			// whole stroke inside the client area.
-			graph.DrawRectangle( new System.Drawing.Pen( m_colBorder, 3 ), 1, 1, this.Width - 3, this.Height - 3 ); 
+			using( System.Drawing.Pen pen = new System.Drawing.Pen( m_colBorder, 3 ) )
+				graph.DrawRectangle( pen, 1, 1, this.Width - 3, this.Height - 3 ); 
 		}
 
 		#endregion
