@@ -113,8 +113,10 @@ namespace AltaRex.Control
 			m_bShowActorName = false;
 			m_bShowCompoFrame = false;
 
-			m_penFrame = new Pen(new HatchBrush(HatchStyle.Percent50, Color.Yellow, Color.Transparent), 2f);
-			m_penAction = new Pen(new HatchBrush(HatchStyle.Percent50, Color.Red, Color.Transparent), 2f);
+			using (HatchBrush hbFrame = new HatchBrush(HatchStyle.Percent50, Color.Yellow, Color.Transparent))
+				m_penFrame = new Pen(hbFrame, 2f);
+			using (HatchBrush hbAction = new HatchBrush(HatchStyle.Percent50, Color.Red, Color.Transparent))
+				m_penAction = new Pen(hbAction, 2f);
 			m_penIsoAj = new Pen(Brushes.Cyan, 1f);
 			m_penDel = new Pen(Brushes.Red, 3f);
 			m_brushCaption = new SolidBrush(Color.Yellow);
@@ -413,6 +415,14 @@ namespace AltaRex.Control
 			{
 				components.Dispose();
 			}
+			if (disposing)
+			{
+				m_penFrame.Dispose();
+				m_penAction.Dispose();
+				m_penIsoAj.Dispose();
+				m_penDel.Dispose();
+				m_brushCaption.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 		#endregion
@@ -675,7 +685,8 @@ namespace AltaRex.Control
 				if (strToolCaptionText != null)
 				{
 					Point[] arrPointInv = new Point[] { new Point(0, 0) };
-					graph.Transform.TransformPoints(arrPointInv);
+					using (Matrix mtx = graph.Transform)
+						mtx.TransformPoints(arrPointInv);
 					graph.DrawString(strToolCaptionText, CRuntimeFont.Instance.GetFontPixelSmall(), Brushes.White,
 						5 - arrPointInv[0].X, Height - 12 - arrPointInv[0].Y);
 				}
@@ -697,7 +708,8 @@ namespace AltaRex.Control
 		{
 			string strInst = "Click and drag a component to move it. ALT-Click to set Sprite and Scenery isometric adjustment.";
 			Point[] arrPointInv = new Point[] { new Point(0, 0) };
-			graph.Transform.TransformPoints(arrPointInv);
+			using (Matrix mtx = graph.Transform)
+				mtx.TransformPoints(arrPointInv);
 			graph.DrawString(strInst, CRuntimeFont.Instance.GetFontPixelSmall(), Brushes.White,
 				4 - arrPointInv[0].X, 4 - arrPointInv[0].Y);
 		}
