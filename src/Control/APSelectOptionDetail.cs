@@ -23,6 +23,10 @@ namespace AltaRex.Control
 		private COptionController	m_controller;
 		private CDrawRectLarge		m_drawRect;
 		private CDrawRectLarge		m_drawRectSel;
+		private SolidBrush			m_brush1;
+		private SolidBrush			m_brush2;
+		private SolidBrush			m_brushSel1;
+		private SolidBrush			m_brushSel2;
 
 		private APLabel lblTitle;
 		private APLabel lblDescription;
@@ -42,8 +46,12 @@ namespace AltaRex.Control
 
 			// Two frame styles: m_drawRect for the normal state and m_drawRectSel, which uses
 			// yellow, for the selected state.
-			m_drawRect	  = new CDrawRectLarge( 4, new SolidBrush( Color.LightSkyBlue ), new SolidBrush( Color.SkyBlue ), null );
-			m_drawRectSel = new CDrawRectLarge( 4, new SolidBrush( Color.Yellow ), new SolidBrush( Color.LightSkyBlue ), null );
+			m_brush1	= new SolidBrush( Color.LightSkyBlue );
+			m_brush2	= new SolidBrush( Color.SkyBlue );
+			m_brushSel1	= new SolidBrush( Color.Yellow );
+			m_brushSel2	= new SolidBrush( Color.LightSkyBlue );
+			m_drawRect	  = new CDrawRectLarge( 4, m_brush1, m_brush2, null );
+			m_drawRectSel = new CDrawRectLarge( 4, m_brushSel1, m_brushSel2, null );
 		}
 
 		#endregion
@@ -72,6 +80,10 @@ namespace AltaRex.Control
 				{
 					components.Dispose();
 				}
+				m_brush1.Dispose();
+				m_brush2.Dispose();
+				m_brushSel1.Dispose();
+				m_brushSel2.Dispose();
 			}
 			base.Dispose( disposing );
 		}
