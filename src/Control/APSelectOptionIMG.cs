@@ -36,6 +36,11 @@ namespace AltaRex.Control
 				{
 					components.Dispose();
 				}
+				if(m_imgIconHigh != null)
+				{
+					m_imgIconHigh.Dispose();
+					m_imgIconHigh = null;
+				}
 			}
 			base.Dispose( disposing );
 		}
@@ -68,6 +73,8 @@ namespace AltaRex.Control
 			set 
 			{ 
 				this.m_imgIcon = value; 
+				if(this.m_imgIconHigh != null)
+					this.m_imgIconHigh.Dispose();
 				this.m_imgIconHigh = ((this.m_imgIcon != null)?FCMiscGraph.AlphaBlend(this.m_imgIcon, 255, 255,255, 50):null);
 			}
 		}
