@@ -308,7 +308,7 @@ namespace AltaRex.Control
 
       public int AddNewObj()
       {
-        FormCompoLoad frmLoad = new FormCompoLoad(false, m_nCompoType);
+        using (FormCompoLoad frmLoad = new FormCompoLoad(false, m_nCompoType))
         if (frmLoad.ShowDialog() == DialogResult.OK)
         {
           CComponent compo = frmLoad.GetCompoSelected();
