@@ -80,6 +80,8 @@ namespace AltaRex.Control
 				if( components != null ) {
 					components.Dispose();
 				}
+				m_penNormal.Dispose();
+				m_penHighlight.Dispose();
 			}
 			base.Dispose( disposing );
 		}
