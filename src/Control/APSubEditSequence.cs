@@ -41,6 +41,8 @@ namespace AltaRex.Control
             {
                 lblCode.Text = "Code :";
                 edtCode.Text = "";
+                edtCode.Visible = true;
+                lblSequence.Visible = false;
                 btnDelete.Visible = false;
                 imgGen.Visible = false;
                 return;
@@ -98,6 +100,15 @@ namespace AltaRex.Control
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                if (components != null)
+                {
+                    components.Dispose();
+                }
+                m_penNormal.Dispose();
+                m_penHighlight.Dispose();
+            }
             base.Dispose( disposing );
         }
 
