@@ -15,7 +15,7 @@ namespace AltaRex
             IDataObject clip = Clipboard.GetDataObject();
             if (clip != null && clip.GetDataPresent(DataFormats.Bitmap))
             {
-                Image img = (Image)clip.GetData(DataFormats.Bitmap);
+                using (Image img = (Image)clip.GetData(DataFormats.Bitmap))
                 if (img.Width < 1024 && img.Height < 1024)
                 {
                     return CreateAPImageFromImage(img);
@@ -60,11 +60,13 @@ namespace AltaRex
 
         private static CAPImage CreateAPImageFromImage(Image img)
         {
-            Bitmap bitmap = new Bitmap(img);
-            CAPImage apImg = new CAPImage(bitmap.Width, bitmap.Height);
-            bitmap.MakeTransparent(CAPColor.ClipboardTrans.ToColor());
-            FCMiscGraph.PasteBitmap(bitmap, apImg);
-            return apImg;
+            using (Bitmap bitmap = new Bitmap(img))
+            {
+                CAPImage apImg = new CAPImage(bitmap.Width, bitmap.Height);
+                bitmap.MakeTransparent(CAPColor.ClipboardTrans.ToColor());
+                FCMiscGraph.PasteBitmap(bitmap, apImg);
+                return apImg;
+            }
         }
     }
 }
