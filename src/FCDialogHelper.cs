@@ -22,6 +22,7 @@ namespace AltaRex
             Bitmap img = DrawDialogToBitmap(dialog);
             CAPImage apImg = new CAPImage(img.Width, img.Height);
             FCMiscGraph.PasteBitmap(img, apImg);
+            img.Dispose();
             return apImg;
         }
         public static void DrawDialog(CMovieActionDialog dialog, Graphics graph)
@@ -50,6 +51,9 @@ namespace AltaRex
             path.CloseFigure();
             graph.FillPath(brushInside, path);
             graph.DrawPath(penBorder, path);
+            path.Dispose();
+            penBorder.Dispose();
+            brushInside.Dispose();
 
             for (int i = 0; i < arrText.Length; i++)
             {
