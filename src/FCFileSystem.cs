@@ -17,7 +17,10 @@ namespace AltaRex
             
             string[] arrStrSrc = System.IO.Directory.GetFileSystemEntries(strSrc);
             foreach (string file in arrStrSrc)
-                System.IO.File.Copy(file, strDst + System.IO.Path.GetFileName(file), true);
+                if (System.IO.Directory.Exists(file))
+                    CopyDirectory(file, strDst + System.IO.Path.GetFileName(file));
+                else
+                    System.IO.File.Copy(file, strDst + System.IO.Path.GetFileName(file), true);
         }
     }
 }
