@@ -8,7 +8,7 @@ namespace AltaRex
     {
        public static string ReadStringFixe(Stream stream, int nSize)
        {
-           byte[] buf = new byte[nSize*2];
+           byte[] buf = new byte[nSize];
            stream.Read(buf, 0, buf.Length);
            return Encoding.UTF8.GetString(buf).TrimEnd();
        }
