@@ -43,6 +43,7 @@ namespace AltaRex
 			}
 			bmpuImgDst.Release();
 			bmpuImgSrc.Release();
+			bmpSrc.Dispose();
 
 			return bmpDst;
 		}
@@ -144,6 +145,7 @@ namespace AltaRex
 				g.DrawImageUnscaled(imgV, nPosX + nWidth - imgV.Width, nPosY + imgH.Height + nPosYS);
 			}
 			g.SetClip(rgnClip, System.Drawing.Drawing2D.CombineMode.Replace);
+			rgnClip.Dispose();
 		}
 	}
 }
