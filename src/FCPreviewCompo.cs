@@ -32,7 +32,9 @@ namespace AltaRex
 						nPreviewX = imgCompo.GetSizeX() * nPreviewY / imgCompo.GetSizeY() ;
 					}
 
-					ImgPreview = new Bitmap( ImgPreview , nPreviewX , nPreviewY );
+					Bitmap ImgResized = new Bitmap( ImgPreview , nPreviewX , nPreviewY );
+					ImgPreview.Dispose();
+					ImgPreview = ImgResized ;
 				}
 
 				return ImgPreview ; 
