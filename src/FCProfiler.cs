@@ -16,6 +16,8 @@ namespace AltaRex
 
         public static void StartTag(string str)
         {
+                if (m_iStart >= m_arrTimer.Length)
+                    Array.Resize(ref m_arrTimer, m_arrTimer.Length * 2);
                 m_arrTimer[m_iStart].m_dStart = DateTime.Now;
                 m_arrTimer[m_iStart].m_strText = str;
                 m_iStart++;
