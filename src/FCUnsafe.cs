@@ -45,9 +45,9 @@ namespace AltaRex
         unsafe public static byte[] UIntToByte(uint[] arrSrc)
         {
             byte[] arrDst = new byte[arrSrc.Length*4];
-            fixed (uint* pSrc = &arrSrc[0])
+            fixed (uint* pSrc = arrSrc)
             {
-                fixed (byte* pDst = &arrDst[0])
+                fixed (byte* pDst = arrDst)
                 {
                     MemCpy((byte*)pSrc, pDst, arrDst.LongLength);
                 }
@@ -59,9 +59,9 @@ namespace AltaRex
         unsafe public static uint[] ByteToUInt(byte[] arrSrc)
         {
             uint[] arrDst = new uint[(arrSrc.Length / 4) + (((arrSrc.Length % 4) > 0) ? 1:0)];
-            fixed (byte* pSrc = &arrSrc[0])
+            fixed (byte* pSrc = arrSrc)
             {
-                fixed (uint* pDst = &arrDst[0])
+                fixed (uint* pDst = arrDst)
                 {
                     MemCpy(pSrc, (byte*)pDst, arrSrc.Length);
                 }
