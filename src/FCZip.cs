@@ -36,6 +36,8 @@ namespace AltaRex
             while (!inflater.IsFinished)
             {
                 int nBytes = inflater.Inflate(bufOut, 0, bufOut.Length);
+                if (nBytes == 0 && (inflater.IsNeedingInput || inflater.IsNeedingDictionary))
+                    throw new SharpZipBaseException("Unexpected end of compressed data");
                 memStreamOut.Write(bufOut, 0, nBytes);
             }
 
