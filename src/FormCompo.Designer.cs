@@ -378,6 +378,7 @@ namespace AltaRex
             this.optToolPenLight.Size = new System.Drawing.Size(40, 40);
             this.optToolPenLight.TabIndex = 38;
             this.toolTip.SetToolTip(this.optToolPenLight, "Lighter tool : make a pixel color lighter by 25%\r\nClick twice to switch the tool");
+            this.optToolPenLight.Visible = false;
             // 
             // optToolPenDark
             // 
@@ -389,6 +390,7 @@ namespace AltaRex
             this.optToolPenDark.Size = new System.Drawing.Size(40, 40);
             this.optToolPenDark.TabIndex = 39;
             this.toolTip.SetToolTip(this.optToolPenDark, "Darker tool : make pixel color darker by 25%\r\nClick twice to switch the tool");
+            this.optToolPenDark.Visible = false;
             // 
             // btnZoomIn
             // 
