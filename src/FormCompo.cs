@@ -253,6 +253,7 @@ namespace AltaRex
                 m_compo.GetLicence().GetCode(),
                 true);
 			loc_form.ShowDialog();
+			loc_form.Dispose();
 
 			m_editor.SetFormInfo();
 		}
@@ -266,6 +267,7 @@ namespace AltaRex
         {
             FormExtra loc_form = new FormExtra(arrCtrlExtra);
             DialogResult loc_ret = loc_form.ShowDialog(this);
+            loc_form.Dispose();
             if(loc_ret == DialogResult.OK)
             {
 				// Create Undo history
@@ -664,6 +666,7 @@ namespace AltaRex
 				CAPImageIso loc_imgIso = (CAPImageIso)loc_imgActual;
 				FormCompoOverlap loc_form = new FormCompoOverlap(loc_imgIso);
 				loc_form.ShowDialog();
+				loc_form.Dispose();
 
 				// Create Undo history
 				m_undoMng.AddObj(m_editor.GetCurrentImg().Clone());
