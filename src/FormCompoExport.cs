@@ -104,11 +104,17 @@ namespace AltaRex
 
 			try 
 			{
-				// Open, Export, Close must run in this order. If Export throws, Close is skipped
-				// and the bitmap and any open GIF encoder are not released.
+				// Open, Export, Close must run in this order. Close runs even if Export throws,
+				// so the bitmap and any open GIF encoder are released.
 				formater.Open(compo.GetData().GetSizeX(), compo.GetData().GetSizeY());
-				expData.Export(formater);
-				formater.Close();
+				try
+				{
+					expData.Export(formater);
+				}
+				finally
+				{
+					formater.Close();
+				}
 				return true;
 			} 
 			catch(Exception ex) 
