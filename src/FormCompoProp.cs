@@ -147,6 +147,7 @@ namespace AltaRex
 			edtName.Enabled        = m_bCanEdit;
 			edtDesc.Enabled        = m_bCanEdit;
 			edtCategory.Enabled    = m_bCanEdit;
+			edtImageScale.Enabled  = m_bCanEdit;
 		}
 		private void InitializeComponent()
 		{
