@@ -291,9 +291,14 @@ namespace AltaRex
 				case CComponent.EType.FLAT:
 				case CComponent.EType.SCENERY:
 				{
-					// An empty box makes Convert.ToInt32 throw FormatException. The boxes only get
+					// An empty box keeps the dialog open, as Convert.ToInt32 can't read it. The boxes only get
 					// text once an option is chosen. MaxLength 3 and the numeric filter keep typed
 					// values at 999 or less.
+					if(edtImageSizeX.Text.Length == 0 || edtImageSizeY.Text.Length == 0)
+					{
+						m_nSelection = CComponent.EType.UNKOWN;
+						return;
+					}
 					m_szImage.Width = Convert.ToInt32(edtImageSizeX.Text);
 					m_szImage.Height= Convert.ToInt32(edtImageSizeY.Text);
 					m_bUnidirectional = false;
@@ -309,6 +314,11 @@ namespace AltaRex
 				}
 				case CComponent.EType.SPRITE:
 				{
+					if(edtImageSizeX.Text.Length == 0 || edtImageSizeY.Text.Length == 0)
+					{
+						m_nSelection = CComponent.EType.UNKOWN;
+						return;
+					}
 					m_szImage.Width = Convert.ToInt32(edtImageSizeX.Text);
 					m_szImage.Height= Convert.ToInt32(edtImageSizeY.Text);
 					// The checkbox is visible only for sprites, and only this case reads it.
