@@ -54,20 +54,21 @@ namespace AltaRex {
 						m_compoMng.AddFromXml(xmlDocCompo);
 					} catch (Exception e) {
 						FCReportCrash.ReportCrash(e);
-						MessageBox.Show(this,
-							"Error on parsing xml compo file!", 
-							"Download Web Compo List", 
-							MessageBoxButtons.OK, MessageBoxIcon.Error);
+						base.BeginInvoke(new WaitCallback(ShowLoadListError), new object[] { "Error on parsing xml compo file!" });
 						return;
 					}
 				} else {
-					MessageBox.Show(this,
-						"Error on downloading xml compo file!", 
-						"Download Web Compo List", 
-						MessageBoxButtons.OK, MessageBoxIcon.Error);
+					base.BeginInvoke(new WaitCallback(ShowLoadListError), new object[] { "Error on downloading xml compo file!" });
 					return;
 				}
 			}
+		}
+
+		private void ShowLoadListError(object obj) {
+			MessageBox.Show(this,
+				(string)obj, 
+				"Download Web Compo List", 
+				MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
 		private void TaskEnd_LoadWebCompoList(Object obj) {
