@@ -317,7 +317,7 @@ namespace AltaRex
 				if(arrFileBuf != null)
 				{
 					// Affichage de l'accord
-					FormCompoWebUploadInfo dlgUpInfo = new FormCompoWebUploadInfo();
+					using(FormCompoWebUploadInfo dlgUpInfo = new FormCompoWebUploadInfo())
 					// The agreement dialog also collects the sender's name and e-mail passed to
 					// the upload.
 					if(dlgUpInfo.ShowDialog() == DialogResult.OK)
