@@ -290,7 +290,11 @@ namespace AltaRex
 			if(stock != null && stock.GetCompoCode() != null && !stock.GetCompoCode().StartsWith("#")){
 				CComponent component = CMovieCompoCache.Instance.GetCompo(stock.GetCompoCode());
 				FormImagePreview.ShowPreview(this);
-				FormImagePreview.RefreshPreview(component.GetData());
+				if(component != null){
+					FormImagePreview.RefreshPreview(component.GetData());
+				}else{
+					FormImagePreview.RefreshPreview();
+				}
 			}else{
 				FormImagePreview.RefreshPreview();
 			}
