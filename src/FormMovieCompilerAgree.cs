@@ -34,6 +34,7 @@ namespace AltaRex
 			// Any result other than OK, including closing through the title bar, counts as
 			// refusal.
 			DialogResult dr = frmAgree.ShowDialog();
+			frmAgree.Dispose();
 
 			if ( dr==DialogResult.OK )
 			{
