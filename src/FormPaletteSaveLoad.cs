@@ -132,11 +132,11 @@ namespace AltaRex
 		/// </summary>
 		private bool SavePalette( string strPaletteCode, CCompoPalette compoPal )
 		{
+			System.IO.FileStream		fs = null;
 			try
 			{
 				string			strFullFileName = GetPaletteFileName( strPaletteCode );
 
-				System.IO.FileStream		fs;
 				fs = new System.IO.FileStream( strFullFileName, System.IO.FileMode.Create, System.IO.FileAccess.Write );
 
 				CBinaryWriter	writer = new CBinaryWriter( fs );
@@ -155,6 +155,11 @@ namespace AltaRex
 				MessageBox.Show( this, "Error saving palette.\r\n"+e.ToString(), "Save Palette", MessageBoxButtons.OK, MessageBoxIcon.Error );
 				return false;
 			}
+			finally
+			{
+				if( fs!=null )
+					fs.Close();
+			}
 
 		}
 
@@ -164,11 +169,11 @@ namespace AltaRex
 		/// </summary>
 		private bool LoadPalette( string strPaletteCode, out CCompoPalette compoPal )
 		{
+			System.IO.FileStream		fs = null;
 			try
 			{
 				string			strFullFileName = GetPaletteFileName( strPaletteCode );
 
-				System.IO.FileStream		fs;
 				fs = new System.IO.FileStream( strFullFileName, System.IO.FileMode.Open, System.IO.FileAccess.Read );
 
 				CBinaryReader	reader = new CBinaryReader( fs );
@@ -189,6 +194,11 @@ namespace AltaRex
 				MessageBox.Show( this, "Error loading palette.\r\n"+e.ToString(), "Load Palette", MessageBoxButtons.OK, MessageBoxIcon.Error );
 				compoPal = null;
 				return false;
+			}
+			finally
+			{
+				if( fs!=null )
+					fs.Close();
 			}
 
 		}
