@@ -95,7 +95,7 @@ namespace AltaRex
 		/// Resolves a relative path against the current directory, turns backslashes into forward
 		/// slashes and adds a trailing slash; for example "data" with current directory C:\App
 		/// gives "C:/App/data/". Any exception from GetFullPath, such as on empty input, returns
-		/// the marker string instead of throwing.
+		/// an empty string instead of throwing.
 		/// </summary>
 		private string MakeFullPath( string strPath )
 		{
@@ -115,7 +115,7 @@ namespace AltaRex
 			}
 			catch ( Exception )
 			{
-				return "#invalid path#";
+				return "";
 			}
 		}
 

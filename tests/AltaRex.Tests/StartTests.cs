@@ -39,6 +39,9 @@ namespace AltaRex.Tests
 				using (FormSetting frm = new FormSetting())
 				using (TestEnv.AnswerMessageBoxes(DialogResult.OK))
 				{
+					// An empty path is refused, as a path too short is.
+					F<Control.APTextBox>(frm, "edtDataPath").Text = "";
+					Assert.False((bool)Call(frm, "ValidateData"));
 					TestEnv.OnNextModal(typeof(FormSetting), f =>
 					{
 						F<Control.APTextBox>(f, "edtDataPath").Text = strNew;
