@@ -270,11 +270,20 @@ namespace AltaRex
 
 			dtUnzipEnd = DateTime.Now;
 
+			if ( chkdata.Length != orgdata.Length )
+			{
+				MessageBox.Show( "compress failed. original data corrupted!" );
+				return;
+			}
+
 			for ( int x = 0; x < chkdata.Length; x++ )
 			{
-				// Debug.Assert only checks in debug builds, and the loop runs over the
-				// decompressed length.
-				Debug.Assert( chkdata[ x ] == orgdata[ x ], "compress failed. original data corrupted!" );
+				// Every value is compared in all builds, over the full original length.
+				if ( chkdata[ x ] != orgdata[ x ] )
+				{
+					MessageBox.Show( "compress failed. original data corrupted!" );
+					return;
+				}
 			}
 
 			MessageBox.Show( "Compression check success Uncompress : " + orgdata.Length.ToString() + 
@@ -328,6 +337,7 @@ namespace AltaRex
 				compoImg.GetImage().DrawTo( bmp, 0, 0 );
 
 				avibuilder.AddFrame( bmp );
+				bmp.Dispose();
 			}
 			
 			avibuilder.Close();
@@ -360,6 +370,7 @@ namespace AltaRex
 				img.PasteTo( bmp );
 
 				gif.AddFrame( bmp );
+				bmp.Dispose();
 			}
 			
 			gif.Finish();
