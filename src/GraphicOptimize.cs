@@ -79,8 +79,9 @@ namespace AltaRex
         {
             Graphics g = Graphics.FromImage(img);
             IntPtr hdcImg = g.GetHdc();
-            Gdi32.BitBlt(m_hdc, nX1, nY1, img.Width, img.Height, hdcImg, 0, 0, 0);
+            Gdi32.BitBlt(m_hdc, nX1, nY1, img.Width, img.Height, hdcImg, 0, 0, (uint)Gdi32.TernaryRasterOperations.SRCCOPY);
             g.ReleaseHdc(hdcImg);
+            g.Dispose();
         }
 
         Graphics m_graph;
@@ -288,6 +289,10 @@ namespace AltaRex
                 {
                     m_ptrSelectedBack = ptrBack;
                 }
+                if (m_ptrSelected != IntPtr.Zero)
+                {
+                    Gdi32.DeleteObject(m_ptrSelected);
+                }
                 m_ptrSelected = ptr;
             }
         }
@@ -296,6 +301,11 @@ namespace AltaRex
             if (m_ptrSelectedBack != IntPtr.Zero)
             {
                 Gdi32.SelectObject(hdc, m_ptrSelectedBack);
+            }
+            if (m_ptrSelected != IntPtr.Zero)
+            {
+                Gdi32.DeleteObject(m_ptrSelected);
+                m_ptrSelected = IntPtr.Zero;
             }
         }
 
