@@ -31,9 +31,10 @@ namespace AltaRex
 					{
 						if (m_instance==null)
 						{
-							m_instance = new CRuntimeFont();
-							m_instance.InitConst();
-							m_instance.LoadFont();
+							CRuntimeFont inst = new CRuntimeFont();
+							inst.InitConst();
+							inst.LoadFont();
+							m_instance = inst;
 						}
 					}
 				}
@@ -255,6 +256,8 @@ namespace AltaRex
 
 			System.IO.FileStream fs = System.IO.File.OpenRead(strFileName);
 			CBinaryReader reader = new CBinaryReader(fs);
+			try
+			{
 
 			reader.ReadFileHeader(FILE_TAG, FILE_VERSION);
 
@@ -271,8 +274,12 @@ namespace AltaRex
 					arr.Add(scene);
 				}
 			}
-			reader.Close();
-			fs.Close();
+			}
+			finally
+			{
+				reader.Close();
+				fs.Close();
+			}
 
 			m_info = info;
 			m_licence = license;
@@ -288,6 +295,8 @@ namespace AltaRex
 		{
 			System.IO.FileStream fs = System.IO.File.Create(strDirectory + GetMovieFileName());
 			CBinaryWriter writer = new CBinaryWriter(fs);
+			try
+			{
 
 			writer.WriteFileHeader(FILE_TAG, FILE_VERSION);
 
@@ -301,8 +310,12 @@ namespace AltaRex
 				scene.Save(writer);
 			}
 
-			writer.Close();
-			fs.Close();
+			}
+			finally
+			{
+				writer.Close();
+				fs.Close();
+			}
 		}
 
 		const string FILE_TAG = "AnimatedPixelsMovie";
