@@ -131,7 +131,7 @@ namespace AltaRex.web
                 }
                 finally
                 {
-                    if (memStream != null)
+                    if (memStream != null && bmp == null)
                     {
                         memStream.Close();
                     }
