@@ -123,20 +123,39 @@ namespace AltaRex.web
 
 			// Get the request stream and write the post message content to it
 			System.IO.Stream rs = webrequest.GetRequestStream();
-			rs.Write(arrHeaderBuf, 0, arrHeaderBuf.Length);
-			rs.Write(arrUploadBuff, 0, arrUploadBuff.Length);
-			rs.Write(arrEndBoundaryBuf, 0, arrEndBoundaryBuf.Length);
-			rs.Flush();
-			rs.Close();
+			try
+			{
+				rs.Write(arrHeaderBuf, 0, arrHeaderBuf.Length);
+				rs.Write(arrUploadBuff, 0, arrUploadBuff.Length);
+				rs.Write(arrEndBoundaryBuf, 0, arrEndBoundaryBuf.Length);
+				rs.Flush();
+			}
+			finally
+			{
+				rs.Close();
+			}
 			
 			// Get the httpresponse and return the contentbody
+			string strResponse;
 			System.Net.WebResponse wresp = webrequest.GetResponse();
-			System.IO.Stream s = wresp.GetResponseStream();
-			System.IO.StreamReader sr = new System.IO.StreamReader(s);
-			string strResponse = sr.ReadToEnd();
-			sr.Close();
-			s.Close();
-			wresp.Close();
+			try
+			{
+				System.IO.Stream s = wresp.GetResponseStream();
+				System.IO.StreamReader sr = new System.IO.StreamReader(s);
+				try
+				{
+					strResponse = sr.ReadToEnd();
+				}
+				finally
+				{
+					sr.Close();
+					s.Close();
+				}
+			}
+			finally
+			{
+				wresp.Close();
+			}
 			return strResponse; // Server return
 		}
     }
