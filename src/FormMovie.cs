@@ -164,6 +164,7 @@ namespace AltaRex
 			if(arrCompoAbsent.Count > 0){
 				FormMovieCompoMissing formCompoMissing = new FormMovieCompoMissing(arrCompoAbsent);
 				formCompoMissing.ShowDialog();
+				formCompoMissing.Dispose();
 			}
 		}
 		
@@ -173,11 +174,13 @@ namespace AltaRex
 		void EditMovieProperties(){
 			FormMovieProp formMovieProp = new FormMovieProp(m_selection.GetCurrentMovie().GetInfo(), m_selection.GetCurrentMovie().GetLicence().GetCode(), true);
 			formMovieProp.ShowDialog();
+			formMovieProp.Dispose();
 		}
 		
 		void EditSceneProperties(){
 			FormMovieSceneProp formSceneProp = new FormMovieSceneProp(m_selection.GetCurrentScene());
 			formSceneProp.ShowDialog();
+			formSceneProp.Dispose();
 		}
 
 		/// <summary>
@@ -1081,6 +1084,7 @@ namespace AltaRex
 		void btnCompile_Click(object sender, EventArgs e){
 			FormMovieCompiler frmCompiler = new FormMovieCompiler(m_selection.GetCurrentMovie());
 			frmCompiler.ShowDialog();
+			frmCompiler.Dispose();
 		}
 		void btnSave_Click(object sender, EventArgs e){
 			SaveMovie();
