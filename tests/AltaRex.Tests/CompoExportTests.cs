@@ -13,7 +13,7 @@ using static AltaRex.Tests.TestEnv;
 namespace AltaRex.Tests
 {
 	/// <summary>
-	/// The component export (issue #7): FormCompoExport reached from the main window, its licence
+	/// The component export: FormCompoExport reached from the main window, its licence
 	/// notice, and behind the gate what btnSave_Click runs (ExportCompo) to PNG frames and animated
 	/// GIFs, read back from the output folder.
 	/// </summary>

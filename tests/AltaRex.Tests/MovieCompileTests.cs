@@ -13,7 +13,7 @@ using static AltaRex.Tests.TestEnv;
 namespace AltaRex.Tests
 {
 	/// <summary>
-	/// The movie compile (issue #6): a movie made with the editor's API goes through the compiler's
+	/// The movie compile: a movie made with the editor's API goes through the compiler's
 	/// steps that follow the intro page (its "produced by" text stays encoded) into the GIF, AVI and BMP
 	/// streams, which are read back; then FormMovieCompiler from FormMovie, which ends in the error
 	/// report of the intro page.

@@ -145,7 +145,7 @@ namespace AltaRex.Tests
 			Assert.Equal(nTime, Sel(frm).GetTimeSelected());
 		}
 
-		// --- job 1: create a movie and edit its properties
+		// --- create a movie and edit its properties
 
 		[Fact]
 		public void CreateMovie_EditsItsPropertiesInFormMovieProp()
@@ -201,7 +201,7 @@ namespace AltaRex.Tests
 			frm.Close();
 		}
 
-		// --- job 2: open a movie through FormMovieLoad
+		// --- open a movie through FormMovieLoad
 
 		/// <summary>Another author's licence info, as a movie file of theirs holds it.</summary>
 		static CLicenceInfo Licence(string code)
@@ -285,7 +285,7 @@ namespace AltaRex.Tests
 			Assert.False(frm.Visible);
 		}
 
-		// --- job 3: scenes
+		// --- scenes
 
 		[Fact]
 		public void Scenes_AddNextPrevPropertiesDelete()
@@ -370,7 +370,7 @@ namespace AltaRex.Tests
 			frm.Close();
 		}
 
-		// --- job 4: the scene's stock
+		// --- the scene's stock
 
 		[Fact]
 		public void Stock_AddRemoveTileBorderAndPreview_FollowTheScene()
@@ -415,7 +415,7 @@ namespace AltaRex.Tests
 			Assert.False(FormImagePreview.IsPreviewOpen());
 		}
 
-		// --- job 6: scenery
+		// --- scenery
 
 		[Fact]
 		public void Scenery_PlaceFromStockMoveIsoAdjustAndDeleteOnTheBin()
@@ -457,7 +457,7 @@ namespace AltaRex.Tests
 			frm.Close();
 		}
 
-		// --- job 7: actors
+		// --- actors
 
 		[Fact]
 		public void Actors_CreateFromStockMoveIsoAdjustAndHideOnTheBin()
@@ -500,7 +500,7 @@ namespace AltaRex.Tests
 			frm.Close();
 		}
 
-		// --- job 13: save and open again
+		// --- save and open again
 
 		[Fact]
 		public void Save_BacksUpTheOldFile_AndTheMovieComesBack()

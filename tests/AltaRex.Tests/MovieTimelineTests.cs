@@ -131,7 +131,7 @@ namespace AltaRex.Tests
 
 		#endregion
 
-		// --- job 5: tiles
+		// --- tiles
 
 		[Fact]
 		public void Tiles_PaintWithAndWithoutBorders_AndErase()
@@ -202,7 +202,7 @@ namespace AltaRex.Tests
 			frm.Close();
 		}
 
-		// --- job 8: dialogs
+		// --- dialogs
 
 		[Fact]
 		public void Dialogs_InsertEditMoveAndDelete()
@@ -315,7 +315,7 @@ namespace AltaRex.Tests
 			frm.Close();
 		}
 
-		// --- job 9: framing
+		// --- framing
 
 		[Fact]
 		public void Framing_StartPositionThenMovesOverTime()
@@ -380,7 +380,7 @@ namespace AltaRex.Tests
 			frm.Close();
 		}
 
-		// --- job 10: time line
+		// --- time line
 
 		/// <summary>A movie with a sprite actor created at time 0 (at 190,180) and moved at time 10.</summary>
 		static FormMovie OpenWithActor(out CMovieActionCreateActor create, out CMovieActionMoveActor move)
@@ -502,7 +502,7 @@ namespace AltaRex.Tests
 			frm.Close();
 		}
 
-		// --- job 11: extra commands
+		// --- extra commands
 
 		/// <summary>Opens FormExtra through FormMovie's button and runs act on its extra control of type T.</summary>
 		static void RunExtra<T>(FormMovie frm, Action<Form, T> act) where T : System.Windows.Forms.Control
@@ -633,7 +633,7 @@ namespace AltaRex.Tests
 			frm.Close();
 		}
 
-		// --- job 12: zoom
+		// --- zoom
 
 		static Form Zoom() { return (Form)typeof(FormZoom).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
 
@@ -720,7 +720,7 @@ namespace AltaRex.Tests
 			frm.Close();
 		}
 
-		// --- job 14: time line help
+		// --- time line help
 
 		[Fact]
 		public void Help_TheTimeLineButtonOpensItsHelp_UnlessContextHelpIsHidden()

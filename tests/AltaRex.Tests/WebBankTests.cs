@@ -15,7 +15,7 @@ using static AltaRex.Tests.TestEnv;
 namespace AltaRex.Tests
 {
 	/// <summary>
-	/// The web component bank (issue #8): FormCompoWeb downloads and FormCompoWebUpload uploads through
+	/// The web component bank: FormCompoWeb downloads and FormCompoWebUpload uploads through
 	/// the stand-in server stubs/webbank/webbank.py, started on a free local port and pointed at by the
 	/// setting WebBaseAddress.
 	/// </summary>
