@@ -220,10 +220,7 @@ namespace AltaRex
 				CColorTool color = GetColorTool(nLoop);
 				string strSort = GetColorOrderCode(color.GetColor()) + nLoop.ToString("0000000000");
 				lstSort.Add(strSort);
-				if (!hashtableSort.ContainsKey(strSort))
-				{
-					hashtableSort.Add(strSort, color);
-				}
+				hashtableSort.Add(strSort, color);
 			}
 			lstSort.Sort();
 			m_lstColorTool.Clear();

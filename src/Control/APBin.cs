@@ -137,15 +137,6 @@ namespace AltaRex.Control
 			// return true if dnd mouse is over me
 			return bOver;
 		}
-		public static bool IsDropOver()
-		{
-			if( m_instance == null)
-			{
-				return false;
-			}
-
-			return m_instance.IsDropOverPr();
-		}
 		private bool IsDropOverPr()
 		{
 			return m_bDropOver;
