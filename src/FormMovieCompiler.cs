@@ -117,9 +117,11 @@ namespace AltaRex
 				return false;
 			}
 
-			// A bare file name has an empty directory part, which Directory.Exists reports as
-			// missing, so a full path is required.
-			if (!Directory.Exists( System.IO.Path.GetDirectoryName(edtFileName.Text) ))
+			// A bare file name has an empty directory part, and a malformed path has none; both
+			// are reported as missing, so a full path is required.
+			string strDirectory = null;
+			try { strDirectory = System.IO.Path.GetDirectoryName(edtFileName.Text); } catch (ArgumentException) {}
+			if (!Directory.Exists( strDirectory ))
 			{
 				MessageBox.Show(this, "Invalid directory or file name!", "Compiling Movie", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
 				return false;
@@ -603,10 +605,15 @@ namespace AltaRex
 			fsd.FilterIndex			= 1;
 			fsd.RestoreDirectory	= true;
 
-			// The dialog starts in the current path's folder with its base name; AddExtension
-			// appends DefaultExt when the user types a name without an extension.
-			fsd.InitialDirectory	= System.IO.Path.GetDirectoryName( edtFileName.Text );
-			fsd.FileName			= System.IO.Path.GetFileNameWithoutExtension( edtFileName.Text );
+			// The dialog starts in the current path's folder with its base name (an empty or
+			// malformed path leaves both unset); AddExtension appends DefaultExt when the user
+			// types a name without an extension.
+			try
+			{
+				fsd.InitialDirectory	= System.IO.Path.GetDirectoryName( edtFileName.Text );
+				fsd.FileName			= System.IO.Path.GetFileNameWithoutExtension( edtFileName.Text );
+			}
+			catch (ArgumentException) {}
 
 			if ( fsd.ShowDialog() == DialogResult.OK ) 
 			{

@@ -366,10 +366,15 @@ namespace AltaRex.Tests
 			int nEstimate = new CMovieCompiler(movie, "gif", strData + "produced/x.gif", null).GetEstimatedFrame();
 			string strFileName = null, strProcessing = null, strBox = null, strEnd = null;
 			int nMax = -1, nHalf = -1, nFull = -1;
-			bool bRunVisible = false;
+			bool bRunVisible = false, bBrowseShown = false;
 			TestEnv.OnNextModal(typeof(FormMovieCompiler), fc =>
 			{
 				strFileName = ((TextBox)F(fc, "edtFileName")).Text;
+				// an emptied file name box still opens the browse dialog
+				((TextBox)F(fc, "edtFileName")).Text = "";
+				TestEnv.OnNextModal(typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic), fb => { bBrowseShown = true; fb.Close(); });
+				Click(fc, "btnBrowseFile");
+				((TextBox)F(fc, "edtFileName")).Text = strFileName;
 				TestEnv.OnNextModal(typeof(FormMovieCompilerAgree), fa => Click(fa, "btnOK"));
 				Click(fc, "btnRun");
 				APProgressBarPixel bar = (APProgressBarPixel)F(fc, "progressBar");
@@ -415,6 +420,7 @@ namespace AltaRex.Tests
 			frmMovie.Close();
 
 			Assert.Equal(FCGlobal.GetCompilDirectory() + "form_movie.avi", strFileName);
+			Assert.True(bBrowseShown);
 			Assert.Equal(nEstimate, nMax);
 			Assert.Equal("Start Processing...", strProcessing);
 			Assert.True(nHalf > 0);
